@@ -1,0 +1,9 @@
+using AI;
+
+/// <summary>
+/// Notice data naming an alliance and whether it was destroyed.
+/// </summary>
+public class GiveUpAlert {
+	public Alliance.Name theAlliance	{ get; set; }
+	public bool destroyed				{ get; set; }
+}

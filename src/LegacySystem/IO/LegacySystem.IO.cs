@@ -1,0 +1,8 @@
+namespace LegacySystem.IO
+{
+	using System.IO;
+
+	public class File
+	{
+	}
+}

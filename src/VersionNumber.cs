@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// VersionNumber.
+/// </summary>
+public class VersionNumber : MonoBehaviour {
+
+	public tk2dTextMesh textField;
+	public Camera GUICam;
+	[Tooltip("Replaced variables: %version% -> version, %buildnr% -> build number, %patchnr% -> patch number")]
+	public string defaultText;
+
+	void Awake () {
+		var vo = CydaNix.Util.AppVersion.ReadVersionFile();
+		var s = defaultText;
+		s = s.Replace("%version%", vo.Version);
+		s = s.Replace("%buildnr%", vo.BuildNumber.ToString());
+		s = s.Replace("%patchnr%", vo.PatchNumber.ToString());
+		textField.text = s;
+		textField.Commit();
+	}
+
+	void Start()
+	{
+		float radius = GUICam.orthographicSize * GUICam.aspect;
+		transform.localPosition = new Vector3 (radius, - (radius / GUICam.aspect), transform.localPosition.z);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty editor component; it adds no behaviour.
+/// </summary>
+[ExecuteInEditMode] 
+
+public class getmyprogressbar : MonoBehaviour {
+
+
+}
