@@ -4,6 +4,6 @@ using AI;
 /// Notice data naming an alliance and whether it was destroyed.
 /// </summary>
 public class GiveUpAlert {
-	public Alliance.Name theAlliance	{ get; set; }
+	public Models.UsedAlliances.AllianceName theAlliance	{ get; set; }
 	public bool destroyed				{ get; set; }
 }

@@ -3,6 +3,13 @@ using UnityEngine;
 public interface IHUDButton : GameStatusListener
 {
 	bool InProgress { get; }
+	bool isButtonEnabled { get; }
+	void LockButton();
+	void UnlockButton();
+	void EnableButton();
+	void DisableButton();
+	void ShowProgressBar(float time, float startWith = 0F);
+	void KillProgressBar();
 }
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-using FirstStrike.Models;
+using Models;
 
 /// <summary>
 /// Progressbar script.
@@ -134,7 +134,7 @@ public class Progressbar : MonoBehaviour
 
         // ready the weapon data
         tk2dSprite weaponSlot = null;
-        FirstStrike.Weapon.WeaponType weaponType;
+        Weapon.WeaponType weaponType;
         int slotIndex = 0;
 
         // always hide all weapons first

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Models;
 using AI;
 using NAP;
 using UnityEngine.UI;
 using FirstStrike.Player;
-using DarkArtsStudios.ScreenshotCreator;
 
 [Serializable]
 class SaveData {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using FirstStrike.Models;
+using Models;
 using FirstStrike.Player.SuperWeapon;
 
 /// <summary>

@@ -1,10 +1,8 @@
 using System;
-using ModelView;
 using FirstStrike.AI;
 using Models;
-using FirstStrike.Waypoints;
 using UnityEngine;
-using FirstStrike.Controllers;
+using Controllers;
 using System.Runtime.Serialization;
 
 namespace FirstStrike.Player 

@@ -1,12 +1,6 @@
 using System;
 using FirstStrike.AI;
-using Installations;
-using Installations.Controller;
 using Models;
-using Buildings;
-using FirstStrike.Waypoints;
-using FirstStrike.Military;
-using ModelView;
 
 namespace FirstStrike.Player 
 {

@@ -1,4 +1,4 @@
-using FirstStrike.Models;
+using Models;
 
 namespace FirstStrike.UI.Overlays
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Runtime.Serialization;
 using Models;
 using FirstStrike.Player;
-using Effects;
 using System.Runtime.Serialization.Formatters.Binary;
 using AI;
 
