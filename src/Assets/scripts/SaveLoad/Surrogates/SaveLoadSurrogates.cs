@@ -5,6 +5,7 @@ using Models;
 using FirstStrike.Player;
 using System.Runtime.Serialization.Formatters.Binary;
 using AI;
+using Missile = Weapon;
 
 namespace Assets.scripts.SaveLoad.Surrogates{
 	/// <summary>
