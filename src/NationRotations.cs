@@ -282,6 +282,9 @@ public class NationRotations : GameStatusListenerMonoBehaviour
 
     public override void HandleGameStateReset()
     {
+        // Init makes a new swiper; the old one leaves first so that a swipe is not handled twice.
+        swiper.Updated -= OnSwipe;
+        FingersScript.Instance.RemoveGesture(swiper);
         Init();
     }
 }

@@ -12,8 +12,9 @@ public class SaveLoadUIWrapper : MonoBehaviour {
 
 	public void OnEnable()
 	{
-		// Only slot 0 is checked here, yet load and save below use slot 2.
-		if(SaveLoad.HasSaveGame(0)){
+		// The load button needs a game in the slot it loads (continue: the continue slot); the save
+		// button needs none.
+		if(state == BtnState.SAVE || SaveLoad.HasSaveGame(state == BtnState.CONTINUE ? SaveLoad.CONTINUE_SLOT : 2)){
 
             if (loadBtn != null)
             {
@@ -38,10 +39,9 @@ public class SaveLoadUIWrapper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Lower-case name, so Unity never calls this; handlers added in OnEnable are not removed on
-	/// disable.
+	/// Removes the handlers OnEnable added, so they don't pile up on each enable.
 	/// </summary>
-	public  void onDisable(){
+	public  void OnDisable(){
 		if(loadBtn!=null){
 			loadBtn.OnClick-=HandleLoad;
 		}

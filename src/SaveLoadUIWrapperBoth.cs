@@ -11,7 +11,7 @@ public class SaveLoadUIWrapperBoth : MonoBehaviour {
 	public void OnEnable()
 	{
 		if(loadBtn!=null){
-			if(SaveLoad.HasSaveGame(0)){
+			if(SaveLoad.HasSaveGame(2)){
 				Debug.Log("Found Savegame");
 				loadBtn.OnClick += HandleLoad;
 				loadBtn.gameObject.SetActive(true);
@@ -28,9 +28,9 @@ public class SaveLoadUIWrapperBoth : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Lower-case name, so Unity never calls this automatically.
+	/// Removes the handlers OnEnable added, so they don't pile up on each enable.
 	/// </summary>
-	public  void onDisable(){
+	public  void OnDisable(){
 		if(loadBtn!=null && loadRegistered){
 			loadBtn.OnClick-=HandleLoad;
 			loadRegistered = false;

@@ -45,7 +45,7 @@ public class ServerManager : MonoBehaviour {
 			new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc);
 
 	public static double GetCurrentUnixTimestampSeconds() {
-		return (DateTime.Now - UnixEpoch).TotalSeconds;
+		return (DateTime.UtcNow - UnixEpoch).TotalSeconds;
 	}
 	/// <summary>
 	/// Returns a UTC-kind value; for example, 86400 gives 1970-01-02 00:00 UTC.

@@ -14,6 +14,21 @@ public sealed class Settings
     public const int ANNOUNCEMENT_MENU_VERSION = 0;
     public const string ANNOUNCEMENT_MENU_URL_STEAM = "http://store.steampowered.com/app/587000/First_Strike_Final_Hour/";
 
+    /// <summary>
+    /// Base address of the MailChimp API: the environment variable MAILCHIMP_API_URL when set (a
+    /// server on this machine), else the data centre named after the key's last "-".
+    /// </summary>
+    public static string MAILCHIMP_API_URL {
+        get {
+            string url = System.Environment.GetEnvironmentVariable("MAILCHIMP_API_URL");
+            if (!string.IsNullOrEmpty(url)) {
+                return url.TrimEnd('/');
+            }
+            int dash = MAILCHIMP_API_KEY.LastIndexOf('-');
+            return "https://" + (dash >= 0 ? MAILCHIMP_API_KEY.Substring(dash + 1) : "us1") + ".api.mailchimp.com";
+        }
+    }
+
     public static string MAILCHIMP_GROUPINGS_NAME {
         get {return getGroupingsName();}
     }

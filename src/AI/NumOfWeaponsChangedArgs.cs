@@ -1,0 +1,9 @@
+using System;
+
+namespace AI
+{
+	public class NumOfWeaponsChangedArgs : EventArgs
+	{
+		public int NumWeapons { get; set; }
+	}
+}

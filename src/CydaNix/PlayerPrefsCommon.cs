@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace CydaNix
+{
+	/// <summary>
+	/// The preferences every part of the app shares, kept in Unity's PlayerPrefs.
+	/// </summary>
+	public class PlayerPrefsCommon
+	{
+		/// <summary>
+		/// Readies the preferences: the first use of Settings writes the DB version on a first run
+		/// and reads it on every later one.
+		/// </summary>
+		public PlayerPrefsCommon() {
+			Debug.Log("PlayerPrefsCommon: DB version " + Settings.Instance.DbVersion);
+		}
+
+		public static int GetInt(string key, int defaultValue) {
+			return PlayerPrefs.GetInt(key, defaultValue);
+		}
+
+		public static void SetInt(string key, int value) {
+			PlayerPrefs.SetInt(key, value);
+		}
+
+		public static bool HasKey(string key) {
+			return PlayerPrefs.HasKey(key);
+		}
+
+		public static void Save() {
+			PlayerPrefs.Save();
+		}
+	}
+}

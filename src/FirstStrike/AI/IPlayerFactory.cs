@@ -1,0 +1,7 @@
+namespace FirstStrike.AI
+{
+	public interface IPlayerFactory
+	{
+		IPlayer CreatePlayer(bool isHumanPlayer);
+	}
+}

@@ -1,0 +1,12 @@
+namespace FirstStrike.UI.Overlays
+{
+    /// <summary>
+    /// A panel that slides over the menus.
+    /// </summary>
+    public interface IOverlay
+    {
+        void Show();
+        void Hide();
+        bool IsVisible { get; }
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+namespace Models
+{
+	/// <summary>
+	/// On the scene object "Game": finds the alliances and nations of the scene, runs the game model's
+	/// clock each frame, and pauses and resumes the game for the pause key and the UI.
+	/// </summary>
+	public class GameView : MonoBehaviour
+	{
+		public GameModel model;
+
+		void OnEnable() {
+			InputManager.OnPause += HandlePauseKey;
+		}
+
+		void OnDisable() {
+			InputManager.OnPause -= HandlePauseKey;
+		}
+
+		void Update() {
+			if (model != null) {
+				model.Tick(Time.deltaTime);
+			}
+		}
+
+		/// <summary>
+		/// The pause key toggles pause and resume.
+		/// </summary>
+		private void HandlePauseKey(object sender, EventArgs<bool> e) {
+			if (model.Status == GameModel.GameStatus.Paused) {
+				model.ResumeGame();
+			} else {
+				model.PauseGame();
+			}
+		}
+
+		public void PauseGame() {
+			model.PauseGame();
+		}
+
+		public void ResumeGame() {
+			model.ResumeGame();
+		}
+
+		/// <summary>
+		/// The model of the scene's alliance of that name, else null.
+		/// </summary>
+		public AllianceModel GetAlliance(UsedAlliances.AllianceName name) {
+			foreach (AllianceView allianceView in FindObjectsOfType<AllianceView>()) {
+				if (allianceView.allianceName == name) {
+					return allianceView.GetModel();
+				}
+			}
+			return null;
+		}
+
+		public static NationView[] GetAllNationViews() {
+			return FindObjectsOfType<NationView>();
+		}
+	}
+}

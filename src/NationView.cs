@@ -1,0 +1,111 @@
+using UnityEngine;
+using Models;
+
+/// <summary>
+/// On each nation's scene object on the globe; it holds the nation's model, its rocket base, the
+/// expander shown while it expands, and shows the model on the nation's Progressbar.
+/// </summary>
+public class NationView : MonoBehaviour {
+
+	/// <summary>
+	/// The alliance the nation belongs to at the start of a game (it stays neutral when that alliance
+	/// does not play).
+	/// </summary>
+	public UsedAlliances.AllianceName allianceName;
+
+	/// <summary>
+	/// The nation's name; empty means the object's name.
+	/// </summary>
+	public string nationName;
+
+	/// <summary>
+	/// Optional; taken from the children when not set.
+	/// </summary>
+	public Progressbar progressbar;
+
+	private NationModel model;
+	private RocketBase rocketBase;
+	private GameObject expander;
+	private NationState.States shownState = NationState.States.idle;
+
+	public NationModel GetModel() {
+		if (model == null) {
+			model = new NationModel(this);
+		}
+		return model;
+	}
+
+	public RocketBase GetRocketBase() {
+		if (rocketBase == null) {
+			rocketBase = GetComponent<RocketBase>();
+			if (rocketBase == null) {
+				rocketBase = gameObject.AddComponent<RocketBase>();
+			}
+		}
+		return rocketBase;
+	}
+
+	void Start() {
+		if (progressbar == null) {
+			progressbar = GetComponentInChildren<Progressbar>();
+		}
+		if (progressbar != null) {
+			progressbar.SetNationModel(GetModel());
+		}
+		GetModel().Changed += OnModelChanged;
+	}
+
+	void OnDestroy() {
+		GetModel().Changed -= OnModelChanged;
+	}
+
+	void Update() {
+		if (progressbar == null) {
+			return;
+		}
+		NationState.States state = GetModel().CurrentState;
+		if (state != shownState) {
+			shownState = state;
+			Progressbar.Mode mode = NationState.ToProgressbarMode(state);
+			if (mode == Progressbar.Mode.IDLE) {
+				progressbar.Deactivate();
+			} else {
+				progressbar.SetToMode(mode);
+			}
+			progressbar.UpdateWeaponBar();
+		}
+		if (NationState.ToProgressbarMode(state) != Progressbar.Mode.IDLE) {
+			progressbar.Updatepercentage(GetModel().StateProgress);
+		}
+	}
+
+	/// <summary>
+	/// The weapon bar follows the arsenal; it is shown again when the nation is in an alliance.
+	/// </summary>
+	private void OnModelChanged(NationModel nation) {
+		if (progressbar == null) {
+			return;
+		}
+		if (nation.Alliance != null && !nation.IsDestroyed) {
+			progressbar.UpdateWeaponBarVisibility(true);
+		}
+		progressbar.UpdateWeaponBar();
+	}
+
+	/// <summary>
+	/// Shows the expansion as an object half way to the target.
+	/// </summary>
+	public void ShowExpander(NationModel target) {
+		DestroyExpander();
+		expander = new GameObject("Expander");
+		expander.transform.parent = transform;
+		expander.transform.position = Vector3.Lerp(transform.position, target.Position, 0.5f);
+	}
+
+	public void DestroyExpander() {
+		if (expander != null) {
+			Destroy(expander);
+			expander = null;
+		}
+	}
+}

@@ -1,0 +1,235 @@
+using System;
+using UnityEngine;
+using Models;
+using FirstStrike.Player;
+
+/// <summary>
+/// On "Player1Control": the human player's hands. A tap on one of the player's nations selects it;
+/// a command (key, HUD button or SelectCommand) then acts on the selected nation at once, or, for
+/// attack, expand, first strike and super weapon, on the nation of the next tap, read through
+/// LookUpTextureColor, as a request of the HumanPlayer.
+/// </summary>
+public class PlayerView : MonoBehaviour {
+
+	public enum Command {
+		None,
+		Attack,
+		Expand,
+		QuickDefend,
+		BuildCruise,
+		BuildIRBM,
+		BuildICBM,
+		Debuild,
+		Research,
+		FirstStrike,
+		SuperWeapon
+	}
+
+	public LookUpTextureColor lookUp;
+	// The branch the Research command researches.
+	public AI.TechTree.Branches researchBranch = AI.TechTree.Branches.MISSILE;
+	public int selectedTargetCount;
+
+	private Command command = Command.None;
+	private int superWeaponSlot = -1;
+	private NationModel selectedNation;
+
+	public Command CurrentCommand {
+		get { return command; }
+	}
+
+	public NationModel SelectedNation {
+		get { return selectedNation; }
+	}
+
+	private HumanPlayer Human {
+		get { return GetComponent<Controllers.HumanPlayerController>().GetHumanPlayer(); }
+	}
+
+	public AllianceModel GetPlayerAlliance() {
+		return Shell.Instance.Game.GetPlayerAlliance();
+	}
+
+	void OnEnable() {
+		InputManager.OnAttack += HandleAttackKey;
+		InputManager.OnExpand += HandleExpandKey;
+		InputManager.OnQuickDefend += HandleQuickDefendKey;
+		InputManager.OnBuildCruise += HandleBuildCruiseKey;
+		InputManager.OnBuildIRBM += HandleBuildIRBMKey;
+		InputManager.OnBuildICBM += HandleBuildICBMKey;
+		InputManager.OnDebuild += HandleDebuildKey;
+		InputManager.OnResearch += HandleResearchKey;
+	}
+
+	void OnDisable() {
+		InputManager.OnAttack -= HandleAttackKey;
+		InputManager.OnExpand -= HandleExpandKey;
+		InputManager.OnQuickDefend -= HandleQuickDefendKey;
+		InputManager.OnBuildCruise -= HandleBuildCruiseKey;
+		InputManager.OnBuildIRBM -= HandleBuildIRBMKey;
+		InputManager.OnBuildICBM -= HandleBuildICBMKey;
+		InputManager.OnDebuild -= HandleDebuildKey;
+		InputManager.OnResearch -= HandleResearchKey;
+	}
+
+	private void HandleAttackKey(object sender, EventArgs<bool> e) { SetCommand(Command.Attack); }
+	private void HandleExpandKey(object sender, EventArgs<bool> e) { SetCommand(Command.Expand); }
+	private void HandleQuickDefendKey(object sender, EventArgs<bool> e) { SetCommand(Command.QuickDefend); }
+	private void HandleBuildCruiseKey(object sender, EventArgs<bool> e) { SetCommand(Command.BuildCruise); }
+	private void HandleBuildIRBMKey(object sender, EventArgs<bool> e) { SetCommand(Command.BuildIRBM); }
+	private void HandleBuildICBMKey(object sender, EventArgs<bool> e) { SetCommand(Command.BuildICBM); }
+	private void HandleDebuildKey(object sender, EventArgs<bool> e) { SetCommand(Command.Debuild); }
+	private void HandleResearchKey(object sender, EventArgs<bool> e) { SetCommand(Command.Research); }
+
+	void Update() {
+		if (Input.GetMouseButtonDown(0)) {
+			Tap(Input.mousePosition);
+		}
+	}
+
+	/// <summary>
+	/// The player's tap at a screen point: the nation under it, if any, is handled.
+	/// </summary>
+	public void Tap(Vector3 screenPosition) {
+		if (Shell.Instance.Game == null || !Shell.Instance.Game.IsRunning) {
+			return;
+		}
+		if (lookUp == null) {
+			lookUp = FindObjectOfType<LookUpTextureColor>();
+		}
+		NationModel nation = lookUp.MakeColorCast(screenPosition);
+		if (nation == null) {
+			return;
+		}
+		Vector3 hitpoint = nation.Position;
+		RaycastHit hit;
+		if (Physics.Raycast(Camera.main.ScreenPointToRay(screenPosition), out hit)) {
+			hitpoint = hit.point;
+		}
+		HandleTap(nation, hitpoint);
+	}
+
+	/// <summary>
+	/// With a command waiting for a target the nation is its target; otherwise a nation of the
+	/// player's alliance becomes the selected one.
+	/// </summary>
+	public void HandleTap(NationModel nation, Vector3 hitpoint) {
+		AllianceModel own = GetPlayerAlliance();
+		switch (command) {
+		case Command.Attack:
+			if (selectedNation != null) {
+				bool launched = Human.RequestRocketLaunch(selectedNation, hitpoint, nation);
+				if (!launched) {
+					Debug.Log(selectedNation.NationName + " cannot launch");
+				}
+				Done();
+			}
+			break;
+		case Command.Expand:
+			if (selectedNation != null) {
+				Human.ExpandTo(selectedNation, nation);
+				Done();
+			}
+			break;
+		case Command.FirstStrike:
+			Human.RequestFirstStrike(hitpoint, nation);
+			if (FirstStrikeController.Instance != null) {
+				FirstStrikeController.Instance.ShowProgressBar(60f);
+			}
+			Done();
+			break;
+		case Command.SuperWeapon:
+			selectedTargetCount++;
+			Human.RequestSuperWeapon(own.SuperWeaponManager.GetAssignedTypeForSlot(superWeaponSlot), hitpoint, nation);
+			Done();
+			break;
+		default:
+			if (nation.Alliance == own) {
+				selectedNation = nation;
+				Shell.Instance.Radialmaster.StartMenu();
+				Debug.Log("Selected " + nation.NationName);
+			}
+			break;
+		}
+	}
+
+	/// <summary>
+	/// A command by name (as a UI event sends it); commands without a target act on the selected
+	/// nation at once.
+	/// </summary>
+	public void SelectCommand(string commandName) {
+		SetCommand((Command)Enum.Parse(typeof(Command), commandName));
+	}
+
+	public void SetCommand(Command newCommand) {
+		if (Shell.Instance.Radialmaster.MenuActive) {
+			Shell.Instance.Radialmaster.EndMenu();
+		}
+		command = newCommand;
+		if (selectedNation == null) {
+			if (newCommand != Command.FirstStrike && newCommand != Command.SuperWeapon) {
+				Debug.Log("Select a nation first");
+				command = Command.None;
+			}
+			return;
+		}
+		bool done = true;
+		switch (newCommand) {
+		case Command.QuickDefend:
+			Human.RequestQuickDefend(selectedNation);
+			break;
+		case Command.BuildCruise:
+			done = selectedNation.RequestBuild(null, Weapon.WeaponType.Cruise);
+			break;
+		case Command.BuildIRBM:
+			done = selectedNation.RequestBuild(null, Weapon.WeaponType.IRBM);
+			break;
+		case Command.BuildICBM:
+			done = selectedNation.RequestBuild(null, Weapon.WeaponType.ICBM);
+			break;
+		case Command.Debuild:
+			done = selectedNation.RequestDebuild(null, Weapon.WeaponType.Cruise)
+				|| selectedNation.RequestDebuild(null, Weapon.WeaponType.IRBM)
+				|| selectedNation.RequestDebuild(null, Weapon.WeaponType.ICBM);
+			break;
+		case Command.Research:
+			done = selectedNation.RequestResearch(null, researchBranch);
+			break;
+		default:
+			// waits for the target
+			return;
+		}
+		if (!done) {
+			Debug.Log(selectedNation.NationName + " cannot " + newCommand + " now");
+		}
+		Done();
+	}
+
+	public void SelectFirstStrike() {
+		command = Command.FirstStrike;
+		selectedTargetCount = 0;
+	}
+
+	public void SelectSuperWeapon(int slot) {
+		command = Command.SuperWeapon;
+		superWeaponSlot = slot;
+		selectedTargetCount = 0;
+	}
+
+	/// <summary>
+	/// Drops the waiting command; a chosen super weapon's slot is told.
+	/// </summary>
+	public void AbortCommand() {
+		if (command == Command.SuperWeapon && superWeaponSlot >= 0) {
+			GetPlayerAlliance().SuperWeaponManager.AbortSuperWeaponUse(superWeaponSlot);
+		}
+		command = Command.None;
+		superWeaponSlot = -1;
+	}
+
+	private void Done() {
+		Human.ReportPlayerAction(command);
+		command = Command.None;
+		superWeaponSlot = -1;
+	}
+}

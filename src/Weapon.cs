@@ -1,0 +1,152 @@
+using System.Runtime.Serialization;
+using UnityEngine;
+using Models;
+
+/// <summary>
+/// A rocket in flight (saved as Missile). It flies in an arc over the globe from its launch nation to
+/// a target point and hits the target nation when it lands; an interceptor flies at another rocket
+/// and catches it if it gets there first. Rockets of the game fly only while the game runs; the
+/// intro's dummy rockets always fly and hit nothing.
+/// </summary>
+public class Weapon : MonoBehaviour {
+
+	public enum WeaponType {
+		Cruise,
+		IRBM,
+		ICBM
+	}
+
+	// Seconds of flight by type: the better the rocket, the faster.
+	public static readonly float[] FLIGHT_TIME = { 8f, 6f, 5f };
+	public const float INTERCEPT_TIME = 2f;
+	// Height of the arc over the globe, as a share of the globe's radius.
+	public const float ARC_HEIGHT = 0.2f;
+
+	private WeaponType type;
+	private NationModel launchNation;
+	private NationModel targetNation;
+	private Weapon interceptTarget;
+	private bool isInterceptor;
+	private bool isDummy;
+	private Vector3 startPoint;
+	private Vector3 targetPoint;
+	private float flightTime;
+	private float elapsed;
+	private bool landed;
+
+	public WeaponType Type { get { return type; } }
+	public NationModel LaunchNation { get { return launchNation; } }
+	public NationModel TargetNation { get { return targetNation; } }
+	public Vector3 TargetPoint { get { return targetPoint; } }
+	public bool IsInterceptor { get { return isInterceptor; } }
+	public bool IsDummy { get { return isDummy; } }
+	public bool Landed { get { return landed; } }
+	public float FlightTime { get { return flightTime; } }
+	public float Elapsed { get { return elapsed; } }
+
+	/// <summary>
+	/// Seconds until the rocket lands.
+	/// </summary>
+	public float TimeLeft { get { return flightTime - elapsed; } }
+
+	public void Launch(NationModel from, WeaponType weaponType, Vector3 start, Vector3 target, NationModel targetNation, bool dummy) {
+		type = weaponType;
+		launchNation = from;
+		this.targetNation = targetNation;
+		startPoint = start;
+		targetPoint = target;
+		flightTime = FLIGHT_TIME[(int)weaponType];
+		elapsed = 0f;
+		isDummy = dummy;
+		transform.position = start;
+	}
+
+	public void LaunchInterceptor(NationModel from, WeaponType weaponType, Weapon incoming) {
+		Launch(from, weaponType, from.Position, incoming.PositionAt(Mathf.Min(1f, (incoming.elapsed + INTERCEPT_TIME) / incoming.flightTime)), null, false);
+		isInterceptor = true;
+		interceptTarget = incoming;
+		flightTime = INTERCEPT_TIME;
+	}
+
+	void Update() {
+		if (landed) {
+			return;
+		}
+		if (!isDummy && (launchNation == null || launchNation.Game == null || !launchNation.Game.IsRunning)) {
+			return;
+		}
+		elapsed += Time.deltaTime;
+		transform.position = PositionAt(Mathf.Min(1f, elapsed / flightTime));
+		if (elapsed >= flightTime) {
+			Land();
+		}
+	}
+
+	/// <summary>
+	/// The point of the flight at the share t of its time: along the globe from start to target,
+	/// raised in an arc.
+	/// </summary>
+	public Vector3 PositionAt(float t) {
+		return Vector3.Slerp(startPoint, targetPoint, t) * (1f + ARC_HEIGHT * Mathf.Sin(Mathf.PI * t));
+	}
+
+	private void Land() {
+		landed = true;
+		GameModel game = isDummy ? null : launchNation.Game;
+		NationModel hitNation = null;
+		if (isInterceptor) {
+			if (interceptTarget != null && !interceptTarget.landed) {
+				interceptTarget.Intercepted();
+			}
+		} else if (!isDummy) {
+			hitNation = targetNation != null ? targetNation : game.GetNationAt(targetPoint);
+			if (hitNation != null) {
+				hitNation.Hit(type, launchNation.Alliance);
+			}
+		}
+		if (game != null) {
+			game.OnRocketLanded(this, hitNation);
+		}
+		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// Caught by an interceptor: the rocket is gone without a hit.
+	/// </summary>
+	private void Intercepted() {
+		landed = true;
+		Debug.Log(launchNation.NationName + "'s " + type + " is intercepted");
+		launchNation.Game.OnRocketLanded(this, null);
+		Destroy(gameObject);
+	}
+
+	#region Save and load (as Missile)
+	public void Save(SerializationInfo info) {
+		info.AddValue("type", (int)type);
+		SaveLoadUtil.WriteNationName(launchNation, info, "launchNation");
+		SaveLoadUtil.WriteNationName(targetNation, info, "targetNation");
+		info.AddValue("targetPoint.x", targetPoint.x);
+		info.AddValue("targetPoint.y", targetPoint.y);
+		info.AddValue("targetPoint.z", targetPoint.z);
+		info.AddValue("elapsed", elapsed);
+		info.AddValue("isInterceptor", isInterceptor);
+	}
+
+	/// <summary>
+	/// Launches the rocket again from its nation's base and sets it to where it was; the rocket map
+	/// follows it (without a new warning). A saved interceptor is not restored, as its rocket is
+	/// saved on its own; null is returned for it.
+	/// </summary>
+	public object Load(SerializationInfo info) {
+		if (info.GetBoolean("isInterceptor")) {
+			return null;
+		}
+		NationModel from = SaveLoadUtil.GetNationByName(info, "launchNation");
+		Vector3 target = new Vector3(info.GetSingle("targetPoint.x"), info.GetSingle("targetPoint.y"), info.GetSingle("targetPoint.z"));
+		Weapon weapon = from.GetRocketBase().Launch(from, (WeaponType)info.GetInt32("type"), target, SaveLoadUtil.GetNationByName(info, "targetNation"));
+		weapon.elapsed = info.GetSingle("elapsed");
+		AI.RocketMap.Instance.Track(weapon);
+		return weapon;
+	}
+	#endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds every city of the globe.
+/// </summary>
+public class citymanager : MonoBehaviour {
+	public city[] allcities;
+}
