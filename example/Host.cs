@@ -31,9 +31,10 @@ public class Host
 		EngineLoop.Step(FrameTime);
 	}
 
+	/// <summary>Frames for that many seconds of the clock (the game's time runs at Time.timeScale of it).</summary>
 	public void Wait(float seconds)
 	{
-		for (float t = 0f; t < seconds - 0.0001f; t += FrameTime)
+		for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0; i--)
 			Frame();
 	}
 
@@ -99,7 +100,7 @@ public class Host
 				Frame();
 				break;
 			case "send":
-				Send(Find(args[0], g => g.GetComponents<Component>().Any(c => c != null && c.GetType().GetMethod(args[1]) != null)), args[1], args.Skip(2).ToArray());
+				Send(Find(args[0], g => g.GetComponents<Component>().Any(c => c != null && c.GetType().GetMethods().Any(m => m.Name == args[1]))), args[1], args.Skip(2).ToArray());
 				Frame();
 				break;
 			case "start":

@@ -303,7 +303,7 @@ public static class Scene
 	{
 		GameObject go = Child(parent, "SuperWeaponScreen");
 		var screen = go.AddComponent<FirstStrike.Player.SuperWeapon.SuperWeaponScreen>();
-		Set(screen, "highlighters", new[] { Child(go, "Highlighter0"), Child(go, "Highlighter1") });
+		screen.highlighters = new[] { Child(go, "Highlighter0"), Child(go, "Highlighter1") };
 		int id = 0;
 		foreach (SuperWeaponTypes type in Enum.GetValues(typeof(SuperWeaponTypes)))
 		{
@@ -389,8 +389,7 @@ public static class Scene
 		GameObject bar = Child(go, "ProgressbarMenu");
 		tk2dSlicedSprite front = Sprite<tk2dSlicedSprite>(Child(bar, "Front"));
 		Sprite<tk2dSlicedSprite>(Child(bar, "Back"));
-		ProgressbarMenu menu = bar.AddComponent<ProgressbarMenu>();
-		Set(menu, "front", front);
+		bar.AddComponent<ProgressbarMenu>().front = front;
 		// Components are added while the root is off, so the fields are set before Awake runs.
 		T button = go.AddComponent<T>();
 		if (setup != null)
@@ -489,58 +488,6 @@ public static class Scene
 		if (key != null)
 			label.gameObject.AddComponent<LocalizeThis>().myID = key;
 		return go.AddComponent<tk2dUIItem>();
-	}
-
-	/// <summary>
-	/// Sets a public field or property of a script the scene's inspector would have set, converting
-	/// a GameObject to the component the field's type asks for (arrays too).
-	/// </summary>
-	public static void Set(object target, string name, object value)
-	{
-		Type type = target.GetType();
-		FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-		PropertyInfo property = field == null ? type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance) : null;
-		Type want = field != null ? field.FieldType : property != null && property.CanWrite ? property.PropertyType : null;
-		if (want == null)
-		{
-			Console.Error.WriteLine("scene: " + type.Name + " has no field " + name);
-			return;
-		}
-		object v = Convert(value, want);
-		if (field != null)
-			field.SetValue(target, v);
-		else
-			property.SetValue(target, v);
-	}
-
-	static object Convert(object value, Type want)
-	{
-		if (value == null || want.IsInstanceOfType(value))
-			return value;
-		if (value is GameObject go)
-		{
-			if (want == typeof(Transform))
-				return go.transform;
-			if (typeof(Component).IsAssignableFrom(want))
-				return go.GetComponent(want);
-		}
-		if (value is Component c && want == typeof(GameObject))
-			return c.gameObject;
-		if (value is Array array && want.IsArray)
-		{
-			Array result = Array.CreateInstance(want.GetElementType(), array.Length);
-			for (int i = 0; i < array.Length; i++)
-				result.SetValue(Convert(array.GetValue(i), want.GetElementType()), i);
-			return result;
-		}
-		if (value is Array list && typeof(System.Collections.IList).IsAssignableFrom(want) && want.IsGenericType)
-		{
-			var result = (System.Collections.IList)Activator.CreateInstance(want);
-			foreach (object item in list)
-				result.Add(Convert(item, want.GetGenericArguments()[0]));
-			return result;
-		}
-		return value;
 	}
 	#endregion
 }
