@@ -182,8 +182,8 @@ public class Host
 	}
 
 	/// <summary>
-	/// A public method of a component of the object, as a scene's UI event calls it: one word an
-	/// argument; parameters left out take their default (null for an object).
+	/// A public method of a component of the object (or of its class), as a scene's UI event calls
+	/// it: one word an argument; parameters left out take their default (null for an object).
 	/// </summary>
 	public void Send(GameObject go, string method, string[] args)
 	{
@@ -191,7 +191,7 @@ public class Host
 		{
 			if (c == null)
 				continue;
-			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (m.Name != method || ps.Length < args.Length || ps.Skip(args.Length).Any(p => !p.IsOptional && p.ParameterType.IsValueType))

@@ -29,6 +29,7 @@ public static class Scene
 		(UsedAlliances.AllianceName.Australia, -26.4f, 137.6f, new[] { "Australia", "NewZealand" }),
 		(UsedAlliances.AllianceName.Israel, 33.9f, 235.7f, new[] { "Israel", "Jordan" }),
 		(UsedAlliances.AllianceName.Iran, 32.2f, 217.5f, new[] { "Iran", "Iraq" }),
+		(UsedAlliances.AllianceName.Kazakhstan, 45.2f, 200.5f, new[] { "Kazakhstan", "Uzbekistan" }),
 	};
 
 	/// <summary>The scene's roots, in the order they were built.</summary>
@@ -74,8 +75,6 @@ public static class Scene
 		foreach (GameObject ui in new[] { uiPad, uiPhone })
 			ui.GetComponent<Menuswitcher>().nationRotations = mainCamera.GetComponent<NationRotations>();
 		BuildHud(out GameObject hudCamera);
-		GameObject swView = Root("SuperWeaponManagerView");
-		swView.AddComponent<SuperWeaponManagerView>();
 		GameObject input = Root("InputManager");
 		input.AddComponent<InputManager>();
 		GameObject scroll = Root("ScrollWheelRecognizer");
@@ -92,7 +91,7 @@ public static class Scene
 
 		// Switched on in the order their Awake/OnEnable need each other; the UI cameras and radial
 		// menus stay off: Shell switches on the one it keeps.
-		foreach (GameObject root in new[] { fonts, earth, game, player, shell, mainCamera, hudCamera, swView, input, scroll, intro, logo, extras })
+		foreach (GameObject root in new[] { fonts, earth, game, player, shell, mainCamera, hudCamera, input, scroll, intro, logo, extras })
 			root.SetActive(true);
 	}
 
@@ -124,7 +123,11 @@ public static class Scene
 		foreach (var a in World)
 		{
 			GameObject allianceGO = Child(earth, "Alliance_" + a.alliance);
-			allianceGO.AddComponent<AllianceView>().allianceName = a.alliance;
+			AllianceView allianceView = allianceGO.AddComponent<AllianceView>();
+			allianceView.allianceName = a.alliance;
+			// The alliance's emblem on the surface, between its nations.
+			allianceView.legacyAllianceEmblem = Child(allianceGO, "Emblem");
+			allianceView.legacyAllianceEmblem.transform.position = Quaternion.Euler(90f - a.lat, 180f + a.yaw, 0f) * Vector3.up * GlobeRadius;
 			for (int n = 0; n < a.nations.Length; n++)
 			{
 				// A nation sits on the surface, its up the outward normal, at lat/lon where lon is
@@ -179,6 +182,7 @@ public static class Scene
 	{
 		GameObject game = Root("Game");
 		game.AddComponent<GameView>();
+		game.AddComponent<Localization.LocalizationManager>();
 		game.AddComponent<Evdarel.Integrations.MailChimp>();
 		FontSwitcher fontSwitcher = game.AddComponent<FontSwitcher>();
 		foreach (FieldInfo f in typeof(FontSwitcher).GetFields())

@@ -23,6 +23,11 @@ namespace AI {
 		public const int HUD_HIGHLIGHT_RECON_LEVEL = 2;
 
 		/// <summary>
+		/// Seconds a reusable super weapon is out on a mission before it comes home (or is known lost).
+		/// </summary>
+		public const float REUSABLE_WEAPON_MISSION_TIME = 20f;
+
+		/// <summary>
 		/// Seconds a super weapon's research takes.
 		/// </summary>
 		public static readonly Dictionary<SuperWeaponTypes, float> TIME_TO_RESEARCH_SUPERWEAPON = new Dictionary<SuperWeaponTypes, float> {

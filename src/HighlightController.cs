@@ -156,8 +156,7 @@ public class HighlightController : HUDButton, ISaveLoad {
 	{
 		UpdateButtonState();
 		if(cooldownProgress > 0F) {
-			// Resumes with a 15 second duration, not the 60 used by a fresh click.
-			ShowProgressBar(15F, cooldownProgress);
+			DoHighlighting(cooldownProgress);
 		}
 	}
 }

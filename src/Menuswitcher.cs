@@ -66,6 +66,7 @@ public class Menuswitcher : MonoBehaviour {
 	void Start() {
 		ApplyVolumes();
 		UpdateOptionBars();
+		ShowCurrentMenu();
 	}
 
 	#region Menus
@@ -75,6 +76,18 @@ public class Menuswitcher : MonoBehaviour {
 	public void SwitchMenu(string menuName) {
 		currentMenu = (MainMenus)Enum.Parse(typeof(MainMenus), menuName);
 		Debug.Log("Menu: " + currentMenu);
+		ShowCurrentMenu();
+	}
+
+	/// <summary>
+	/// Switches on the parent of the current menu and off the others.
+	/// </summary>
+	private void ShowCurrentMenu() {
+		for (int i = 0; i < vectorparents.Length; i++) {
+			if (vectorparents[i] != null) {
+				vectorparents[i].SetActive(i == (int)currentMenu);
+			}
+		}
 	}
 	#endregion
 

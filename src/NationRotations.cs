@@ -41,12 +41,11 @@ public class NationRotations : GameStatusListenerMonoBehaviour
     {
         if (rotating == true)
         {
-            // The fraction is taken before the timer advances, so the first frame applies the
-            // start rotation.
-            currentRotation = Vector3.Lerp(startRotation, targetRotation, 1f / rotateTime * currentRotateTime);
-
             // Dividing by timeScale makes the turn run in real time when the game is slowed down.
             currentRotateTime += Time.deltaTime / Time.timeScale;
+
+            // The fraction is taken after the timer advances, so the last frame lands on the target.
+            currentRotation = Vector3.Lerp(startRotation, targetRotation, 1f / rotateTime * currentRotateTime);
 
             Apply();
 

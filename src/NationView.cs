@@ -27,6 +27,7 @@ public class NationView : MonoBehaviour {
 	private RocketBase rocketBase;
 	private GameObject expander;
 	private NationState.States shownState = NationState.States.idle;
+	private AI.TechTree techTree;
 
 	public NationModel GetModel() {
 		if (model == null) {
@@ -57,6 +58,7 @@ public class NationView : MonoBehaviour {
 
 	void OnDestroy() {
 		GetModel().Changed -= OnModelChanged;
+		if (techTree != null) techTree.TechTreeUpdateEvent -= OnTechTreeUpdate;
 	}
 
 	void Update() {
@@ -80,15 +82,23 @@ public class NationView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The weapon bar follows the arsenal; it is shown again when the nation is in an alliance.
+	/// The weapon bar follows the arsenal and the research of the nation's alliance (its rockets'
+	/// upgrades); it is shown again when the nation is in an alliance.
 	/// </summary>
 	private void OnModelChanged(NationModel nation) {
 		if (progressbar == null) {
 			return;
 		}
+		if (techTree != null) techTree.TechTreeUpdateEvent -= OnTechTreeUpdate;
+		techTree = nation.Alliance != null ? nation.Alliance.GetTechTree() : null;
+		if (techTree != null) techTree.TechTreeUpdateEvent += OnTechTreeUpdate;
 		if (nation.Alliance != null && !nation.IsDestroyed) {
 			progressbar.UpdateWeaponBarVisibility(true);
 		}
+		progressbar.UpdateWeaponBar();
+	}
+
+	private void OnTechTreeUpdate(object sender, AI.TechTreeUpdateArgs e) {
 		progressbar.UpdateWeaponBar();
 	}
 

@@ -9,7 +9,7 @@ using FirstStrike.Player;
 /// attack, expand, first strike and super weapon, on the nation of the next tap, read through
 /// LookUpTextureColor, as a request of the HumanPlayer.
 /// </summary>
-public class PlayerView : MonoBehaviour {
+public class PlayerView : GameStatusListenerMonoBehaviour {
 
 	public enum Command {
 		None,
@@ -48,6 +48,23 @@ public class PlayerView : MonoBehaviour {
 
 	public AllianceModel GetPlayerAlliance() {
 		return Shell.Instance.Game.GetPlayerAlliance();
+	}
+
+	void Start() {
+		SetupGameStatusListener();
+	}
+
+	void OnDestroy() {
+		TearDownGameStatusListener();
+	}
+
+	/// <summary>
+	/// A reset game leaves nothing selected and no command waiting.
+	/// </summary>
+	public override void HandleGameStateReset() {
+		selectedNation = null;
+		command = Command.None;
+		superWeaponSlot = -1;
 	}
 
 	void OnEnable() {
@@ -115,6 +132,7 @@ public class PlayerView : MonoBehaviour {
 	/// </summary>
 	public void HandleTap(NationModel nation, Vector3 hitpoint) {
 		AllianceModel own = GetPlayerAlliance();
+		ForgetLostSelection();
 		switch (command) {
 		case Command.Attack:
 			if (selectedNation != null) {
@@ -166,6 +184,7 @@ public class PlayerView : MonoBehaviour {
 			Shell.Instance.Radialmaster.EndMenu();
 		}
 		command = newCommand;
+		ForgetLostSelection();
 		if (selectedNation == null) {
 			if (newCommand != Command.FirstStrike && newCommand != Command.SuperWeapon) {
 				Debug.Log("Select a nation first");
@@ -225,6 +244,15 @@ public class PlayerView : MonoBehaviour {
 		}
 		command = Command.None;
 		superWeaponSlot = -1;
+	}
+
+	/// <summary>
+	/// A selected nation taken over by another alliance is no longer the player's to command.
+	/// </summary>
+	private void ForgetLostSelection() {
+		if (selectedNation != null && selectedNation.Alliance != GetPlayerAlliance()) {
+			selectedNation = null;
+		}
 	}
 
 	private void Done() {

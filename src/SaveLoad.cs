@@ -59,7 +59,7 @@ public static class SaveLoad {
 			}
 			return false;
 		}
-		Debug.Log("SaveLoad: game saved in slot " + slot);
+		Debug.Log("SaveLoad: game saved in slot " + slot + ": " + Describe());
 		return true;
 	}
 
@@ -97,7 +97,7 @@ public static class SaveLoad {
 		}
 		Shell.Instance.Game.GameLoaded();
 
-		Debug.Log("SaveLoad: game loaded from slot " + slot + " (played " + data.totaltime + " s)");
+		Debug.Log("SaveLoad: game loaded from slot " + slot + " (played " + data.totaltime + " s): " + Describe());
 		return true;
 	}
 
@@ -129,6 +129,15 @@ public static class SaveLoad {
 			}
 		}
 		return data;
+	}
+
+	/// <summary>
+	/// For the log: each alliance with its tech levels, its nations' hit points and rockets.
+	/// </summary>
+	private static string Describe() {
+		return string.Join("; ", Shell.Instance.Game.GetAlliancesList().Select(a => a.Name + (a.IsHuman ? " (human)" : "")
+			+ " tech " + string.Join(",", Enum.GetValues(typeof(AI.TechTree.Branches)).Cast<AI.TechTree.Branches>().Select(b => a.GetTechTree().GetLevel(b)))
+			+ ", " + string.Join(", ", a.Nations.Select(n => n.NationName + " " + n.HitPoints + " hp " + n.Arsenal.NumWeaponsTotal + " rockets"))));
 	}
 
 	private static T FindInScene<T>(string name) where T : Component {

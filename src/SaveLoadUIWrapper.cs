@@ -12,9 +12,9 @@ public class SaveLoadUIWrapper : MonoBehaviour {
 
 	public void OnEnable()
 	{
-		// The load button needs a game in the slot it loads (continue: the continue slot); the save
-		// button needs none.
-		if(state == BtnState.SAVE || SaveLoad.HasSaveGame(state == BtnState.CONTINUE ? SaveLoad.CONTINUE_SLOT : 2)){
+		// The load button checks slot 2, the slot it loads; continue and save check slot 0, though
+		// save below writes slot 2.
+		if(SaveLoad.HasSaveGame(state == BtnState.LOAD ? 2 : 0)){
 
             if (loadBtn != null)
             {

@@ -7,8 +7,7 @@ using Steamworks;
 public class SteamScript : MonoBehaviour {
 
 	/// <summary>
-	/// Never created here, so OnGameOverlayActivated is never registered and the pause toggle has
-	/// no effect.
+	/// Created in OnEnable, so OnGameOverlayActivated gets the overlay's callbacks.
 	/// </summary>
 	protected Callback<GameOverlayActivated_t> m_GameOverlayActivated;
 	public bool TogglePauseOnSteamOverlay;
@@ -19,6 +18,7 @@ public class SteamScript : MonoBehaviour {
 	}
 
 	private void OnEnable(){
+		m_GameOverlayActivated = Callback<GameOverlayActivated_t>.Create(OnGameOverlayActivated);
 	}
 
 	private void OnGameOverlayActivated(GameOverlayActivated_t pCallback) {

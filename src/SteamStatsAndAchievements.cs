@@ -160,12 +160,16 @@ public class SteamStatsAndAchievements : MonoBehaviour {
 	// Game ID
 	public string GameID
 	{
-		// Returns the default CGameID's text while m_GameID is unassigned.
+		// The app id Steam gave when the script was enabled.
 		get { return m_GameID.ToString(); }
 	}
 
 	void OnEnable()
 	{
+		m_GameID = new CGameID(SteamUtils.GetAppID());
+		m_UserStatsReceived = Callback<UserStatsReceived_t>.Create(OnUserStatsReceived);
+		m_UserStatsStored = Callback<UserStatsStored_t>.Create(OnUserStatsStored);
+		m_UserAchievementStored = Callback<UserAchievementStored_t>.Create(OnAchievementStored);
 	}
 	
 	void OnDisable()
@@ -218,8 +222,7 @@ public class SteamStatsAndAchievements : MonoBehaviour {
 	public int m_played_kasachstan;
 	
 	/// <summary>
-	/// Never created in the code shown, so these callbacks do not fire and the handlers below are
-	/// not wired.
+	/// Created in OnEnable; SteamAPI.RunCallbacks hands each Steam answer to the handler below.
 	/// </summary>
 	protected Callback<UserStatsReceived_t> m_UserStatsReceived;
 	protected Callback<UserStatsStored_t> m_UserStatsStored;

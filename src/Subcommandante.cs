@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Models;
@@ -87,8 +88,8 @@ public class Subcommandante {
 	/// 3. arm: while holding and building fewer than ATTACK_AT rockets, an idle nation builds the best
 	///    type its missile research allows;
 	/// 4. expand: an idle nation expands into a neutral nation;
-	/// 5. research: an idle nation researches the branch with the lowest level
-	///    (4 and 5 swap places every other turn, so both go on);
+	/// 5. research: an idle nation researches the branch with the lowest level, and, the tree full,
+	///    for the next super weapon waiting (4 and 5 swap places every other turn, so both go on);
 	/// 6. arm: an idle nation with room builds.
 	/// </summary>
 	public void Act() {
@@ -173,7 +174,7 @@ public class Subcommandante {
 
 	private bool Research(AllianceModel own, List<NationModel> nations) {
 		AI.TechTree.Branches branch = LowestBranch(own);
-		if (!own.GetTechTree().IsFullyResearched) {
+		if (!own.GetTechTree().IsFullyResearched || own.GetTechTree().HasSuperWeaponToResearch) {
 			foreach (NationModel nation in nations) {
 				if (nation.RequestResearch(this, branch)) {
 					Took(CommandMode.Research, Ministers.Research, nation);
@@ -260,7 +261,7 @@ public class Subcommandante {
 		if (own == null) {
 			return;
 		}
-		AllianceModel attacker = weapon.LaunchNation != null ? weapon.LaunchNation.Alliance : null;
+		AllianceModel attacker = weapon.LaunchAlliance;
 		Debug.Log("Attack warning for " + own.Name + ": " + weapon.Type + " from " + (attacker != null ? attacker.Name.ToString() : "?") + " flies at " + targetNation.NationName);
 		if (own.IsHuman) {
 			return;
@@ -280,9 +281,9 @@ public class Subcommandante {
 	}
 
 	private void HandleRocketLanded(Weapon weapon, NationModel hitNation) {
-		if (hitNation != null && hitNation.Alliance == Alliance && weapon.LaunchNation != null
-			&& weapon.LaunchNation.Alliance != null && weapon.LaunchNation.Alliance != Alliance && !Alliance.IsHuman) {
-			enemyName = weapon.LaunchNation.Alliance.Name;
+		if (hitNation != null && hitNation.Alliance == Alliance && weapon.LaunchAlliance != null
+			&& weapon.LaunchAlliance != Alliance && !Alliance.IsHuman) {
+			enemyName = weapon.LaunchAlliance.Name;
 		}
 	}
 	#endregion
@@ -334,7 +335,8 @@ public class Subcommandante {
 
 	/// <summary>
 	/// A super weapon ready for use (and the capital standing) strikes each target nation as hard as
-	/// an ICBM; its slot is then told the use is confirmed.
+	/// an ICBM; its slot is then told the use is confirmed. A reusable one is then out on its mission
+	/// (ReusableWeaponOut).
 	/// </summary>
 	private void UseSuperWeapon(SuperWeaponTypes swType, List<NationModel> targets, AllianceModel alliance) {
 		SuperWeaponManagerModel manager = alliance.SuperWeaponManager;
@@ -349,15 +351,38 @@ public class Subcommandante {
 			Debug.Log(alliance.Name + " cannot use " + swType + " now");
 			return;
 		}
+		bool shotDown = false;
 		foreach (NationModel target in targets) {
 			if (target != null && target.Alliance != alliance) {
 				Debug.Log(alliance.Name + " uses " + swType + " on " + target.NationName);
+				shotDown |= target.Arsenal.NumWeaponsTotal > 0;
 				target.Hit(Weapon.WeaponType.ICBM, alliance);
 			}
 		}
 		manager.ConfirmSuperWeaponUse(slot);
 		manager.ConfirmReusableWeaponUse(slot);
+		if (alliance.GetTechTree().GetSuperWeaponState(swType) == AI.TechTreeSuperWeapon.WeaponStates.InUse) {
+			Shell.Instance.StartCoroutine(ReusableWeaponOut(alliance, swType, shotDown));
+		}
 		ministers[Ministers.War].Record(targets.Count > 0 && targets[0] != null ? targets[0].NationName : string.Empty);
+	}
+
+	/// <summary>
+	/// A reusable weapon is out for AISettings.REUSABLE_WEAPON_MISSION_TIME; a target that held
+	/// rockets when struck has shot it down (back to the build step), else it comes home ready for
+	/// use. A new game in between leaves it alone.
+	/// </summary>
+	private static IEnumerator ReusableWeaponOut(AllianceModel alliance, SuperWeaponTypes swType, bool shotDown) {
+		AI.TechTree techTree = alliance.GetTechTree();
+		yield return new WaitForSeconds(AI.AISettings.REUSABLE_WEAPON_MISSION_TIME);
+		if (alliance.GetTechTree() == techTree && techTree.GetSuperWeaponState(swType) == AI.TechTreeSuperWeapon.WeaponStates.InUse) {
+			Debug.Log(alliance.Name + "'s " + swType + (shotDown ? " was shot down" : " came home"));
+			if (shotDown) {
+				alliance.SuperWeaponManager.ConfirmReuseableDestroyed(swType);
+			} else {
+				alliance.SuperWeaponManager.ConfirmReuseableHomecoming(swType);
+			}
+		}
 	}
 	#endregion
 }

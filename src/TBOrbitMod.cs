@@ -74,7 +74,8 @@ public class TBOrbitMod : GameStatusListenerMonoBehaviour, ISaveLoad
 	}
 
 	/// <summary>
-	/// Starts from where the camera is now, so taking over makes no jump.
+	/// Starts from where the camera is now, so taking over makes no jump; from further out than
+	/// maxDistance (the intro zoom not done yet) it glides in.
 	/// </summary>
 	public void TakeCurrentPlace() {
 		Vector3 angles = transform.eulerAngles;
@@ -83,7 +84,7 @@ public class TBOrbitMod : GameStatusListenerMonoBehaviour, ISaveLoad
 		distance = (transform.position - TargetPosition).magnitude;
 		idealYaw = yaw;
 		idealPitch = pitch;
-		idealDistance = distance;
+		IdealDistance = distance;
 	}
 
 	void LateUpdate() {

@@ -142,16 +142,30 @@ namespace AI {
 		}
 
 		/// <summary>
-		/// Starts the research of the first researchable weapon whose slot the manager has not yet
-		/// given a weapon.
+		/// A researchable weapon whose slot the manager has not yet given a weapon waits for a
+		/// research step (the planner keeps researching for it).
 		/// </summary>
-		private void StartNextSuperWeaponResearch() {
+		public bool HasSuperWeaponToResearch {
+			get { return NextSuperWeaponToResearch() != null; }
+		}
+
+		private TechTreeSuperWeapon NextSuperWeaponToResearch() {
 			foreach (TechTreeSuperWeapon weapon in superWeapons.Values) {
 				if (weapon.WeaponState == TechTreeSuperWeapon.WeaponStates.CanResearch
 				    && alliance.SuperWeaponManager.GetAssignedTypeForSlot(weapon.WeaponSlot) == SuperWeaponTypes.NONE) {
-					alliance.SuperWeaponManager.ResearchSuperWeapon(weapon.WeaponSlot, weapon.WeaponType);
-					return;
+					return weapon;
 				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Starts the research of the first weapon waiting for one, in slot order.
+		/// </summary>
+		private void StartNextSuperWeaponResearch() {
+			TechTreeSuperWeapon weapon = NextSuperWeaponToResearch();
+			if (weapon != null) {
+				alliance.SuperWeaponManager.ResearchSuperWeapon(weapon.WeaponSlot, weapon.WeaponType);
 			}
 		}
 

@@ -21,11 +21,7 @@ public class TrickUIWrapper : MonoBehaviour {
 		trickBtn.gameObject.SetActive(true);
 	}
 
-	/// <summary>
-	/// Lower-case name, so Unity never calls this as OnDisable; the handler stays attached after
-	/// disabling and a second enable adds it again.
-	/// </summary>
-	public  void onDisable(){
+	public  void OnDisable(){
 
 		trickBtn.OnClick-=HandleTrick;
 
@@ -40,7 +36,8 @@ public class TrickUIWrapper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Grants full research to every alliance that has a view in the scene, AI alliances included.
+	/// Grants full research to every alliance of the game that has a view in the scene, AI alliances
+	/// included.
 	/// </summary>
 	private void HandleTrickForAll()
 	{
@@ -48,7 +45,8 @@ public class TrickUIWrapper : MonoBehaviour {
 
 		foreach(AllianceView a in allAevs){
 
-			researchAll(a.GetModel());
+			if(Shell.Instance.Game.GetAlliancesList().Contains(a.GetModel()))
+				researchAll(a.GetModel());
 		}
 	}
 
@@ -105,17 +103,22 @@ public class TrickUIWrapper : MonoBehaviour {
 		// to slot 1, and so on.
 		int slot = 0;
 		foreach(SuperWeaponTypes type in player.GetTechTree().SuperWeapons.Keys){
-			player.SuperWeaponManager.ResearchSuperWeapon(slot,type,false);
+			// A slot already given its weapon (an earlier trick, or research) is not given it again.
+			if(player.SuperWeaponManager.GetAssignedTypeForSlot(slot) == SuperWeaponTypes.NONE)
+				player.SuperWeaponManager.ResearchSuperWeapon(slot,type,false);
 			player.GetTechTree().OnResearchedSuperWeapon(type, slot);
 			player.SuperWeaponManager.BuildSuperWeaponForSlot(slot);
 			player.GetTechTree().OnBuiltSuperWeapon(type, slot);
 			slot++;
 		}
+		// Research and build are done at once: the timers they started are stopped.
+		player.SuperWeaponManager.View.StartCoroutineKiller();
 
 		// Refreshes on-screen super weapon controllers so the human player's new weapons show
 		// without reloading.
 		if(player.IsHuman){
 			foreach (SuperWeaponController swc in FindObjectsOfType<SuperWeaponController>()) {
+				swc.KillProgressBar();
 				swc.AfterLoad();
 			}
 		}

@@ -24,6 +24,7 @@ public class Weapon : MonoBehaviour {
 
 	private WeaponType type;
 	private NationModel launchNation;
+	private AllianceModel launchAlliance;
 	private NationModel targetNation;
 	private Weapon interceptTarget;
 	private bool isInterceptor;
@@ -36,6 +37,10 @@ public class Weapon : MonoBehaviour {
 
 	public WeaponType Type { get { return type; } }
 	public NationModel LaunchNation { get { return launchNation; } }
+	/// <summary>
+	/// The alliance that launched the rocket; its nation may change sides while it flies.
+	/// </summary>
+	public AllianceModel LaunchAlliance { get { return launchAlliance; } }
 	public NationModel TargetNation { get { return targetNation; } }
 	public Vector3 TargetPoint { get { return targetPoint; } }
 	public bool IsInterceptor { get { return isInterceptor; } }
@@ -52,6 +57,7 @@ public class Weapon : MonoBehaviour {
 	public void Launch(NationModel from, WeaponType weaponType, Vector3 start, Vector3 target, NationModel targetNation, bool dummy) {
 		type = weaponType;
 		launchNation = from;
+		launchAlliance = from != null ? from.Alliance : null;
 		this.targetNation = targetNation;
 		startPoint = start;
 		targetPoint = target;
@@ -101,7 +107,7 @@ public class Weapon : MonoBehaviour {
 		} else if (!isDummy) {
 			hitNation = targetNation != null ? targetNation : game.GetNationAt(targetPoint);
 			if (hitNation != null) {
-				hitNation.Hit(type, launchNation.Alliance);
+				hitNation.Hit(type, launchAlliance);
 			}
 		}
 		if (game != null) {

@@ -1461,6 +1461,7 @@ namespace UnityEngine
 			Coroutines.Run(Coroutines.Phase.Update);
 			ForEach("LateUpdate");
 			ForEach("OnGUI");
+			GUI.HostPressed = null;
 			Coroutines.Run(Coroutines.Phase.EndOfFrame);
 			Scene.FlushDestroy();
 			Input.EndFrame();
@@ -2661,8 +2662,10 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static void Label(Rect position, GUIContent content) { }
 		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		/// <summary>Host: the label of the button pressed in the next OnGUI pass (cleared after it).</summary>
+		public static string HostPressed;
+		public static bool Button(Rect position, string text) { return HostPressed != null && HostPressed == text; }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
@@ -2726,7 +2729,8 @@ namespace UnityEngine
 	public delegate object AndroidJavaHandler(AndroidJavaObject self, string member, object[] args);
 
 	/// <summary>A Java object. There is no Android runtime: calls go to handlers a test registers per class
-	/// name with Register; a class without one is absent (GetRawClass is zero, calls throw).</summary>
+	/// name with Register, or on the Android platform to AndroidClasses; a class without one is absent
+	/// (GetRawClass is zero, calls throw).</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		static readonly Dictionary<string, AndroidJavaHandler> registry = new Dictionary<string, AndroidJavaHandler>();
@@ -2739,6 +2743,13 @@ namespace UnityEngine
 			if (!classIds.ContainsKey(className)) classIds[className] = new IntPtr(classIds.Count + 1);
 		}
 		public static void ClearRegistry() { registry.Clear(); classIds.Clear(); }
+		/// <summary>Classes there whenever the platform is Android (Application.SetPlatform), filled by the stand-ins
+		/// of the device and of the bundled Java libraries; a test's Register comes first.</summary>
+		public static readonly Dictionary<string, AndroidJavaHandler> AndroidClasses = new Dictionary<string, AndroidJavaHandler>();
+		static bool Present(string className, out AndroidJavaHandler h)
+		{
+			return registry.TryGetValue(className, out h) || Application.platform == RuntimePlatform.Android && AndroidClasses.TryGetValue(className, out h);
+		}
 
 		public string className { get; private set; }
 		/// <summary>Plain state a handler may keep for this object.</summary>
@@ -2753,7 +2764,7 @@ namespace UnityEngine
 
 		static AndroidJavaHandler Handler(string className)
 		{
-			if (registry.TryGetValue(className, out AndroidJavaHandler h)) return h;
+			if (Present(className, out AndroidJavaHandler h)) return h;
 			throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
 		}
 
@@ -2776,7 +2787,12 @@ namespace UnityEngine
 		public void SetStatic<T>(string fieldName, T val) { Handler(className)(null, fieldName, new object[] { val }); }
 
 		/// <summary>Zero when the class has no handler, as when no Android runtime is there.</summary>
-		public IntPtr GetRawClass() { return classIds.TryGetValue(className, out IntPtr id) && registry.ContainsKey(className) ? id : IntPtr.Zero; }
+		public IntPtr GetRawClass()
+		{
+			if (!Present(className, out _)) return IntPtr.Zero;
+			if (!classIds.TryGetValue(className, out IntPtr id)) classIds[className] = id = new IntPtr(classIds.Count + 1);
+			return id;
+		}
 		public IntPtr GetRawObject() { return GetRawClass(); }
 		public void Dispose() { }
 	}

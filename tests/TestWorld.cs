@@ -32,6 +32,7 @@ public static class TestWorld
 		}
 		FirstStrike.Player.PlayerSelection.Instance.Reset();
 		Models.UsedAlliances.GetInstance().Reset();
+		NAP.NAPManager2.Instance.Reset();
 		lock (Log) Log.Clear();
 		Scene.SetScreen(pad);
 		Scene.Build();

@@ -7,8 +7,8 @@ namespace AI
 {
 	/// <summary>
 	/// Counts, for every alliance, the rockets it holds and its standing nations, from the nations'
-	/// changes the game model reports. Entries stay for the whole run, so handlers on them last from
-	/// game to game.
+	/// changes the game model reports. Entries stay as long as the game model, so handlers on them
+	/// last from game to game.
 	/// </summary>
 	public class DecisionMap : ISaveLoad
 	{
@@ -32,6 +32,7 @@ namespace AI
 			}
 			game = gameModel;
 			game.NationChanged += HandleNationChanged;
+			entries.Clear();
 		}
 
 		public DecisionMapEntry GetEntry(AllianceModel alliance) {

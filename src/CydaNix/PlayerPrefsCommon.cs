@@ -9,10 +9,11 @@ namespace CydaNix
 	{
 		/// <summary>
 		/// Readies the preferences: the first use of Settings writes the DB version on a first run
-		/// and reads it on every later one.
+		/// and reads it on every later one; the log tells which it was.
 		/// </summary>
 		public PlayerPrefsCommon() {
-			Debug.Log("PlayerPrefsCommon: DB version " + Settings.Instance.DbVersion);
+			bool found = HasKey(Settings.PP_DB_VERSION_KEY);
+			Debug.Log("PlayerPrefsCommon: DB version " + Settings.Instance.DbVersion + (found ? " found" : " written"));
 		}
 
 		public static int GetInt(string key, int defaultValue) {

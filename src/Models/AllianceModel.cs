@@ -86,13 +86,14 @@ namespace Models
 
 		/// <summary>
 		/// Makes the alliance part of a new game: a fresh tech tree and super weapon manager, the
-		/// latter shown by the scene's SuperWeaponManagerView.
+		/// latter the model of the alliance's own SuperWeaponManagerView (the HUD exists by then).
 		/// </summary>
 		public void Init(bool human) {
 			isHuman = human;
 			techTree = new AI.TechTree(this);
-			superWeaponManager = new SuperWeaponManagerModel();
-			superWeaponManager.SetView(Object.FindObjectOfType<SuperWeaponManagerView>());
+			SuperWeaponManagerView swv = view.GetComponent<SuperWeaponManagerView>();
+			if (swv == null) swv = view.gameObject.AddComponent<SuperWeaponManagerView>();
+			superWeaponManager = swv.GetModel();
 			superWeaponManager.Init(techTree);
 			if (human) {
 				superWeaponManager.SetAsHuman();

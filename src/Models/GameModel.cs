@@ -73,6 +73,11 @@ namespace Models
 			status = newStatus;
 			Debug.Log("Game status: " + newStatus);
 			foreach (GameStatusListener listener in statusListeners.ToArray()) {
+				// A listener destroyed with its scene hears no more.
+				if (listener is UnityEngine.Object && (UnityEngine.Object)listener == null) {
+					statusListeners.Remove(listener);
+					continue;
+				}
 				switch (newStatus) {
 				case GameStatus.Init: listener.HandleGameStateInit(); break;
 				case GameStatus.Started: listener.HandleGameStateStarted(); break;

@@ -308,7 +308,8 @@ namespace Models
 			switch (state) {
 			case NationState.States.building:
 			case NationState.States.disarming:
-				if (arsenal.Tick(deltaTime)) {
+				// A launch or an interceptor may have taken the last rocket queued for taking apart.
+				if (arsenal.Tick(deltaTime) || (!arsenal.IsBuilding && !arsenal.IsDebuilding)) {
 					if (!arsenal.IsBuilding && !arsenal.IsDebuilding) {
 						SetState(NationState.States.idle, 0f);
 					} else if (arsenal.IsBuilding != (state == NationState.States.building)) {

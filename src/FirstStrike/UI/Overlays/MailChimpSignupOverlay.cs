@@ -237,9 +237,8 @@ namespace FirstStrike.UI.Overlays
 
             this.EnableButton(this.buttonOk);
             this.EnableButton(this.buttonCancel);
-            // This sets the e-mail text colour to white, not the background that Subscribe turns
-            // red.
-            this.signupEMail.color = new Color(1f, 1f, 1f);
+            // The e-mail background that Subscribe turns red is white again.
+            this.bgEmailButton.color = new Color(1f, 1f, 1f);
 
             this.responseGroup.SetActive(true);
             this.responseMessage.text = string.Empty;

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Models;
+using Xunit;
+
+/// <summary>Keys, scroll and picking a nation (jobs 6 and 8).</summary>
+public class InputTests
+{
+	static void Press(Host host, string key)
+	{
+		host.Execute("key " + key + " down");
+		host.Execute("key " + key + " up");
+	}
+
+	[Fact]
+	public void BoundKeysStepTheZoomAndMultiSelectOnlyWhileTheGameRuns()
+	{
+		Host host = TestWorld.Open();
+		foreach (string b in new[] { "ZoomIn Equals", "ZoomOut Minus", "Pause P", "MultiSelect1 F1" })
+			host.Execute("bind " + b);
+		TBOrbitMod orbit = GameObject.Find("Main Camera").GetComponent<TBOrbitMod>();
+		var heard = new List<string>();
+		EventHandler<EventArgs<int>> set = (s, e) => heard.Add("store " + e.Value), get = (s, e) => heard.Add("recall " + e.Value);
+		InputManager.OnSetMultiSelect += set;
+		InputManager.OnGetMultiSelect += get;
+		try
+		{
+			Press(host, "Equals");
+			Press(host, "F1");
+			host.Execute("start USA Russia");
+			// ZoomLevels 150, 200, 300, 400 start at the last: one step in is 300, unless the key before the start counted.
+			Press(host, "Equals");
+			Assert.Equal(300f, orbit.idealDistance);
+			Press(host, "P");
+			Assert.Equal(GameModel.GameStatus.Paused, Shell.Instance.Game.Status);
+			Press(host, "Minus");
+			Assert.Equal(300f, orbit.idealDistance);
+			Press(host, "P");
+			Press(host, "Minus");
+			Assert.Equal(400f, orbit.idealDistance);
+
+			host.Execute("key LeftShift down");
+			Press(host, "F1");
+			host.Execute("key LeftShift up");
+			Press(host, "F1");
+			// The touch UI's log button makes the next touch store, once.
+			InputManager.logPressed = true;
+			InputManager.MultiSelectTouch(2);
+			InputManager.MultiSelectTouch(2);
+			Assert.Equal(new[] { "store 1", "recall 1", "store 2", "recall 2" }, heard);
+
+			// Scrolling up one notch zooms in by the default strength (4 + 1) times TBOrbitMod's factor.
+			host.Wait(3f);
+			host.Execute("scroll 1");
+			Assert.Equal(400f - 5f * orbit.scrollZoomFactor, orbit.idealDistance, 3);
+		}
+		finally
+		{
+			InputManager.OnSetMultiSelect -= set;
+			InputManager.OnGetMultiSelect -= get;
+		}
+	}
+
+	[Fact]
+	public void ATapOrAPointOnTheGlobePicksTheNationOfThatColour()
+	{
+		Host host = TestWorld.Open();
+		host.Execute("start USA Russia");
+		host.Wait(1f);
+		host.Execute("tap Canada");
+		PlayerView player = GameObject.Find("Player1Control").GetComponent<PlayerView>();
+		Assert.Equal("Canada", player.SelectedNation.NationName);
+
+		LookUpTextureColor lookUp = GameObject.Find("Globe").GetComponent<LookUpTextureColor>();
+		Vector3 ukraine = GameObject.Find("Ukraine").transform.position;
+		Assert.Equal("Ukraine", lookUp.MakeColorCastFromWorld(ukraine * 1.5f).NationName);
+		Assert.Equal("Ukraine", lookUp.MakeRocketColorCast(ukraine * 1.1f).NationName);
+		// Ocean (and a point further out than the 500 units the world cast reaches) is no nation.
+		Assert.Null(lookUp.MakeColorCastFromWorld(Quaternion.Euler(0f, 90f, 0f) * ukraine));
+		Assert.Null(lookUp.MakeColorCastFromWorld(ukraine * 7f));
+	}
+}

@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Models;
+using FirstStrike.Player;
+using Xunit;
+using A = Models.UsedAlliances.AllianceName;
+using Mode = Subcommandante.CommandMode;
+
+/// <summary>Playing: the planners' turns, the player's requests, rockets and the decision map (job 5).</summary>
+public class PlayTests
+{
+	static NationModel N(string name) { return GameStartTests.Nation(name); }
+
+	/// <summary>Rockets into the nation's arsenal as if built.</summary>
+	static void Give(NationModel nation, Weapon.WeaponType type, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			nation.Arsenal.QueueBuild(type);
+			nation.Arsenal.Tick(100f);
+		}
+		AI.DecisionMap.Instance.Recount();
+	}
+
+	[Fact]
+	public void ComputerTurnsBuildLaunchAndHitAndTheDecisionMapCounts()
+	{
+		Host host = TestWorld.Open();
+		GameModel game = GameStartTests.Start(host, A.USA, A.Russia, A.China);
+		var counts = new List<int>();
+		game.View.GetAlliance(A.Russia).DME.NumOfWeaponsChangedEvent += (s, e) => counts.Add(e.NumWeapons);
+		host.Wait(GameModel.TURN_PERIOD + 0.1f);
+		Assert.Equal(Mode.Arm, game.GetPlayers()[1].GetCommandMode());
+		Assert.Equal(NationState.States.building, N("Russia").CurrentState);
+		Assert.Equal(NationState.States.idle, N("USA").CurrentState);
+
+		host.Wait(20f);
+		// Built up to three, then fired.
+		Assert.Equal(new[] { 1, 2, 3, 2 }, counts.Take(4));
+		Assert.True(TestWorld.Logged("Attack warning for"));
+		Assert.True(TestWorld.Logged(" is hit by Cruise from "));
+		AllianceModel russia = game.View.GetAlliance(A.Russia);
+		Assert.Equal(russia.Nations.Sum(n => n.Arsenal.NumWeaponsTotal), russia.DME.NumRocketsTotal);
+	}
+
+	[Fact]
+	public void ThePlayersLaunchLeavesWarnsAndLandsARocketlessNationRefusesAndAnExpansionTakesOver()
+	{
+		Host host = TestWorld.Open();
+		GameModel game = GameStartTests.Start(host, A.USA, A.Brasil);
+		HumanPlayer human = (HumanPlayer)game.GetPlayers()[0];
+		PlayerView view = Object.FindObjectOfType<PlayerView>();
+		NationModel usa = N("USA"), brasil = N("Brasil");
+		Assert.False(human.RequestRocketLaunch(usa, brasil.Position, brasil));
+
+		human.ExpandTo(N("Canada"), N("Argentina"));
+		view.HandleTap(usa, usa.Position);
+		view.SetCommand(PlayerView.Command.BuildCruise);
+		host.Wait(NationArsenal.BUILD_TIME[0] + 0.2f);
+		Assert.Equal(1, usa.Arsenal.NumWeaponsOfType(Weapon.WeaponType.Cruise));
+
+		view.SetCommand(PlayerView.Command.Attack);
+		view.HandleTap(brasil, brasil.Position);
+		Weapon rocket = AI.RocketMap.Instance.RocketsTargeting(brasil).Single();
+		Assert.Same(usa, rocket.LaunchNation);
+		Assert.Equal(0, usa.Arsenal.NumWeaponsTotal);
+		Assert.True(TestWorld.Logged("Attack warning for Brasil: Cruise from USA flies at Brasil"));
+		host.Wait(1f);
+		Assert.True(rocket.transform.position.magnitude > Scene.GlobeRadius * 1.05f);
+
+		host.Wait(Weapon.FLIGHT_TIME[0]);
+		Assert.Equal(NationModel.MAX_HIT_POINTS - 1, brasil.HitPoints);
+		Assert.DoesNotContain(rocket, AI.RocketMap.Instance.InFlight);
+		Assert.Same(usa.Alliance, N("Argentina").Alliance);
+		Assert.DoesNotContain(N("Argentina"), game.View.GetAlliance(A.Brasil).Nations);
+	}
+
+	/// <summary>The planner's rule, one case each: attack, disarm, arm.</summary>
+	[Theory]
+	[InlineData("holding three", Mode.Attack)]
+	[InlineData("attacked first", Mode.Attack)]
+	[InlineData("quiet", Mode.Arm)]
+	[InlineData("full of old rockets, at peace", Mode.Disarm)]
+	public void ThePlannerTakesTheFirstRuleThatApplies(string situation, Mode expected)
+	{
+		Host host = TestWorld.Open();
+		GameModel game = GameStartTests.Start(host, A.USA, A.Russia);
+		AllianceModel russia = game.View.GetAlliance(A.Russia);
+		Subcommandante planner = russia.GetPlayer().AI;
+		switch (situation)
+		{
+			case "holding three": Give(N("Russia"), Weapon.WeaponType.Cruise, 3); break;
+			case "attacked first": Give(N("Russia"), Weapon.WeaponType.Cruise, 1); planner.ReportFirstStrikeFrom(game.GetPlayerAlliance()); break;
+			case "quiet": Give(N("Russia"), Weapon.WeaponType.Cruise, 1); break;
+			default:
+				Give(N("Russia"), Weapon.WeaponType.Cruise, NationArsenal.ROCKET_CAPACITY);
+				russia.GetTechTree().UpdateResearch(AI.TechTree.Branches.MISSILE);
+				russia.GetTechTree().UpdateResearch(AI.TechTree.Branches.MISSILE);
+				NAP.NAPManager2.Instance.MakePact(russia, game.GetPlayerAlliance());
+				break;
+		}
+		planner.Act();
+		Assert.Equal(expected, planner.GetCommandMode());
+		Assert.Equal(expected == Mode.Attack, AI.RocketMap.Instance.InFlight.Any(w => w != null && w.LaunchNation == N("Russia")));
+	}
+
+	[Fact]
+	public void HitsBurnAndDestroyInterceptorsCatchAndTheLastAllianceStandingEndsTheGame()
+	{
+		Host host = TestWorld.Open();
+		GameModel game = GameStartTests.Start(host, A.USA, A.Russia);
+		NationModel usa = N("USA"), russia = N("Russia"), ukraine = N("Ukraine");
+		Give(usa, Weapon.WeaponType.IRBM, 1);
+		Give(russia, Weapon.WeaponType.Cruise, 1);
+		// Taking apart the one Cruise, when an interceptor takes it: the nation must not stay disarming.
+		Assert.True(russia.RequestDebuild(null, Weapon.WeaponType.Cruise));
+		Assert.True(usa.RequestRocketLaunch(null, russia.Position, russia));
+		russia.RequestInterceptorLaunch(null, AI.RocketMap.Instance.RocketsTargeting(russia).Single());
+		host.Frame();
+		Assert.Equal(NationState.States.idle, russia.CurrentState);
+		host.Wait(Weapon.INTERCEPT_TIME + 0.2f);
+		Assert.Equal(NationModel.MAX_HIT_POINTS, russia.HitPoints);
+		Assert.True(TestWorld.Logged("USA's IRBM is intercepted"));
+
+		russia.Hit(Weapon.WeaponType.Cruise, usa.Alliance);
+		Assert.Equal(NationState.States.burning, russia.CurrentState);
+		Assert.Equal(NationModel.MAX_HIT_POINTS - 1, russia.HitPoints);
+		Assert.False(russia.ExpandTo(null, N("Brasil"), 0f));
+		ukraine.Hit(Weapon.WeaponType.ICBM, usa.Alliance);
+		Assert.True(ukraine.IsDestroyed);
+		Assert.Equal(GameModel.GameStatus.Started, game.Status);
+		russia.Hit(Weapon.WeaponType.IRBM, usa.Alliance);
+		Assert.Equal(GameModel.GameStatus.Stopped, game.Status);
+		Assert.True(TestWorld.Logged("Game over: USA wins"));
+	}
+
+	[Fact]
+	public void AHitCountsForTheLaunchingAllianceThoughItsNationChangedSidesInFlight()
+	{
+		Host host = TestWorld.Open();
+		GameModel game = GameStartTests.Start(host, A.USA, A.Russia, A.China);
+		NationModel canada = N("Canada"), china = N("China");
+		Give(canada, Weapon.WeaponType.Cruise, 1);
+		Assert.True(canada.RequestRocketLaunch(null, china.Position, china));
+		Assert.True(N("Ukraine").ExpandTo(null, canada, 0.99f));
+		host.Wait(Weapon.FLIGHT_TIME[0] + 0.2f);
+		Assert.Same(game.View.GetAlliance(A.Russia), canada.Alliance);
+		Assert.True(TestWorld.Logged("China is hit by Cruise from USA"));
+	}
+
+	[Fact]
+	public void NationRequestsRefuseWhatTheRulesForbid()
+	{
+		Host host = TestWorld.Open();
+		GameStartTests.Start(host, A.USA, A.Russia);
+		NationModel usa = N("USA");
+		Assert.False(usa.ExpandTo(null, N("Canada"), 0f));
+		Assert.False(usa.RequestDebuild(null, Weapon.WeaponType.Cruise));
+		for (int i = 0; i < NationArsenal.ROCKET_CAPACITY; i++)
+			Assert.True(usa.RequestBuild(null, Weapon.WeaponType.Cruise));
+		Assert.False(usa.RequestBuild(null, Weapon.WeaponType.Cruise));
+		Assert.False(usa.RequestResearch(null, AI.TechTree.Branches.MISSILE));
+		Assert.False(N("Brasil").RequestBuild(null, Weapon.WeaponType.Cruise));
+	}
+
+	[Fact]
+	public void ThePlayersSelectionEndsWithATakeoverAndWithAResetGame()
+	{
+		Host host = TestWorld.Open();
+		GameStartTests.Start(host, A.USA, A.Russia);
+		PlayerView view = Object.FindObjectOfType<PlayerView>();
+		NationModel canada = N("Canada");
+		view.HandleTap(canada, canada.Position);
+		Assert.Same(canada, view.SelectedNation);
+		Assert.True(N("Ukraine").ExpandTo(null, canada, 0.99f));
+		host.Wait(0.5f);
+		view.SetCommand(PlayerView.Command.BuildCruise);
+		Assert.Equal(NationState.States.idle, canada.CurrentState);
+
+		view.HandleTap(N("USA"), N("USA").Position);
+		view.SelectFirstStrike();
+		GameStartTests.Start(host, A.USA, A.China);
+		Assert.Null(view.SelectedNation);
+		Assert.Equal(PlayerView.Command.None, view.CurrentCommand);
+	}
+
+	[Fact]
+	public void NapDebugListsEachPactsMembersALineEach()
+	{
+		Host host = TestWorld.Open();
+		GameModel game = GameStartTests.Start(host, A.USA, A.Russia, A.China, A.Iran);
+		List<AllianceModel> a = game.GetAlliancesList();
+		NAP.NAPManager2.Instance.MakePact(a[0], a[1]);
+		NAP.NAPManager2.Instance.MakePact(a[2], a[3]);
+		host.Wait(1.2f);
+		Assert.Equal("usa\nrussia\n\nchina\niran\n\n", Host.Find("NAPDebug").GetComponent<tk2dTextMesh>().text);
+	}
+}

@@ -1,0 +1,209 @@
+using System.Linq;
+using AI;
+using FirstStrike.Player;
+using Models;
+using UnityEngine;
+using Xunit;
+using States = AI.TechTreeSuperWeapon.WeaponStates;
+
+public class SuperWeaponTests
+{
+	const string Slot0 = "Do_NewSuperWeapon_0", Slot1 = "Do_NewSuperWeapon_1";
+
+	static string Status(string button) => GameObject.Find(button).transform.Find("Status").GetComponent<tk2dTextMesh>().text;
+	static string Text(string key) => Localization.LocalizationManager.getLocalizedString(key, "---");
+	static AllianceModel Human => Shell.Instance.Game.GetPlayerAlliance();
+
+	/// <summary>Chooses the weapons on the selection screen, then starts USA against Brasil, in a pact (no rockets at USA).</summary>
+	static Host Start(params string[] weapons)
+	{
+		Host host = TestWorld.Open();
+		host.Execute("send UICamera_iPhone SwitchMenu Select_1d");
+		foreach (string w in weapons)
+			host.Execute("click SW_" + w);
+		host.Execute("start USA Brasil");
+		NAP.NAPManager2.Instance.MakePact(Shell.Instance.Game.GetAlliancesList().ToArray());
+		host.Wait(1f);
+		return host;
+	}
+
+	static NationModel Nation(string name) => GameObject.Find(name).GetComponent<NationView>().GetModel();
+
+	/// <summary>The nation holds no rockets (the planner may have built some there).</summary>
+	static void Disarm(NationModel n)
+	{
+		for (int t = 0; t < 3; t++)
+			while (n.Arsenal.Remove((Weapon.WeaponType)t)) { }
+	}
+
+	static void ResearchTree(TechTree tree, int steps = 28)
+	{
+		for (int i = 0; i < steps; i++)
+			tree.UpdateResearch((TechTree.Branches)(i % 4));
+	}
+
+	[Fact]
+	public void HumanResearchesBuildsAndUsesAWeaponThatComesHome()
+	{
+		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		Assert.Equal(Text("14_locked"), Status(Slot0));
+		ResearchTree(Human.GetTechTree());
+		Assert.Equal(Text("14_SW_unresearched"), Status(Slot0));
+		Assert.Equal(Text("14_SW_unresearched"), Status(Slot1));
+
+		// The step after the full tree starts the research of slot 0, the next that of slot 1.
+		Human.GetTechTree().UpdateResearch(TechTree.Branches.MISSILE);
+		Assert.Equal(Text("14_researching"), Status(Slot0));
+		Assert.Equal(Text("14_SW_unresearched"), Status(Slot1));
+		Assert.True(GameObject.Find(Slot0).GetComponentInChildren<ProgressbarMenu>().front.GetComponent<Renderer>().enabled);
+		host.Wait(AISettings.TIME_TO_RESEARCH_SUPERWEAPON[SuperWeaponTypes.STEALTHBOMBER] + 1f);
+		Assert.Equal(Text("14_SW_ReadyBuild"), Status(Slot0));
+
+		host.Execute("click " + Slot0);
+		Assert.Equal(Text("14_building"), Status(Slot0));
+		host.Wait(AISettings.TIME_TO_BUILD_SUPERWEAPON[SuperWeaponTypes.STEALTHBOMBER] + 1f);
+		Assert.Equal(Text("14_ready"), Status(Slot0));
+
+		host.Execute("click " + Slot0);
+		Disarm(Nation("Argentina"));
+		host.Execute("tap Argentina");
+		Assert.True(TestWorld.Logged("USA uses STEALTHBOMBER on Argentina"));
+		Assert.Equal(States.InUse, Human.GetTechTree().GetSuperWeaponState(SuperWeaponTypes.STEALTHBOMBER));
+		host.Wait(AISettings.REUSABLE_WEAPON_MISSION_TIME + 1f);
+		Assert.True(TestWorld.Logged("STEALTHBOMBER came home"));
+		Assert.Equal(Text("14_ready"), Status(Slot0));
+		Assert.True(GameObject.Find(Slot0).GetComponent<SuperWeaponController>().isButtonEnabled);
+	}
+
+	[Fact]
+	public void ShotDownWeaponGoesBackToBuildAndAbortGivesTheButtonBack()
+	{
+		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		host.Execute("send TrickUIWrapper DoTrick");
+		Assert.Equal(Text("14_ready"), Status(Slot1));
+
+		// abort: a second click before the tap
+		host.Execute("click " + Slot1);
+		Assert.Equal(PlayerView.Command.SuperWeapon, Object.FindObjectOfType<PlayerView>().CurrentCommand);
+		host.Execute("click " + Slot1);
+		Assert.Equal(PlayerView.Command.None, Object.FindObjectOfType<PlayerView>().CurrentCommand);
+		Assert.True(GameObject.Find(Slot1).GetComponent<SuperWeaponController>().isButtonEnabled);
+
+		// a target holding rockets shoots the weapon down
+		NationModel target = Nation("Brasil");
+		target.RequestBuild(null, Weapon.WeaponType.Cruise);
+		host.Wait(NationArsenal.BUILD_TIME[0] + 0.5f);
+		Assert.True(target.Arsenal.NumWeaponsTotal > 0);
+		host.Execute("click " + Slot1);
+		host.Execute("tap Brasil");
+		host.Wait(AISettings.REUSABLE_WEAPON_MISSION_TIME + 1f);
+		Assert.True(TestWorld.Logged("INFILTRATORS was shot down"));
+		Assert.Equal(Text("14_SW_ReadyBuild"), Status(Slot1));
+		Assert.Equal(States.CanBuild, Human.GetTechTree().GetSuperWeaponState(SuperWeaponTypes.INFILTRATORS));
+	}
+
+	[Fact]
+	public void RushFinishesResearchAndBuildEarly()
+	{
+		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		ResearchTree(Human.GetTechTree());
+		SuperWeaponManagerModel manager = Human.SuperWeaponManager;
+		manager.ResearchSuperWeapon(1, SuperWeaponTypes.INFILTRATORS, true);
+		host.Wait(0.5f);
+		Assert.Equal(Text("14_SW_ReadyBuild"), Status(Slot1));
+		host.Execute("click " + Slot1);
+		host.Wait(1f);
+		Assert.Equal(Text("14_building"), Status(Slot1));
+		manager.RushSuperWeaponBuildForSlot(1);
+		host.Wait(0.5f);
+		Assert.Equal(States.CanUse, Human.GetTechTree().GetSuperWeaponState(SuperWeaponTypes.INFILTRATORS));
+		Assert.Equal(Text("14_ready"), Status(Slot1));
+		Assert.Throws<System.Exception>(() => manager.ResearchSuperWeapon(1, SuperWeaponTypes.INFILTRATORS));
+	}
+
+	[Fact]
+	public void TrickResearchesAndBuildsBothAndStaysReady()
+	{
+		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		host.Execute("send TrickUIWrapper DoTrick");
+		Assert.Equal(Text("14_ready"), Status(Slot0));
+		Assert.Equal(Text("14_ready"), Status(Slot1));
+		// the trick's research and build timers do not run on and "use" the weapons
+		host.Wait(AISettings.TIME_TO_RESEARCH_SUPERWEAPON[SuperWeaponTypes.STEALTHBOMBER] + 1f);
+		Assert.Equal(Text("14_ready"), Status(Slot0));
+		Assert.False(GameObject.Find(Slot0).GetComponent<SuperWeaponController>().InProgress);
+		// once more, and for all: no reassigning, and only the alliances of the game
+		host.Execute("send TrickUIWrapper DoTrickForAll");
+		Assert.False(TestWorld.Logged("Exception"));
+		AllianceModel brasil = Shell.Instance.Game.GetAlliancesList().Find(a => a.Name == UsedAlliances.AllianceName.Brasil);
+		Assert.Equal(States.CanUse, brasil.GetTechTree().GetSuperWeaponState(SuperWeaponTypes.STEALTHBOMBER));
+		Assert.Equal(Text("14_ready"), Status(Slot1));
+	}
+
+	[Fact]
+	public void SelectionScreenChoosesTwoAndRefusesALockedOne()
+	{
+		var premium = CydaNix.Util.AppType.ReadTypeFile();
+		CydaNix.Util.AppType.WriteTypeFile(new CydaNix.Util.AppTypeObject { IsPremium = false });
+		try
+		{
+			Host host = TestWorld.Open();
+			host.Execute("send UICamera_iPhone SwitchMenu Select_1d");
+			var screen = Object.FindObjectOfType<FirstStrike.Player.SuperWeapon.SuperWeaponScreen>();
+			Assert.False(screen.highlighters[0].activeSelf);
+			host.Execute("click SW_INFILTRATORS");
+			host.Execute("click SW_STEALTHBOMBER");
+			screen.OnClick(SuperWeaponTypes.SATELLITE);
+			Assert.Equal(new[] { SuperWeaponTypes.INFILTRATORS, SuperWeaponTypes.STEALTHBOMBER }, PlayerSelection.Instance.ChosenWeapons);
+			Assert.True(TestWorld.Logged("SATELLITE is locked"));
+			Assert.True(screen.highlighters[1].activeSelf);
+			Assert.Equal(GameObject.Find("SW_STEALTHBOMBER").transform.Find("Button").position, screen.highlighters[1].transform.position);
+			// a chosen one clicked again is given up
+			host.Execute("click SW_INFILTRATORS");
+			Assert.Equal(SuperWeaponTypes.NONE, PlayerSelection.Instance.ChosenWeapons[0]);
+			Assert.False(screen.highlighters[0].activeSelf);
+		}
+		finally
+		{
+			CydaNix.Util.AppType.WriteTypeFile(premium);
+		}
+	}
+
+	[Fact]
+	public void SatelliteFiringPaintsTheGlobeUnderIt()
+	{
+		Host host = TestWorld.Open();
+		GameObject Go(string name, Transform parent) { var g = new GameObject(name); g.transform.parent = parent; g.transform.localPosition = Vector3.zero; return g; }
+		GameObject sat = Go("Satellite", null);
+		SattelitePath path = sat.AddComponent<SattelitePath>();
+		path.myHinge = Go("Hinge", sat.transform).transform;
+		path.MyABHinge = Go("ABHinge", path.myHinge).transform;
+		path.theSatelite = Go("Body", path.MyABHinge);
+		path.theSatelite.transform.localPosition = new Vector3(0f, 0f, 47f);
+		path.thePod = Go("Pod", path.theSatelite.transform);
+		path.theDetach = Go("Detach", null);
+		path.theDetach.AddComponent<Rocket_fadeintoNothingness>();
+		path.particleCharger = Go("Charger", sat.transform);
+		path.particleFire = Go("Fire", sat.transform);
+		path.particleReady = Go("Ready", sat.transform);
+		path.satAnimator = sat.AddComponent<Animator>();
+		path.targetNation = GameObject.Find("Australia").GetComponent<NationView>();
+		path.shootingAlliance = GameObject.Find("Alliance_USA").GetComponent<AllianceView>();
+		path.shootingAlliance.legacyAllianceEmblem = GameObject.Find("USA");
+		sat.transform.localScale = Vector3.one * 3f; // the orbit (62) outside the globe (100)
+		host.Frame();
+
+		Texture2D tex = (Texture2D)GameObject.Find("Globe").GetComponent<Renderer>().material.mainTexture;
+		int Painted() => Enumerable.Range(0, tex.width * tex.height).Count(i => tex.GetPixel(i % tex.width, i / tex.width) == Color.black);
+		host.Wait(3f);
+		Assert.Equal(0, Painted());
+		path.SwitchAnimationState(3);
+		host.Wait(3f);
+		Assert.True(Painted() > 0);
+		// under the satellite
+		Vector3 p = path.theSatelite.transform.position;
+		Assert.True(Physics.Raycast(p, -p, out RaycastHit hit));
+		Assert.Equal(Color.black, tex.GetPixel(Mathf.RoundToInt(hit.textureCoord.x * tex.width), Mathf.RoundToInt(hit.textureCoord.y * tex.height)));
+		Assert.True(path.particleFire.activeSelf);
+	}
+}
