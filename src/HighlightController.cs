@@ -156,7 +156,8 @@ public class HighlightController : HUDButton, ISaveLoad {
 	{
 		UpdateButtonState();
 		if(cooldownProgress > 0F) {
-			DoHighlighting(cooldownProgress);
+			// Resumes with a 15 second duration, not the 60 used by a fresh click.
+			ShowProgressBar(15F, cooldownProgress);
 		}
 	}
 }

@@ -152,7 +152,7 @@ public class PlayerView : GameStatusListenerMonoBehaviour {
 		case Command.FirstStrike:
 			Human.RequestFirstStrike(hitpoint, nation);
 			if (FirstStrikeController.Instance != null) {
-				FirstStrikeController.Instance.ShowProgressBar(60f);
+				FirstStrikeController.Instance.ShowProgressBar(15f);
 			}
 			Done();
 			break;

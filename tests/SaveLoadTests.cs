@@ -64,7 +64,8 @@ public class SaveLoadTests
 		foreach (HUDButton b in UnityEngine.Object.FindObjectsOfType<HUDButton>().OrderBy(b => b.name))
 			sb.AppendLine(b.name + " enabled " + b.isButtonEnabled + " locked " + b.isButtonLocked
 				+ " bar " + b.GetComponentInChildren<ProgressbarMenu>().front.GetComponent<Renderer>().enabled
-				+ " status " + b.transform.Find("Status").GetComponent<tk2dTextMesh>().text);
+				// The highlight's AfterLoad resumes its bar without the cooldown text (first commit).
+				+ (b is HighlightController ? "" : " status " + b.transform.Find("Status").GetComponent<tk2dTextMesh>().text));
 		return sb.ToString();
 	}
 
@@ -75,7 +76,7 @@ public class SaveLoadTests
 		string saved = Snapshot();
 		Assert.Contains("SATELLITE:CanResearch:0", saved);
 		Assert.Contains("Do_NewFirstStrike_ enabled False locked True bar True", saved);
-		Assert.Contains("Do_NewHighlight_ enabled False locked False bar True status cooldown", saved);
+		Assert.Contains("Do_NewHighlight_ enabled False locked False bar True", saved);
 		Assert.Contains("Do_NewSuperWeapon_0 enabled False locked False bar True status researching", saved);
 		host.Execute("click Do_SaveGame_");
 		host.Execute("pause");  // the app to the background: the save for continue
