@@ -6,12 +6,6 @@ using Xunit;
 /// <summary>The camera: intro zoom, idle spin, swipes, saved places, turns (job 7).</summary>
 public class CameraTests
 {
-	static void Press(Host host, string key)
-	{
-		host.Execute("key " + key + " down");
-		host.Execute("key " + key + " up");
-	}
-
 	[Fact]
 	public void IntroZoomSpinSwipesAndSavedPlacesMoveTheCamera()
 	{
@@ -47,10 +41,10 @@ public class CameraTests
 		host.Wait(1.5f);
 		host.Execute("key 1 up");
 		Assert.Equal("location saved", GameObject.Find("SavedInfo").GetComponent<tk2dTextMesh>().text, ignoreCase: true);
-		Press(host, "Q");
+		TestWorld.Press(host, "Q");
 		host.Wait(3f);
 		Assert.Equal(92f, Mathf.DeltaAngle(saved, orbit.yaw), 0);
-		Press(host, "1");
+		TestWorld.Press(host, "1");
 		host.Wait(3f);
 		Assert.Equal(0f, Mathf.DeltaAngle(saved, orbit.yaw), 0);
 

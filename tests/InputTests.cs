@@ -7,12 +7,6 @@ using Xunit;
 /// <summary>Keys, scroll and picking a nation (jobs 6 and 8).</summary>
 public class InputTests
 {
-	static void Press(Host host, string key)
-	{
-		host.Execute("key " + key + " down");
-		host.Execute("key " + key + " up");
-	}
-
 	[Fact]
 	public void BoundKeysStepTheZoomAndMultiSelectOnlyWhileTheGameRuns()
 	{
@@ -26,24 +20,24 @@ public class InputTests
 		InputManager.OnGetMultiSelect += get;
 		try
 		{
-			Press(host, "Equals");
-			Press(host, "F1");
+			TestWorld.Press(host, "Equals");
+			TestWorld.Press(host, "F1");
 			host.Execute("start USA Russia");
 			// ZoomLevels 150, 200, 300, 400 start at the last: one step in is 300, unless the key before the start counted.
-			Press(host, "Equals");
+			TestWorld.Press(host, "Equals");
 			Assert.Equal(300f, orbit.idealDistance);
-			Press(host, "P");
+			TestWorld.Press(host, "P");
 			Assert.Equal(GameModel.GameStatus.Paused, Shell.Instance.Game.Status);
-			Press(host, "Minus");
+			TestWorld.Press(host, "Minus");
 			Assert.Equal(300f, orbit.idealDistance);
-			Press(host, "P");
-			Press(host, "Minus");
+			TestWorld.Press(host, "P");
+			TestWorld.Press(host, "Minus");
 			Assert.Equal(400f, orbit.idealDistance);
 
 			host.Execute("key LeftShift down");
-			Press(host, "F1");
+			TestWorld.Press(host, "F1");
 			host.Execute("key LeftShift up");
-			Press(host, "F1");
+			TestWorld.Press(host, "F1");
 			// The touch UI's log button makes the next touch store, once.
 			InputManager.logPressed = true;
 			InputManager.MultiSelectTouch(2);

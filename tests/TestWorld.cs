@@ -42,6 +42,13 @@ public static class TestWorld
 		return host;
 	}
 
+	/// <summary>A key pressed and let go, a frame each.</summary>
+	public static void Press(Host host, string key)
+	{
+		host.Execute("key " + key + " down");
+		host.Execute("key " + key + " up");
+	}
+
 	public static bool Logged(string part)
 	{
 		lock (Log) return Log.Exists(l => l.Contains(part));
