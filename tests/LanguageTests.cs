@@ -35,6 +35,11 @@ public class LanguageTests
 		return UnityEngine.Object.FindObjectsOfType<LocalizeThis>().Select(l => l.GetComponent<tk2dTextMesh>().text).ToArray();
 	}
 
+	static string[] Texts()
+	{
+		return UnityEngine.Object.FindObjectsOfType<LocalizeThis>().Select(l => LocalizationManager.getLocalizedString(l.myID, "---")).ToArray();
+	}
+
 	[Fact]
 	public void TheParserSkipsCommentsKeepsTheFirstOfADuplicateAndBreaksLines()
 	{
@@ -61,26 +66,20 @@ public class LanguageTests
 	public void SwitchingTheLanguageRelabelsEveryLabelAndPicksItsFonts()
 	{
 		TestWorld.Open();
-		string english = File.ReadAllText(Strings("en"));
-		WriteStrings("de", english.Replace("= \"", "= \"De "));
-		WriteStrings("ru", english.Replace("= \"", "= \"Ру "));
-		Remove("fr");
 		try
 		{
 			Assert.All(Labels(), t => Assert.NotEqual("---", t));
 			LocalizationManager.SetNewLang(SystemLanguage.German);
-			Assert.All(Labels(), t => Assert.StartsWith("de ", t));
+			Assert.Equal(Texts(), Labels());
+			Assert.Contains("neues spiel", Labels());
 
 			LocalizationManager.SetNewLang(SystemLanguage.Russian);
-			Assert.All(Labels(), t => Assert.StartsWith("РУ ", t));
+			Assert.Equal(Texts(), Labels());
+			Assert.Contains("НОВАЯ ИГРА", Labels());
 			Assert.Equal(3, PlayerPrefs.GetInt(LangKey, -1));
 			FontSwitcher fonts = FontSwitcher.Instance;
 			tk2dTextMesh newGame = Host.Find("NewGame").GetComponent<tk2dTextMesh>();
 			Assert.Same(fonts.ruWhite, newGame.font);
-
-			LocalizationManager.SetNewLang(SystemLanguage.French);
-			Assert.True(TestWorld.Logged("Localization missing"));
-			Assert.All(Labels(), t => Assert.Equal("---", t));
 
 			LocalizationManager.SetNewLang(SystemLanguage.ChineseTraditional);
 			Assert.Same(fonts.cnTraditionalWhite, newGame.font);
@@ -89,7 +88,32 @@ public class LanguageTests
 		}
 		finally
 		{
-			Remove("de", "ru");
+			LocalizationManager.SetNewLang(SystemLanguage.English);
+		}
+	}
+
+	/// <summary>The shipped texts of every language the game selects, as the New game label shows them.</summary>
+	[Fact]
+	public void EveryLanguageTheGameSelectsShowsItsTexts()
+	{
+		TestWorld.Open();
+		var newGame = new (SystemLanguage, string)[] {
+			(SystemLanguage.English, "new game"), (SystemLanguage.German, "neues spiel"), (SystemLanguage.Spanish, "nueva partida"),
+			(SystemLanguage.Italian, "nuova partita"), (SystemLanguage.Swedish, "nytt spel"), (SystemLanguage.Thai, "เกมใหม่"),
+			(SystemLanguage.Portuguese, "novo jogo"), (SystemLanguage.Korean, "새 게임"), (SystemLanguage.Japanese, "ニューゲーム"),
+			(SystemLanguage.Ukrainian, "НОВА ГРА"), (SystemLanguage.Russian, "НОВАЯ ИГРА"), (SystemLanguage.French, "NOUVELLE PARTIE"),
+			(SystemLanguage.Turkish, "YENİ OYUN"), (SystemLanguage.Polish, "NOWA GRA"), (SystemLanguage.ChineseSimplified, "新游戏"),
+			(SystemLanguage.ChineseTraditional, "新遊戲"), (SystemLanguage.Chinese, "新游戏") };
+		try
+		{
+			foreach (var (language, text) in newGame)
+			{
+				LocalizationManager.SetNewLang(language);
+				Assert.Equal(text, Host.Find("NewGame").GetComponent<tk2dTextMesh>().text);
+			}
+		}
+		finally
+		{
 			LocalizationManager.SetNewLang(SystemLanguage.English);
 		}
 	}
