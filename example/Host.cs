@@ -18,6 +18,7 @@ public class Host
 	public const float FrameTime = 1f / 30f;
 
 	readonly TextWriter output;
+	string level;
 	public bool Quit { get { return Application.quitRequested; } }
 
 	public Host(TextWriter output)
@@ -25,16 +26,23 @@ public class Host
 		this.output = output;
 	}
 
-	/// <summary>One frame of Unity.</summary>
+	/// <summary>One frame of Unity; a level Application.LoadLevel asked for loads after it: the scene goes, the game's scene comes.</summary>
 	public void Frame()
 	{
 		EngineLoop.Step(FrameTime);
+		if (Application.loadedLevelName != level)
+		{
+			level = Application.loadedLevelName;
+			foreach (GameObject root in Scene.Roots)
+				UnityEngine.Object.DestroyImmediate(root);
+			Scene.Build();
+		}
 	}
 
-	/// <summary>Frames for that many seconds of the clock (the game's time runs at Time.timeScale of it).</summary>
+	/// <summary>Frames for that many seconds of the clock (the game's time runs at Time.timeScale of it), none after a quit.</summary>
 	public void Wait(float seconds)
 	{
-		for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0; i--)
+		for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0 && !Quit; i--)
 			Frame();
 	}
 
@@ -95,6 +103,11 @@ public class Host
 				TouchScreenKeyboard.HostType(line.Substring(line.IndexOf(' ') + 1));
 				Frame();
 				break;
+			case "press":
+				if (!GUI.HostPress(line.Substring(line.IndexOf(' ') + 1)))
+					output.WriteLine("no such button on the screen");
+				Frame();
+				break;
 			case "done":
 				TouchScreenKeyboard.HostDone();
 				Frame();
@@ -132,7 +145,7 @@ public class Host
 				Application.Quit();
 				break;
 			default:
-				output.WriteLine("unknown command: " + command + " (wait, key, scroll, tap, swipe, click, type, done, send, start, bind, pause, focus, net, subscribers, screen, quit)");
+				output.WriteLine("unknown command: " + command + " (wait, key, scroll, tap, swipe, click, press, type, done, send, start, bind, pause, focus, net, subscribers, screen, quit)");
 				break;
 		}
 	}
@@ -244,13 +257,15 @@ public class Host
 		output.WriteLine(pa.Name + " bound to " + key);
 	}
 
-	/// <summary>The text of every active text mesh (and UI text), with the object's name.</summary>
+	/// <summary>The text of every active text mesh (and UI text), with the object's name, and what the last OnGUI pass drew.</summary>
 	public void Screen()
 	{
 		foreach (tk2dTextMesh mesh in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
 			Show(mesh, mesh.text);
 		foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 			Show(text, text.text);
+		foreach (string text in GUI.Drawn)
+			output.WriteLine("OnGUI: " + text);
 	}
 
 	void Show(Component c, string text)

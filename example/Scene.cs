@@ -47,6 +47,15 @@ public static class Scene
 			Screen.SetSize(1334, 750, 326f);
 	}
 
+	/// <summary>The loader scene of the Android build: FetchOBB, which loads the game's scene (Build) once the expansion file is there.</summary>
+	public static void BuildLoader()
+	{
+		Roots.Clear();
+		GameObject loader = Root("Loader");
+		loader.AddComponent<Loader.FetchOBB>();
+		loader.SetActive(true);
+	}
+
 	/// <summary>Registers the prefabs, builds every root inactive, then activates them in order.</summary>
 	public static void Build()
 	{
@@ -407,7 +416,6 @@ public static class Scene
 		GameObject go = Root("Services");
 		Child(go, "IAP").AddComponent<Evdarel.Billing.IAPBillingManager>().IAPEnabled = true;
 		Child(go, "LicenseCheck").AddComponent<GoogleLicensing.v2LicenseCheck>();
-		Child(go, "FetchOBB").AddComponent<Loader.FetchOBB>();
 		Child(go, "Steam").AddComponent<SteamStatsAndAchievements>();
 		go.transform.Find("Steam").gameObject.AddComponent<SteamScript>();
 		GameObject cell = new GameObject("GridCell");

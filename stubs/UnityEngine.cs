@@ -1460,8 +1460,9 @@ namespace UnityEngine
 			RunInvokes();
 			Coroutines.Run(Coroutines.Phase.Update);
 			ForEach("LateUpdate");
+			GUI.Drawn.Clear();
 			ForEach("OnGUI");
-			GUI.HostPressed = null;
+			GUI.pressed = null;
 			Coroutines.Run(Coroutines.Phase.EndOfFrame);
 			Scene.FlushDestroy();
 			Input.EndFrame();
@@ -2621,7 +2622,7 @@ namespace UnityEngine
 	}
 	#endregion
 
-	#region Immediate-mode GUI (draws nothing; buttons are never pressed)
+	#region Immediate-mode GUI (draws nothing: keeps the texts of a pass; the host presses a button by its label)
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { T o = (T)Activator.CreateInstance(typeof(T), true); Messages.Find(typeof(T), "Awake", 0)?.Invoke(o, null); return o; }
@@ -2658,13 +2659,16 @@ namespace UnityEngine
 		public static Color color = Color.white;
 		public static bool enabled = true;
 		public static int depth;
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		/// <summary>Host: the texts of the labels and buttons drawn in the last OnGUI pass.</summary>
+		public static readonly List<string> Drawn = new List<string>();
+		internal static string pressed;
+		/// <summary>Host: the button of that label, if the last pass drew it, is pressed in the next pass.</summary>
+		public static bool HostPress(string label) { pressed = Drawn.Contains(label) ? label : null; return pressed != null; }
+		public static void Label(Rect position, string text) { Drawn.Add(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Drawn.Add(text); }
 		public static void Label(Rect position, GUIContent content) { }
 		public static void Box(Rect position, string text) { }
-		/// <summary>Host: the label of the button pressed in the next OnGUI pass (cleared after it).</summary>
-		public static string HostPressed;
-		public static bool Button(Rect position, string text) { return HostPressed != null && HostPressed == text; }
+		public static bool Button(Rect position, string text) { Drawn.Add(text); return text == pressed; }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 	}

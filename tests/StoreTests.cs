@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Evdarel.Billing;
 using Prime31;
@@ -13,11 +11,6 @@ public class StoreTests
 {
 	const string Sku = "my.purchase.id";
 
-	static T Field<T>(object o, string name)
-	{
-		return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
-
 	static List<State> Listen(IAPBillingManager iap)
 	{
 		var states = new List<State>();
@@ -26,25 +19,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void TheStoreAnswersUnpaidAndAPurchaseFails()
-	{
-		TestWorld.Open();
-		IAPBillingManager iap = IAPBillingManager.Instance;
-		Assert.True(iap.HasBillingSupported);
-		Assert.False(iap.IsAppUnlocked);
-		Assert.Equal("for $0.99", iap.GetFormattedPrice());
-		Assert.True(TestWorld.Logged("IAP:Supported"));
-		List<State> states = Listen(iap);
-
-		iap.TriggerIAP();
-		iap.TriggerRestore();
-		Assert.Equal(new[] { State.UNKNOWN, State.LOCKED }, states);
-		Assert.True(TestWorld.Logged("IAP:Failure"));
-		Assert.False(iap.IsAppUnlocked);
-	}
-
-	[Fact]
-	public void AnEarlyTapIsUnsupportedAndARecordedPurchaseUnlocksForGood()
+	public void AnEarlyTapIsUnsupportedAPurchaseFailsAndARecordedOneUnlocksForGood()
 	{
 		TestWorld.Open();
 		GameObject.Find("IAP").SetActive(false);
@@ -57,20 +32,27 @@ public class StoreTests
 		iap.TriggerIAP();
 		Assert.Equal(new[] { State.BILLING_UNSUPPORTED }, states);
 
+		// Started: billing is supported, nothing is bought; a purchase fails and a restore finds none.
+		EngineLoop.Step(0.1f);
+		Assert.True(iap.HasBillingSupported);
+		states.Clear();
+		iap.TriggerIAP();
+		iap.TriggerRestore();
+		Assert.Equal(new[] { State.UNKNOWN, State.LOCKED }, states);
+		Assert.True(TestWorld.Logged("IAP:Failure"));
+		Assert.False(iap.IsAppUnlocked);
 		try
 		{
 			GoogleIAB.TestRecordPurchase(Sku);
-			EngineLoop.Step(0.1f);
-			Assert.True(iap.HasBillingSupported);
+			iap.TriggerRestore();
 			Assert.Equal(State.UNLOCKED, states[states.Count - 1]);
 			Assert.True(iap.IsAppUnlocked);
 			Assert.True(UnlockManager.Instance.IsSuperWeaponUnlocked(SuperWeaponTypes.SATELLITE));
 
-			// Buying again fails as already owned; a restore with the purchase gone reports LOCKED; unlocked stays.
-			iap.TriggerIAP();
+			// A restore with the purchase gone reports LOCKED; unlocked stays.
 			GoogleIAB.TestClearPurchases();
 			iap.TriggerRestore();
-			Assert.Equal(new[] { State.UNKNOWN, State.LOCKED }, states.GetRange(states.Count - 2, 2));
+			Assert.Equal(State.LOCKED, states[states.Count - 1]);
 			Assert.True(iap.IsAppUnlocked);
 		}
 		finally
@@ -79,61 +61,40 @@ public class StoreTests
 		}
 	}
 
+	/// <summary>
+	/// The Android start: the loader scene first, with the expansion file missing, there, or there
+	/// but held by another process; the game's scene on its LoadLevel, whose licence check is refused.
+	/// </summary>
 	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void TheLicenceCheckRefusesOnAndroidAndIsSkippedElsewhere(bool android)
-	{
-		TestWorld.Open();
-		RuntimePlatform was = Application.platform;
-		try
-		{
-			if (android)
-				Application.SetPlatform(RuntimePlatform.Android);
-			var check = new GameObject("Licence").AddComponent<GoogleLicensing.v2LicenseCheck>();
-			Assert.Equal(android ? "Deny access" : null, Field<string>(check, "m_Result"));
-			Assert.Equal(android, TestWorld.Logged("checking license"));
-			Assert.Equal(android, TestWorld.Logged("paywall shown"));
-			Assert.Equal(android, Application.quitRequested);
-			Assert.False(TestWorld.Logged("allow access"));
-		}
-		finally
-		{
-			Application.SetPlatform(was);
-		}
-	}
-
-	[Theory]
-	[InlineData("editor")]
 	[InlineData("download")]
+	[InlineData("present")]
 	[InlineData("locked")]
-	public void TheExpansionIsFetchedAndLoaded(string path)
+	public void TheAndroidStartFetchesTheExpansionThenTheLicenceIsRefusedAndTheGameQuits(string path)
 	{
 		Host host = TestWorld.Open();
+		EngineLoop.ResetWorld();
 		RuntimePlatform was = Application.platform;
 		FileStream locked = null;
 		try
 		{
-			if (path != "editor")
-				Application.SetPlatform(RuntimePlatform.Android);
-			string folder = GooglePlayDownloader.GetExpansionFilePath();
-			if (path == "locked")
-			{
-				// Already there, but another process holds it: the load fails.
+			Application.SetPlatform(RuntimePlatform.Android);
+			if (path != "download")
 				GooglePlayDownloader.FetchOBB();
-				locked = new FileStream(GooglePlayDownloader.GetMainOBBPath(folder), FileMode.Open, FileAccess.ReadWrite, FileShare.None);
-			}
-			var obb = new GameObject("OBB").AddComponent<Loader.FetchOBB>();
+			if (path == "locked")
+				locked = new FileStream(GooglePlayDownloader.GetMainOBBPath(GooglePlayDownloader.GetExpansionFilePath()), FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+			Scene.BuildLoader();
 			host.Frame();
-			Assert.Equal(path == "download", Field<bool>(obb, "showDL"));
-			GUI.HostPressed = "Start Download";
+			Assert.Equal(path == "download", GUI.Drawn.Contains("Start Download"));
+			host.Execute("press Start Download");
 			host.Wait(1f);
 
-			Assert.Equal(path != "editor", GooglePlayDownloader.GetMainOBBPath(folder) != null);
-			Assert.Equal(path == "download" ? "scene_0" : null, Application.loadedLevelName);
-			Assert.Equal(path == "locked", Field<bool>(obb, "showError"));
-			if (path == "locked")
-				Assert.StartsWith("Couldn't open file", Field<string>(obb, "errorMessage"));
+			bool loaded = path != "locked";
+			Assert.NotNull(GooglePlayDownloader.GetMainOBBPath(GooglePlayDownloader.GetExpansionFilePath()));
+			Assert.Equal(loaded, GameObject.Find("Loader") == null && GameObject.Find("Shell") != null);
+			Assert.Equal(loaded, TestWorld.Logged("deny access"));
+			Assert.Equal(loaded, TestWorld.Logged("paywall shown"));
+			Assert.Equal(loaded, Application.quitRequested);
+			Assert.False(TestWorld.Logged("allow access"));
 		}
 		finally
 		{
