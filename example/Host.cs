@@ -138,6 +138,10 @@ public class Host
 				foreach (MailChimpServer.Member m in Program.MailChimp.Members(Settings.MAILCHIMP_LIST_ID))
 					output.WriteLine(m.EmailAddress + " " + m.FirstName + " " + m.LastName + " " + m.Status);
 				break;
+			case "steam":
+				foreach (string held in Steamworks.SteamUserStats.Held())
+					output.WriteLine(held);
+				break;
 			case "screen":
 				Screen();
 				break;
@@ -145,7 +149,7 @@ public class Host
 				Application.Quit();
 				break;
 			default:
-				output.WriteLine("unknown command: " + command + " (wait, key, scroll, tap, swipe, click, press, type, done, send, start, bind, pause, focus, net, subscribers, screen, quit)");
+				output.WriteLine("unknown command: " + command + " (wait, key, scroll, tap, swipe, click, press, type, done, send, start, bind, pause, focus, net, subscribers, steam, screen, quit)");
 				break;
 		}
 	}

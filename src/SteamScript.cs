@@ -21,6 +21,12 @@ public class SteamScript : MonoBehaviour {
 		m_GameOverlayActivated = Callback<GameOverlayActivated_t>.Create(OnGameOverlayActivated);
 	}
 
+	/// <summary>Hands Steam's answers to the callbacks each frame.</summary>
+	private void Update() {
+		if (UseSteamAPI)
+			SteamAPI.RunCallbacks();
+	}
+
 	private void OnGameOverlayActivated(GameOverlayActivated_t pCallback) {
 	}
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
 using Steamworks;
+using Models;
+using A = Models.UsedAlliances.AllianceName;
 
-public class SteamStatsAndAchievements : MonoBehaviour {
+public class SteamStatsAndAchievements : MonoBehaviour, GameStatusListener {
 
 	/// <summary>
 	/// Values are implicit and sequential from 0; inserting or reordering members shifts every
@@ -170,7 +172,101 @@ public class SteamStatsAndAchievements : MonoBehaviour {
 		m_UserStatsReceived = Callback<UserStatsReceived_t>.Create(OnUserStatsReceived);
 		m_UserStatsStored = Callback<UserStatsStored_t>.Create(OnUserStatsStored);
 		m_UserAchievementStored = Callback<UserAchievementStored_t>.Create(OnAchievementStored);
+		GameModel.AddGameStatusListener(this);
 	}
+
+	#region Counted from play
+	/// <summary>A play for the human alliance; its tech tree and the game's rockets are followed.</summary>
+	public void HandleGameStateStarted() {
+		AllianceModel human = Shell.Instance.Game.GetPlayerAlliance();
+		Count(human.Name, false);
+		m_play_total++;
+		human.GetTechTree().SuperWeaponUpdateEvent += OnSuperWeaponUpdate;
+		Shell.Instance.Game.RocketLaunched -= OnRocketLaunched;
+		Shell.Instance.Game.RocketLaunched += OnRocketLaunched;
+	}
+
+	/// <summary>The game is over: won if the human alliance still stands; then the achievements and the stats are stored.</summary>
+	public void HandleGameStateStopped() {
+		AllianceModel human = Shell.Instance.Game.GetPlayerAlliance();
+		if (human.IsAlive) {
+			Count(human.Name, true);
+			m_win_total++;
+		}
+		CheckAllAchievements();
+		StoreStats();
+	}
+
+	void OnRocketLaunched(Weapon weapon) {
+		if (weapon.LaunchNation.Alliance != null && weapon.LaunchNation.Alliance.IsHuman)
+			m_total_rockets_fired++;
+	}
+
+	/// <summary>Researchable is unlocked (locked while Idle); out on its mission is fired.</summary>
+	void OnSuperWeaponUpdate(object sender, AI.SuperWeaponUpdateArgs e) {
+		if (e.WeaponState == AI.TechTreeSuperWeapon.WeaponStates.CanResearch)
+			m_unlocked_sw++;
+		else if (e.WeaponState == AI.TechTreeSuperWeapon.WeaponStates.InUse)
+			m_total_superweapons_fired++;
+	}
+
+	void Count(A alliance, bool won) {
+		switch (alliance) {
+		case A.USA: if (won) m_win_usa++; else m_played_usa++; break;
+		case A.Russia: if (won) m_win_russia++; else m_played_russia++; break;
+		case A.WesternEurope: if (won) m_win_europe++; else m_played_europe++; break;
+		case A.China: if (won) m_win_china++; else m_played_china++; break;
+		case A.Brasil: if (won) m_win_brazil++; else m_played_brazil++; break;
+		case A.SouthAfrica: if (won) m_win_south_africa++; else m_played_south_africa++; break;
+		case A.Israel: if (won) m_win_israel++; else m_played_israel++; break;
+		case A.Iran: if (won) m_win_iran++; else m_played_iran++; break;
+		case A.IndiaPakistan: if (won) m_win_india++; else m_played_india++; break;
+		case A.NorthKorea: if (won) m_win_north_korea++; else m_played_north_korea++; break;
+		case A.Australia: if (won) m_win_australia++; else m_played_australia++; break;
+		case A.Kazakhstan: if (won) m_win_kasachstan++; else m_played_kasachstan++; break;
+		}
+	}
+
+	/// <summary>Whether the counters reach what the achievement's name states; false for those they can't tell.</summary>
+	bool Reached(Achievement ach) {
+		switch (ach) {
+		case Achievement.FS_00_WIN_TWICE_USA: return m_win_usa >= 2;
+		case Achievement.FS_02_WIN_TWICE_EUROPE: return m_win_europe >= 2;
+		case Achievement.FS_04_WIN_TWICE_NK: return m_win_north_korea >= 2;
+		case Achievement.FS_06_WIN_TWICE_RUSSIA: return m_win_russia >= 2;
+		case Achievement.FS_07_WIN_TWICE_INDIA: return m_win_india >= 2;
+		case Achievement.FS_08_UNLOCK_ALL_SW: return m_unlocked_sw >= System.Enum.GetValues(typeof(SuperWeaponTypes)).Length - 1;
+		case Achievement.FS_09_WIN_AS_ALL: return m_win_usa > 0 && m_win_russia > 0 && m_win_europe > 0 && m_win_china > 0 && m_win_brazil > 0 && m_win_south_africa > 0
+			&& m_win_israel > 0 && m_win_iran > 0 && m_win_india > 0 && m_win_north_korea > 0 && m_win_australia > 0 && m_win_kasachstan > 0;
+		case Achievement.FS_14_PLAYED_MORE_THAN_10: return m_play_total > 10;
+		case Achievement.FS_15_PLAYED_MORE_THAN_20: return m_play_total > 20;
+		case Achievement.FS_16_PLAYED_MORE_THAN_50: return m_play_total > 50;
+		case Achievement.FS_18_PLAY_AS_USA: return m_played_usa > 0;
+		case Achievement.FS_19_WIN_AS_USA: return m_win_usa > 0;
+		case Achievement.FS_20_PLAY_AS_EUROPE: return m_played_europe > 0;
+		case Achievement.FS_21_WIN_AS_EUROPE: return m_win_europe > 0;
+		case Achievement.FS_22_PLAY_AS_NK: return m_played_north_korea > 0;
+		case Achievement.FS_23_WIN_AS_NK: return m_win_north_korea > 0;
+		case Achievement.FS_24_PLAY_AS_RUSSIA: return m_played_russia > 0;
+		case Achievement.FS_25_WIN_AS_RUSSIA: return m_win_russia > 0;
+		case Achievement.FS_26_PLAY_AS_INDIA: return m_played_india > 0;
+		case Achievement.FS_27_WIN_AS_INDIA: return m_win_india > 0;
+		case Achievement.FS_28_PLAY_AS_ISRAEL: return m_played_israel > 0;
+		case Achievement.FS_29_WIN_AS_ISRAEL: return m_win_israel > 0;
+		case Achievement.FS_30_PLAY_AS_CHINA: return m_played_china > 0;
+		case Achievement.FS_31_WIN_AS_CHINA: return m_win_china > 0;
+		case Achievement.FS_32_PLAY_AS_IRAN: return m_played_iran > 0;
+		case Achievement.FS_33_WIN_AS_IRAN: return m_win_iran > 0;
+		case Achievement.FS_34_PLAY_AS_BRAZIL: return m_played_brazil > 0;
+		case Achievement.FS_35_WIN_AS_BRAZIL: return m_win_brazil > 0;
+		case Achievement.FS_36_PLAY_AS_SA: return m_played_south_africa > 0;
+		case Achievement.FS_37_WIN_AS_SA: return m_win_south_africa > 0;
+		case Achievement.FS_38_PLAY_AS_AUSTRALIA: return m_played_australia > 0;
+		case Achievement.FS_39_WIN_AS_AUSTRALIA: return m_win_australia > 0;
+		default: return false;
+		}
+	}
+	#endregion
 	
 	void OnDisable()
 	{
@@ -179,10 +275,14 @@ public class SteamStatsAndAchievements : MonoBehaviour {
 
 	public void CheckForUnlockAchievement (Achievement ach)
 	{
+		if (!m_Achievements[(int)ach].m_bAchieved && Reached(ach))
+			UnlockAchievement(m_Achievements[(int)ach]);
 	}
 
 	public void CheckAllAchievements ()
 	{
+		foreach (Achievement ach in System.Enum.GetValues(typeof(Achievement)))
+			CheckForUnlockAchievement(ach);
 	}
 
 	// Total Stats

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace Steamworks
 {
@@ -242,6 +243,13 @@ namespace Steamworks
 			lock (sync)
 				pbAchieved = achieved.Contains(pchName);
 			return true;
+		}
+
+		/// <summary>Host: the stats held that are not 0, then the achievements, as two lines.</summary>
+		public static string[] Held()
+		{
+			lock (sync)
+				return new[] { "stats: " + string.Join(", ", intStats.Where(s => s.Value != 0).Select(s => s.Key + " " + s.Value)), "achievements: " + string.Join(", ", achieved) };
 		}
 
 		/// <summary>Clears the stats, and the achievements too when asked (tests start clean with it).</summary>

@@ -1,9 +1,8 @@
 using System;
-using System.Reflection;
+using Models;
 using UnityEngine;
 using Steamworks;
 using Xunit;
-using Ach = SteamStatsAndAchievements.Achievement;
 
 /// <summary>Steam: the beta overlay's grid, stats and achievements (job 18).</summary>
 public class SteamTests : IDisposable
@@ -15,12 +14,11 @@ public class SteamTests : IDisposable
 	public void Dispose() { Environment.SetEnvironmentVariable("SteamAppId", null); }
 
 	/// <summary>A fresh scene, Steam's queue drained and its stats cleared.</summary>
-	static SteamStatsAndAchievements Open()
+	static Host Open()
 	{
 		SteamAPI.RunCallbacks();
 		SteamUserStats.ResetAllStats(true);
-		TestWorld.Open();
-		return SteamStatsAndAchievements.Instance;
+		return TestWorld.Open();
 	}
 
 	[Fact]
@@ -42,32 +40,31 @@ public class SteamTests : IDisposable
 	}
 
 	[Fact]
-	public void StoreStatsSendsOnlyAfterAnUnlock()
+	public void AGameWonAsTheUsaIsCountedAndStoredAtItsEnd()
 	{
-		SteamStatsAndAchievements steam = Open();
-		steam.m_win_usa = 3;
-		steam.StoreStats();
-		SteamAPI.RunCallbacks();
-		Assert.False(SteamUserStats.GetStat("WIN_USA", out int _));
-		Assert.False(TestWorld.Logged("StoreStats"));
+		Host host = Open();
+		host.Execute("start USA Russia");
+		NationModel usa = Nation("USA");
+		usa.Arsenal.QueueBuild(Weapon.WeaponType.Cruise);
+		usa.Arsenal.Tick(100f);
+		Assert.True(usa.RequestRocketLaunch(null, Nation("Russia").Position, Nation("Russia")));
+		host.Frame();
+		Assert.False(SteamUserStats.GetStat("PLAYS_USA", out int _));
 
-		SteamStatsAndAchievements.Achievement_t won = steam.AchievementsData[(int)Ach.FS_19_WIN_AS_USA];
-		typeof(SteamStatsAndAchievements).GetMethod("UnlockAchievement", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(steam, new object[] { won });
-		Assert.True(won.m_bAchieved);
-		Assert.True(SteamUserStats.GetAchievement("FS_19_WIN_AS_USA", out bool achieved) && achieved);
-		steam.StoreStats();
-		SteamAPI.RunCallbacks();
-		Assert.True(SteamUserStats.GetStat("WIN_USA", out int wins));
-		Assert.Equal(3, wins);
+		foreach (string name in new[] { "Russia", "Ukraine" })
+			while (!Nation(name).IsDestroyed)
+				Nation(name).Hit(Weapon.WeaponType.ICBM, usa.Alliance);
+		host.Frame();
+		foreach (string stat in new[] { "PLAYS_USA", "WIN_USA", "TOTAL_PLAYS", "TOTAL_WINS", "TOTAL ROCKETS_FIRED" })
+			Assert.True(SteamUserStats.GetStat(stat, out int n) && n == 1, stat);
+		Assert.True(SteamUserStats.GetAchievement("FS_18_PLAY_AS_USA", out bool played) && played);
+		Assert.True(SteamUserStats.GetAchievement("FS_19_WIN_AS_USA", out bool won) && won);
+		Assert.True(SteamUserStats.GetAchievement("FS_00_WIN_TWICE_USA", out bool twice) && !twice);
 		Assert.True(TestWorld.Logged("StoreStats - success"));
 		Assert.True(TestWorld.Logged("Achievement 'FS_19_WIN_AS_USA' unlocked!"));
-
-		// Stored: nothing more to send until the next unlock.
-		steam.m_win_usa = 4;
-		steam.StoreStats();
-		SteamUserStats.GetStat("WIN_USA", out wins);
-		Assert.Equal(3, wins);
 	}
+
+	static NationModel Nation(string name) { return GameObject.Find(name).GetComponent<NationView>().GetModel(); }
 
 	[Theory]
 	[InlineData(true, EResult.k_EResultOK, 0u, "StoreStats - success", "Achievement 'A' unlocked!")]
