@@ -74,6 +74,7 @@ public static class Scene
 		GameObject mainCamera = BuildMainCamera(earth);
 		foreach (GameObject ui in new[] { uiPad, uiPhone })
 			ui.GetComponent<Menuswitcher>().nationRotations = mainCamera.GetComponent<NationRotations>();
+		BuildEffects(earth, mainCamera.GetComponent<Camera>(), shell.GetComponent<Shell>().sm);
 		BuildHud(out GameObject hudCamera);
 		GameObject input = Root("InputManager");
 		input.AddComponent<InputManager>();
@@ -254,6 +255,14 @@ public static class Scene
 		switcher.vectorparents = parents;
 		Label(parents[0], "NewGame", "MENU_NewGame");
 		Label(parents[0], "Newsletter", "MENU_Newsletter");
+		// Quitting is for desktops, sharing (SocialMedia) for phones and pads.
+		GameObject quit = Text(Child(parents[0], "Quit"), "quit").gameObject;
+		quit.AddComponent<PCMacOnly>();
+		MobileBrancher brancher = parents[0].AddComponent<MobileBrancher>();
+		brancher.desktopOnly = new[] { quit };
+		brancher.mobileOnly = new[] { Text(Child(parents[0], "Share"), "share").gameObject };
+		Text(Child(parents[4], "Credits"), "credits").gameObject.AddComponent<CreditsRotate>();
+		cam.AddComponent<ToolKit2DInitalizer>();
 
 		GameObject options = parents[2];
 		Bar<MusicVolumeBar>(options, "MusicVolumeBar");
@@ -289,7 +298,10 @@ public static class Scene
 		versionNumber.textField = Text(version, string.Empty);
 		versionNumber.GUICam = camera;
 		versionNumber.defaultText = "v%version% (%buildnr%.%patchnr%)";
-		version.AddComponent<VersionOffset>();
+		// The label's two places in its corner: higher in the free edition, where the premium link shows.
+		VersionOffset offset = version.AddComponent<VersionOffset>();
+		offset.PremiumOffset = new Vector3(-0.1f, 0.1f, 0f);
+		offset.FreeOffset = new Vector3(-0.1f, 0.3f, 0f);
 		Text(Child(parents[0], "PremiumLink"), "premium").gameObject.AddComponent<PremiumLinkController>();
 		return cam;
 	}
@@ -349,6 +361,68 @@ public static class Scene
 		overlay.responseMessage = Text(Child(response, "ResponseMessage"), string.Empty);
 		overlay.buttonCloseInResponse = Button(response, "Do_MCClose_", "MENU_Back");
 		response.SetActive(false);
+	}
+	#endregion
+
+	#region effects
+	/// <summary>
+	/// The globe's turning parts, the nations' bars facing the camera, and the prefabs the game
+	/// spawns: each nation's rocket (with the stage it drops at the launch and its explosion where it
+	/// lands) and the expander an expansion shows; their sounds are the sound machine's effects.
+	/// </summary>
+	static void BuildEffects(GameObject earth, Camera camera, SoundMachine sm)
+	{
+		Child(earth, "Clouds").AddComponent<EulerAnglesRotate>();
+		GameObject satellite = Child(Child(earth, "SatelliteOrbit"), "Satellite");
+		satellite.transform.parent.gameObject.AddComponent<orbit>();
+		satellite.transform.localPosition = new Vector3(0f, 0f, -130f);
+		satellite.AddComponent<lookatacore>().updating = true;
+
+		GameObject stage = Prefab("Stage");
+		Rocket_fadeintoNothingness fade = stage.AddComponent<Rocket_fadeintoNothingness>();
+		fade.fadetime = 2f;
+		fade.newMaterial = new Material(Shader.Find("Standard"));
+		fade.exhausts = new ParticleSystem[0];
+		fade.detachsound = stage.AddComponent<AudioSource>();
+		GameObject explosion = Prefab("Explosion");
+		sclaeanddestroy blast = explosion.AddComponent<sclaeanddestroy>();
+		blast.startscale = 1f;
+		blast.endscale = 10f;
+		blast.time = 1f;
+		GameObject ring = Child(explosion, "Shockwave");
+		ring.AddComponent<MeshRenderer>();
+		torrusdestroy torus = ring.AddComponent<torrusdestroy>();
+		torus.endscale = 2f;
+		torus.time = 0.8f;
+		sm.SfxTracks = new[] { fade.detachsound, explosion.AddComponent<AudioSource>() };
+		GameObject rocket = Prefab("Rocket");
+		Weapon weapon = rocket.AddComponent<Weapon>();
+		weapon.stagePrefab = stage;
+		weapon.explosionPrefab = explosion;
+		// The arrow's x, which BurnSetUp moves it along, points at the target.
+		GameObject expander = Prefab("Expander");
+		expander.AddComponent<BurnSetUp>().arrow = Child(expander, "Arrow").transform;
+		expander.transform.GetChild(0).localRotation = Quaternion.Euler(0f, -90f, 0f);
+		foreach (GameObject go in new[] { stage, explosion, rocket, expander })
+		{
+			Resources.RegisterPrefab(go.name, go);
+			Prefabs.Add(go);
+		}
+		foreach (NationView nation in earth.GetComponentsInChildren<NationView>(true))
+		{
+			nation.gameObject.AddComponent<RocketBase>().rocketPrefab = rocket;
+			nation.expanderPrefab = expander;
+			nation.progressbar.gameObject.AddComponent<CameraFacingBillboard>().m_Camera = camera;
+		}
+	}
+
+	/// <summary>A prefab template with a renderer, inactive until it is registered.</summary>
+	static GameObject Prefab(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent<MeshRenderer>();
+		return go;
 	}
 	#endregion
 

@@ -23,8 +23,12 @@ public class NationView : MonoBehaviour {
 	/// </summary>
 	public Progressbar progressbar;
 
+	/// <summary>
+	/// What an expansion shows: a BurnSetUp that points at the target.
+	/// </summary>
+	public GameObject expanderPrefab;
+
 	private NationModel model;
-	private RocketBase rocketBase;
 	private GameObject expander;
 	private NationState.States shownState = NationState.States.idle;
 	private AI.TechTree techTree;
@@ -37,13 +41,7 @@ public class NationView : MonoBehaviour {
 	}
 
 	public RocketBase GetRocketBase() {
-		if (rocketBase == null) {
-			rocketBase = GetComponent<RocketBase>();
-			if (rocketBase == null) {
-				rocketBase = gameObject.AddComponent<RocketBase>();
-			}
-		}
-		return rocketBase;
+		return GetComponent<RocketBase>();
 	}
 
 	void Start() {
@@ -103,13 +101,13 @@ public class NationView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows the expansion as an object half way to the target.
+	/// Shows the expansion: the expander on the nation, its arrow half way to the target.
 	/// </summary>
 	public void ShowExpander(NationModel target) {
 		DestroyExpander();
-		expander = new GameObject("Expander");
+		expander = Instantiate(expanderPrefab, transform.position, Quaternion.identity);
 		expander.transform.parent = transform;
-		expander.transform.position = Vector3.Lerp(transform.position, target.Position, 0.5f);
+		expander.GetComponent<BurnSetUp>().LookToCountry(target.Position);
 	}
 
 	public void DestroyExpander() {

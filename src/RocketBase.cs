@@ -2,8 +2,8 @@ using UnityEngine;
 using Models;
 
 /// <summary>
-/// A nation's launch site: it makes the rockets the nation sends (from rocketPrefab if set, else a
-/// plain object) and the intro's dummy rockets.
+/// A nation's launch site: it makes the rockets the nation sends and the intro's dummy rockets from
+/// rocketPrefab.
 /// </summary>
 public class RocketBase : MonoBehaviour {
 
@@ -32,16 +32,11 @@ public class RocketBase : MonoBehaviour {
 	}
 
 	private Weapon MakeRocket(string name, Transform parent) {
-		GameObject rocket = rocketPrefab != null ? (GameObject)Instantiate(rocketPrefab) : new GameObject();
+		GameObject rocket = Instantiate(rocketPrefab);
 		rocket.name = name;
-		rocket.SetActive(true);
 		if (parent != null) {
 			rocket.transform.parent = parent;
 		}
-		Weapon weapon = rocket.GetComponent<Weapon>();
-		if (weapon == null) {
-			weapon = rocket.AddComponent<Weapon>();
-		}
-		return weapon;
+		return rocket.GetComponent<Weapon>();
 	}
 }

@@ -22,6 +22,9 @@ public class Weapon : MonoBehaviour {
 	// Height of the arc over the globe, as a share of the globe's radius.
 	public const float ARC_HEIGHT = 0.2f;
 
+	// The stage that falls away at the launch, and the explosion where the rocket lands.
+	public GameObject stagePrefab, explosionPrefab;
+
 	private WeaponType type;
 	private NationModel launchNation;
 	private AllianceModel launchAlliance;
@@ -65,6 +68,7 @@ public class Weapon : MonoBehaviour {
 		elapsed = 0f;
 		isDummy = dummy;
 		transform.position = start;
+		Instantiate(stagePrefab, start, Quaternion.identity).GetComponent<Rocket_fadeintoNothingness>().StartDetach(-start * 0.01f);
 	}
 
 	public void LaunchInterceptor(NationModel from, WeaponType weaponType, Weapon incoming) {
@@ -113,6 +117,7 @@ public class Weapon : MonoBehaviour {
 		if (game != null) {
 			game.OnRocketLanded(this, hitNation);
 		}
+		Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 		Destroy(gameObject);
 	}
 

@@ -2604,7 +2604,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time;
+		public float volume { get; set; } = 1f;
+		public float pitch = 1f, time;
 		public bool mute, loop, playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; time = 0f; }

@@ -25,12 +25,10 @@ public class AppFileTests
 
 			GameObject inverted = new GameObject("Inverted");
 			inverted.AddComponent<PremiumLinkController>().InvertLogic = true;
-			VersionOffset offset = new GameObject("Offset").AddComponent<VersionOffset>();
-			offset.PremiumOffset = Vector3.right;
-			offset.FreeOffset = Vector3.up;
 			host.Frame();
 			Assert.Equal(premium, inverted.activeSelf);
-			Assert.Equal(premium ? Vector3.right : Vector3.up, offset.transform.localPosition);
+			// The version label's place in the screen's corner (y -1) depends on the edition.
+			Assert.Equal(premium ? -0.9f : -0.7f, Host.Find("VersionNumber").transform.localPosition.y, 3);
 		}
 		finally
 		{

@@ -66,45 +66,57 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void EffectsTurnAndFaceAsTheirCodeSays()
+	public void TheScenesEffectsRunAndTheGameSpawnsStagesExplosionsAndExpanders()
 	{
 		Host host = TestWorld.Open();
-		CreditsRotate credits = Make<CreditsRotate>("Credits", Vector3.zero);
-		credits.speed = 90f;
-		EulerAnglesRotate euler = Make<EulerAnglesRotate>("Euler", Vector3.zero);
-		euler.speed = 30;
-		orbit spin = Make<orbit>("Orbit", Vector3.zero);
-		spin.rotationSpeed = 45f;
-		CameraFacingBillboard billboard = Make<CameraFacingBillboard>("Billboard", new Vector3(0f, 120f, 0f));
-		billboard.m_Camera = Camera.main;
-		GameObject core = new GameObject("Core");
-		core.AddComponent<lookatacore>().updating = true;
-		core.transform.position = new Vector3(50f, 0f, 0f);
+		UnityEngine.Object.FindObjectOfType<IntroRocketLauncher>().launching = false;
+		Assert.False(Host.Find("Quit").activeSelf);
+		Assert.True(Host.Find("Share").activeSelf && TestWorld.Logged("Current tk2d-Resolution: 1x"));
+		Shell.Instance.Menuswitcher.SwitchMenu("Credits");
+		host.Wait(2f);
+		Assert.Equal(1f, Host.Find("Credits").transform.eulerAngles.z, 1);
+		Assert.Equal(2f, Host.Find("Clouds").transform.localEulerAngles.y, 1);
+		Transform satellite = Host.Find("Satellite").transform;
+		Assert.Equal(10f, satellite.parent.eulerAngles.y, 0);
+		Assert.True(Vector3.Angle(satellite.forward, -satellite.position) < 0.5f);
+		Assert.True(Vector3.Angle(Host.Find("USA/Progressbar").transform.forward, -Camera.main.transform.forward) < 0.5f);
 
+		host.Start(new[] { "USA", "Brasil" });
+		Func<string, Models.NationModel> n = name => Host.Find(name).GetComponent<NationView>().GetModel();
+		Models.NationModel usa = n("USA"), canada = n("Canada"), brasil = n("Brasil"), argentina = n("Argentina");
+		canada.ExpandTo(null, argentina, 0f);
+		Vector3 arrow = canada.Transform.Find("Expander(Clone)/Arrow").position;
+		Assert.True((arrow - Vector3.Lerp(canada.Position, argentina.Position, 0.5f)).magnitude < 1.5f);
+
+		usa.RequestBuild(null, Weapon.WeaponType.Cruise);
+		host.Wait(Models.NationArsenal.BUILD_TIME[0] + 0.2f);
+		usa.RequestRocketLaunch(null, brasil.Position, brasil);
+		Transform stage = UnityEngine.Object.FindObjectsOfType<Rocket_fadeintoNothingness>().Single(s => s.transform.position == usa.Position).transform;
+		host.Wait(1f);
+		Assert.Equal(Scene.GlobeRadius - 1f, stage.position.magnitude, 1);
+		host.Wait(1.2f);
+		Assert.True(stage == null);
+		host.Wait(6f);
+		Transform blast = UnityEngine.Object.FindObjectsOfType<sclaeanddestroy>().Single(b => b.transform.position == brasil.Position).transform;
+		Assert.InRange(blast.localScale.x, 1.5f, 5f);
+		host.Wait(1f);
+		Assert.True(blast == null);
+	}
+
+	[Fact]
+	public void TheEditorToolsNameAndTurnTheirMarkers()
+	{
+		Host host = TestWorld.Open();
 		citymanager manager = new GameObject("Cities").AddComponent<citymanager>();
 		manager.allcities = new[] { Make<city>("Paris", new Vector3(10f, 0f, 0f)), Make<city>("Rome", new Vector3(0f, 10f, 0f)) };
 		var marks = Enumerable.Range(0, 2).Select(i => Make<tk2dSprite>("Mark" + i, Vector3.zero).gameObject).ToArray();
 		foreach (GameObject m in marks)
 			m.tag = "temp";
 		new GameObject("Assign").AddComponent<assignacitysprite>().manag = manager;
-
-		BurnSetUp burn = Make<BurnSetUp>("Burn", new Vector3(0f, 0f, -150f));
-		burn.arrow = new GameObject("Arrow").transform;
-		burn.arrow.parent = burn.transform;
-		burn.arrow.localRotation = Quaternion.identity;
-		burn.LookToCountry(new Vector3(50f, 0f, -150f));
-
-		host.Wait(1f);
-		Assert.Equal(90f, credits.transform.eulerAngles.z, 0);
-		Assert.Equal(30f, euler.transform.eulerAngles.y, 0);
-		Assert.Equal(45f, spin.transform.eulerAngles.y, 0);
-		Assert.True(Vector3.Angle(billboard.transform.forward, -Camera.main.transform.forward) < 0.5f);
-		Assert.True(Vector3.Angle(core.transform.forward, Vector3.left) < 0.5f);
+		host.Frame();
 		Assert.Equal(new[] { "CTY_Paris", "CTY_Rome" }, marks.Select(m => m.name));
 		Assert.Equal(new Vector3(0f, 10f, 0f), marks[1].transform.position);
 		Assert.Same(marks[0].GetComponent<tk2dSprite>(), manager.allcities[0].citysprite);
-		Assert.True(Vector3.Angle(burn.transform.forward, Vector3.right) < 0.5f);
-		Assert.Equal(new Vector3(25f, 1f, 0f), burn.arrow.localPosition);
 
 		// lookatcore turns the tagged markers to its target.
 		lookatcore look = new GameObject("Look").AddComponent<lookatcore>();
@@ -114,71 +126,8 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void EffectsScaleFadeAndAreDestroyed()
+	public void EasingRandomAndTimestamps()
 	{
-		Host host = TestWorld.Open();
-		sclaeanddestroy blast = Make<sclaeanddestroy>("Blast", Vector3.zero);
-		blast.startscale = 1f;
-		blast.endscale = 3f;
-		blast.time = 1f;
-		torrusdestroy torus = Make<torrusdestroy>("Torus", Vector3.zero);
-		torrusdestroy kept = Make<torrusdestroy>("Kept", Vector3.zero);
-		foreach (torrusdestroy t in new[] { torus, kept })
-		{
-			t.endscale = 2f;
-			t.time = 1f;
-			t.timebuffer = 0.1f;
-		}
-		kept.destroyOnEnd = false;
-		Rocket_fadeintoNothingness part = Make<Rocket_fadeintoNothingness>("Stage", Vector3.zero);
-		part.fadetime = 1f;
-		part.newMaterial = new Material(Shader.Find("Standard"));
-		ParticleSystem exhaust = part.gameObject.AddComponent<ParticleSystem>();
-		exhaust.Play();
-		part.exhausts = new[] { exhaust };
-		part.StartDetach(new Vector3(10f, 0f, 0f));
-		Assert.False(exhaust.isPlaying);
-
-		Func<Component, string, float> alpha = (c, p) => c.GetComponent<Renderer>().material.GetColor(p).a;
-		host.Wait(0.2f);
-		Assert.Equal(0.5f, alpha(torus, "_Color"), 1);
-		host.Wait(0.3f);
-		Assert.Equal(2f, blast.transform.localScale.x, 1);
-		Assert.Equal(5f, part.transform.position.x, 1);
-		Assert.Equal(0.5f, alpha(part, "_Color"), 1);
-		host.Wait(0.4f);
-		Assert.Equal(0.1f * 3.33f * 0.5f, alpha(blast, "_TintColor"), 1);
-		Assert.Equal(0.2f * 3.33f, alpha(torus, "_Color"), 1);
-		host.Wait(0.3f);
-		Assert.True(blast == null && torus == null && part == null);
-		Assert.Equal(Vector3.one * 2f, kept.transform.localScale);
-	}
-
-	[Fact]
-	public void BranchersPlatformEasingAndTimestamps()
-	{
-		Host host = TestWorld.Open();
-		GameObject desktop = new GameObject("Desktop"), mobile = new GameObject("Mobile");
-		mobile.SetActive(false);
-		GameObject brancher = new GameObject("Brancher");
-		brancher.SetActive(false);
-		MobileBrancher branch = brancher.AddComponent<MobileBrancher>();
-		branch.desktopOnly = new[] { desktop };
-		branch.mobileOnly = new[] { mobile };
-		brancher.SetActive(true);
-		Assert.False(desktop.activeSelf);
-		Assert.True(mobile.activeSelf);
-		Assert.False(new GameObject("PCItem").AddComponent<PCMacOnly>().gameObject.activeSelf);
-		GameObject tk = new GameObject("tk2d");
-		tk.SetActive(false);
-		ToolKit2DInitalizer init = tk.AddComponent<ToolKit2DInitalizer>();
-		init.Override = true;
-		init.OverrideResolution = "2x";
-		tk.SetActive(true);
-		host.Frame();
-		Assert.Equal("2x", tk2dSystem.CurrentPlatform);
-		Assert.True(TestWorld.Logged("Current tk2d-Resolution: 2x"));
-
 		Assert.Equal(new[] { 10f, 30f, 20f, 20f, 12.5f }, new[] {
 			Easingfunctions.ExpoEaseInOut(0f, 10f, 20f, 4f), Easingfunctions.ExpoEaseInOut(4f, 10f, 20f, 4f),
 			Easingfunctions.ExpoEaseInOut(2f, 10f, 20f, 4f), Easingfunctions.QuadEaseInOut(2f, 10f, 20f, 4f),

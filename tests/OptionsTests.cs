@@ -22,6 +22,7 @@ public class OptionsTests
 		menus.Do_ZoomStrengthUp();
 		menus.SetMusicVolume(-3);
 		menus.Do_SfxVolDown();
+		Assert.Equal(new[] { 0.9f, 0.9f }, Shell.Instance.sm.SfxTracks.Select(t => t.volume));
 		menus.Do_SfxVolUp();
 		menus.Do_SfxVolUp();
 		Assert.Equal(new[] { 0, 10, 7 }, new[] { Lit("MusicVolumeBar"), Lit("SfxVolumeBar"), Lit("ZoomStrengthBar") });
