@@ -75,6 +75,12 @@ public static class Scene
 		foreach (GameObject ui in new[] { uiPad, uiPhone })
 			ui.GetComponent<Menuswitcher>().nationRotations = mainCamera.GetComponent<NationRotations>();
 		BuildHud(out GameObject hudCamera);
+		// The map highlight that the highlight button shows in its burn material.
+		HighlightController highlight = hudCamera.GetComponentInChildren<HighlightController>(true);
+		highlight.HighlighterParent = Child(earth, "Highlighter");
+		highlight.HighlighterParent.AddComponent<MeshRenderer>();
+		highlight.HighlighterParent.SetActive(false);
+		highlight.BurnMaterial = new Material(Shader.Find("Standard")) { name = "Burn" };
 		GameObject input = Root("InputManager");
 		input.AddComponent<InputManager>();
 		GameObject scroll = Root("ScrollWheelRecognizer");

@@ -42,6 +42,21 @@ public class FirstStrikeController : HUDButton,ISaveLoad {
         }
     }
 
+	void OnEnable()
+	{
+		InputManager.OnFirstStrike += HandleFirstStrikeKey;
+	}
+
+	void OnDisable()
+	{
+		InputManager.OnFirstStrike -= HandleFirstStrikeKey;
+	}
+
+	private void HandleFirstStrikeKey(object sender, EventArgs<bool> e)
+	{
+		OnClick();
+	}
+
 	public void OnDestroy()
 	{
 		// The alliance may already be gone during teardown, so a failure to unsubscribe is

@@ -81,6 +81,7 @@ public class HUD : Models.GameStatusListenerMonoBehaviour {
 		{
 			button.InitAndStart();
 		}
+		Shell.Instance.Game.NationChanged += HandleNationChanged;
 		inited = true;
 	}
 	
@@ -90,7 +91,22 @@ public class HUD : Models.GameStatusListenerMonoBehaviour {
 		{
 			button.Reset();
 		}
+		Shell.Instance.Game.NationChanged -= HandleNationChanged;
 		inited = false;
+	}
+
+	/// <summary>
+	/// The human alliance's capital destroyed: every button shows it.
+	/// </summary>
+	private void HandleNationChanged(Models.NationModel nation)
+	{
+		if (nation.IsDestroyed && nation == Shell.Instance.Game.GetPlayerAlliance().Capital)
+		{
+			foreach (var button in buttons)
+			{
+				button.DisableButtonCapitalDown();
+			}
+		}
 	}
 
 	bool isIPhoneX(){

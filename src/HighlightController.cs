@@ -35,6 +35,40 @@ public class HighlightController : HUDButton, ISaveLoad {
 		playerController = GameObject.Find ("Player1Control").GetComponent<global::Controllers.HumanPlayerController> ();
 	}
 
+	void OnEnable()
+	{
+		InputManager.OnScan += HandleScanKey;
+		HighlightEvent += HandleHighlightEvent;
+	}
+
+	void OnDisable()
+	{
+		InputManager.OnScan -= HandleScanKey;
+		HighlightEvent -= HandleHighlightEvent;
+	}
+
+	private void HandleScanKey(object sender, EventArgs<bool> e)
+	{
+		OnClick();
+	}
+
+	/// <summary>
+	/// The map highlight: HighlighterParent shown, its renderers in the burn material, until the
+	/// cooldown ends.
+	/// </summary>
+	private void HandleHighlightEvent(object sender, EventArgs e)
+	{
+		foreach (Renderer r in HighlighterParent.GetComponentsInChildren<Renderer>(true))
+			r.material = BurnMaterial;
+		HighlighterParent.SetActive(true);
+	}
+
+	public override void OnProgressFinished(System.Object sender, ProgressbarMenu.ProgressbarMenuFinishedArgs args)
+	{
+		HighlighterParent.SetActive(false);
+		base.OnProgressFinished(sender, args);
+	}
+
 	public void OnDestroy()
 	{
 		// Unsubscribing reaches through player, alliance and tech tree, any of which may already

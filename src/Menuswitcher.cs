@@ -69,6 +69,23 @@ public class Menuswitcher : MonoBehaviour {
 		ShowCurrentMenu();
 	}
 
+	void OnEnable() {
+		InputManager.OnBack += HandleBackKey;
+	}
+
+	void OnDisable() {
+		InputManager.OnBack -= HandleBackKey;
+	}
+
+	/// <summary>
+	/// The back key leaves the selection, options and credits menus for the main menu.
+	/// </summary>
+	private void HandleBackKey(object sender, EventArgs<bool> e) {
+		if (currentMenu == MainMenus.Select_1d || currentMenu == MainMenus.Options || currentMenu == MainMenus.Credits) {
+			SwitchMenu("Main");
+		}
+	}
+
 	#region Menus
 	/// <summary>
 	/// For UI events: the menu by its name in MainMenus.

@@ -14,6 +14,21 @@ public class NAPController : HUDButton {
 		base.Awake();
 	}
 	
+	void OnEnable()
+	{
+		InputManager.OnDiplomacy += HandleDiplomacyKey;
+	}
+
+	void OnDisable()
+	{
+		InputManager.OnDiplomacy -= HandleDiplomacyKey;
+	}
+
+	private void HandleDiplomacyKey(object sender, EventArgs<bool> e)
+	{
+		OnClick();
+	}
+
 	public void OnDestroy()
 	{
 		

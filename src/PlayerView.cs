@@ -5,7 +5,7 @@ using FirstStrike.Player;
 
 /// <summary>
 /// On "Player1Control": the human player's hands. A tap on one of the player's nations selects it;
-/// a command (key, HUD button or SelectCommand) then acts on the selected nation at once, or, for
+/// a command (key, HUD button or radial menu) then acts on the selected nation at once, or, for
 /// attack, expand, first strike and super weapon, on the nation of the next tap, read through
 /// LookUpTextureColor, as a request of the HumanPlayer.
 /// </summary>
@@ -33,6 +33,8 @@ public class PlayerView : GameStatusListenerMonoBehaviour {
 	private Command command = Command.None;
 	private int superWeaponSlot = -1;
 	private NationModel selectedNation;
+	// The selections kept under the multi-select numbers.
+	private NationModel[] storedSelections = new NationModel[10];
 
 	public Command CurrentCommand {
 		get { return command; }
@@ -65,6 +67,7 @@ public class PlayerView : GameStatusListenerMonoBehaviour {
 		selectedNation = null;
 		command = Command.None;
 		superWeaponSlot = -1;
+		Array.Clear(storedSelections, 0, storedSelections.Length);
 	}
 
 	void OnEnable() {
@@ -76,6 +79,8 @@ public class PlayerView : GameStatusListenerMonoBehaviour {
 		InputManager.OnBuildICBM += HandleBuildICBMKey;
 		InputManager.OnDebuild += HandleDebuildKey;
 		InputManager.OnResearch += HandleResearchKey;
+		InputManager.OnSetMultiSelect += HandleSetMultiSelectKey;
+		InputManager.OnGetMultiSelect += HandleGetMultiSelectKey;
 	}
 
 	void OnDisable() {
@@ -87,6 +92,8 @@ public class PlayerView : GameStatusListenerMonoBehaviour {
 		InputManager.OnBuildICBM -= HandleBuildICBMKey;
 		InputManager.OnDebuild -= HandleDebuildKey;
 		InputManager.OnResearch -= HandleResearchKey;
+		InputManager.OnSetMultiSelect -= HandleSetMultiSelectKey;
+		InputManager.OnGetMultiSelect -= HandleGetMultiSelectKey;
 	}
 
 	private void HandleAttackKey(object sender, EventArgs<bool> e) { SetCommand(Command.Attack); }
@@ -97,6 +104,17 @@ public class PlayerView : GameStatusListenerMonoBehaviour {
 	private void HandleBuildICBMKey(object sender, EventArgs<bool> e) { SetCommand(Command.BuildICBM); }
 	private void HandleDebuildKey(object sender, EventArgs<bool> e) { SetCommand(Command.Debuild); }
 	private void HandleResearchKey(object sender, EventArgs<bool> e) { SetCommand(Command.Research); }
+	private void HandleSetMultiSelectKey(object sender, EventArgs<int> e) { storedSelections[e.Value] = selectedNation; }
+
+	/// <summary>
+	/// A kept selection comes back while the nation is still the player's.
+	/// </summary>
+	private void HandleGetMultiSelectKey(object sender, EventArgs<int> e) {
+		NationModel stored = storedSelections[e.Value];
+		if (stored != null && stored.Alliance == GetPlayerAlliance()) {
+			Select(stored);
+		}
+	}
 
 	void Update() {
 		if (Input.GetMouseButtonDown(0)) {
@@ -163,20 +181,24 @@ public class PlayerView : GameStatusListenerMonoBehaviour {
 			break;
 		default:
 			if (nation.Alliance == own) {
-				selectedNation = nation;
-				Shell.Instance.Radialmaster.StartMenu();
-				Debug.Log("Selected " + nation.NationName);
+				Select(nation);
 			}
 			break;
 		}
 	}
 
+	private void Select(NationModel nation) {
+		selectedNation = nation;
+		Shell.Instance.Radialmaster.StartMenu();
+		Debug.Log("Selected " + nation.NationName);
+	}
+
 	/// <summary>
-	/// A command by name (as a UI event sends it); commands without a target act on the selected
-	/// nation at once.
+	/// The radial menu's research buttons: the selected nation researches the branch.
 	/// </summary>
-	public void SelectCommand(string commandName) {
-		SetCommand((Command)Enum.Parse(typeof(Command), commandName));
+	public void SelectResearch(AI.TechTree.Branches branch) {
+		researchBranch = branch;
+		SetCommand(Command.Research);
 	}
 
 	public void SetCommand(Command newCommand) {

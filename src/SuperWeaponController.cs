@@ -64,6 +64,25 @@ public class SuperWeaponController : HUDButton, ISaveLoad {
 		Shell.Instance.Game.GetPlayerAlliance().GetTechTree().SuperWeaponUpdateEvent += OnSuperWeaponUpdate;
 	}
 	
+	void OnEnable()
+	{
+		if(_slot == SWSlots.SLOT_0)
+			InputManager.OnSuperWeapon0 += HandleSlotKey;
+		if(_slot == SWSlots.SLOT_1)
+			InputManager.OnSuperWeapon1 += HandleSlotKey;
+	}
+
+	void OnDisable()
+	{
+		InputManager.OnSuperWeapon0 -= HandleSlotKey;
+		InputManager.OnSuperWeapon1 -= HandleSlotKey;
+	}
+
+	private void HandleSlotKey(object sender, EventArgs<bool> e)
+	{
+		OnClick();
+	}
+
 	public void OnDestroy()
 	{
 		try{

@@ -74,6 +74,9 @@ public class HudTests
 
 			host.Execute("click Do_NewHighlight_");
 			Assert.Equal(1, raised);
+			// the map highlight shows in the burn material while the cooldown runs
+			Assert.True(hl.HighlighterParent.activeSelf);
+			Assert.Same(hl.BurnMaterial, hl.HighlighterParent.GetComponent<Renderer>().sharedMaterial);
 			Assert.Equal(Text("14_cooldown"), Status("Do_NewHighlight_"));
 			Assert.True(hl.InProgress);
 			host.Execute("click Do_NewHighlight_");
@@ -83,11 +86,28 @@ public class HudTests
 			host.Wait(3f);
 			Assert.Equal(Text("14_ready"), Status("Do_NewHighlight_"));
 			Assert.True(hl.isButtonEnabled);
+			Assert.False(hl.HighlighterParent.activeSelf);
 		}
 		finally
 		{
 			HighlightController.HighlightEvent -= count;
 		}
+	}
+
+	[Fact]
+	public void TheHumanCapitalDestroyedBlocksTheSuperWeaponSlots()
+	{
+		Host host = TestWorld.Open();
+		FirstStrike.Player.PlayerSelection.Instance.ChosenWeapons = new[] { SuperWeaponTypes.STEALTHBOMBER, SuperWeaponTypes.INFILTRATORS };
+		host.Execute("start USA Brasil");
+		host.Execute("send TrickUIWrapper DoTrick");
+		Assert.Equal(Text("14_ready"), Status("Do_NewSuperWeapon_0"));
+		Human.Nations[1].Hit(Weapon.WeaponType.ICBM, null);
+		Assert.Equal(Text("14_ready"), Status("Do_NewSuperWeapon_0"));
+		Human.Capital.Hit(Weapon.WeaponType.ICBM, null);
+		Assert.Equal(Text("14_SW_blocked"), Status("Do_NewSuperWeapon_0"));
+		Assert.Equal(Text("14_SW_blocked"), Status("Do_NewSuperWeapon_1"));
+		Assert.True(Button<SuperWeaponController>("Do_NewSuperWeapon_1").isButtonLocked);
 	}
 
 	[Fact]

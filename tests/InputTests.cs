@@ -57,6 +57,51 @@ public class InputTests
 	}
 
 	[Fact]
+	public void ButtonKeysClickTheirButtonsBackLeavesAMenuFastForwardDoublesTimeAndMultiSelectRecalls()
+	{
+		Host host = TestWorld.Open();
+		foreach (string b in new[] { "Back Escape", "FirstStrike F", "SuperWeapon1 X", "Scan S", "FastForward T", "Research R", "MultiSelect3 F3" })
+			host.Execute("bind " + b);
+		Shell.Instance.Menuswitcher.SwitchMenu("Options");
+		TestWorld.Press(host, "Escape");
+		Assert.Equal(Menuswitcher.MainMenus.Main, Shell.Instance.Menuswitcher.currentMenu);
+
+		FirstStrike.Player.PlayerSelection.Instance.ChosenWeapons = new[] { SuperWeaponTypes.STEALTHBOMBER, SuperWeaponTypes.INFILTRATORS };
+		host.Execute("start USA Russia");
+		PlayerView player = GameObject.Find("Player1Control").GetComponent<PlayerView>();
+		// locked buttons take no key, as they take no click
+		TestWorld.Press(host, "F");
+		TestWorld.Press(host, "S");
+		Assert.Equal(PlayerView.Command.None, player.CurrentCommand);
+		Assert.False(HighlightController.Instance.HighlighterParent.activeSelf);
+		host.Execute("send TrickUIWrapper DoTrick");
+		TestWorld.Press(host, "S");
+		Assert.True(HighlightController.Instance.HighlighterParent.activeSelf);
+		TestWorld.Press(host, "X");
+		Assert.Equal(PlayerView.Command.SuperWeapon, player.CurrentCommand);
+		player.AbortCommand();
+		foreach (NationModel n in Shell.Instance.Game.GetPlayerAlliance().Nations)
+			for (int i = 0; i < NationArsenal.ROCKET_CAPACITY; i++) { n.Arsenal.QueueBuild(Weapon.WeaponType.Cruise); n.Arsenal.Tick(100f); }
+		AI.DecisionMap.Instance.Recount();
+		TestWorld.Press(host, "F");
+		Assert.Equal(PlayerView.Command.FirstStrike, player.CurrentCommand);
+		player.AbortCommand();
+
+		host.Execute("tap Canada");
+		host.Execute("key LeftShift down");
+		TestWorld.Press(host, "F3");
+		host.Execute("key LeftShift up");
+		host.Execute("tap USA");
+		TestWorld.Press(host, "F3");
+		Assert.Equal("Canada", player.SelectedNation.NationName);
+
+		TestWorld.Press(host, "T");
+		TestWorld.Press(host, "R");
+		host.Wait(NationModel.RESEARCH_TIME / 2f + 0.2f);
+		Assert.True(TestWorld.Logged("Canada (USA) researched MISSILE"));
+	}
+
+	[Fact]
 	public void ATapOrAPointOnTheGlobePicksTheNationOfThatColour()
 	{
 		Host host = TestWorld.Open();

@@ -136,6 +136,23 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void ThePlayersQuickDefendSendsAnInterceptorAtTheRocketFlyingAtTheNation()
+	{
+		Host host = TestWorld.Open();
+		GameStartTests.Start(host, A.USA, A.Russia);
+		NationModel usa = N("USA"), russia = N("Russia");
+		Give(usa, Weapon.WeaponType.Cruise, 1);
+		Give(russia, Weapon.WeaponType.IRBM, 1);
+		Assert.True(russia.RequestRocketLaunch(null, usa.Position, usa));
+		PlayerView view = Object.FindObjectOfType<PlayerView>();
+		view.HandleTap(usa, usa.Position);
+		view.SetCommand(PlayerView.Command.QuickDefend);
+		host.Wait(Weapon.INTERCEPT_TIME + 0.2f);
+		Assert.True(TestWorld.Logged("Russia's IRBM is intercepted"));
+		Assert.Equal(NationModel.MAX_HIT_POINTS, usa.HitPoints);
+	}
+
+	[Fact]
 	public void AHitCountsForTheLaunchingAllianceThoughItsNationChangedSidesInFlight()
 	{
 		Host host = TestWorld.Open();

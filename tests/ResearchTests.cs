@@ -43,6 +43,22 @@ public class ResearchTests
 	}
 
 	[Fact]
+	public void TheRadialMenusResearchOfABranchRaisesThatBranchAndRecon2OpensTheHighlight()
+	{
+		Host host = Start();
+		host.Execute("tap Canada");
+		for (int i = 0; i < 2; i++)
+		{
+			host.Execute("send Player1Control SelectResearch RECON");
+			host.Wait(NationModel.RESEARCH_TIME + 0.2f);
+		}
+		TechTree tree = Alliance(UsedAlliances.AllianceName.USA).GetTechTree();
+		Assert.Equal(2, tree.GetLevel(TechTree.Branches.RECON));
+		Assert.Equal(0, tree.GetLevel(TechTree.Branches.MISSILE));
+		Assert.True(GameObject.Find("Do_NewHighlight_").GetComponent<HighlightController>().isButtonEnabled);
+	}
+
+	[Fact]
 	public void TreeRaisesLevelsToTheTopGivesUpgradesAndThenOpensTheWeapons()
 	{
 		Start();

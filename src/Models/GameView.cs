@@ -12,10 +12,12 @@ namespace Models
 
 		void OnEnable() {
 			InputManager.OnPause += HandlePauseKey;
+			InputManager.OnFastForward += HandleFastForwardKey;
 		}
 
 		void OnDisable() {
 			InputManager.OnPause -= HandlePauseKey;
+			InputManager.OnFastForward -= HandleFastForwardKey;
 		}
 
 		void Update() {
@@ -33,6 +35,13 @@ namespace Models
 			} else {
 				model.PauseGame();
 			}
+		}
+
+		/// <summary>
+		/// The fast forward key runs the game's time at twice the speed, and again at normal speed.
+		/// </summary>
+		private void HandleFastForwardKey(object sender, EventArgs<bool> e) {
+			Time.timeScale = Time.timeScale > 1f ? 1f : 2f;
 		}
 
 		public void PauseGame() {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using UnityEngine;
 
@@ -209,21 +210,16 @@ namespace Models
 		}
 
 		/// <summary>
-		/// The nation drops what it is doing and sends an interceptor at every rocket flying at it,
-		/// while it has rockets.
+		/// The nation drops what it is doing to defend; the rockets flying at it are returned for the
+		/// interceptors (none when it cannot act or burns).
 		/// </summary>
-		public void RequestQuickDefend() {
+		public List<Weapon> RequestQuickDefend() {
 			if (!CanAct || state == NationState.States.burning) {
-				return;
+				return new List<Weapon>();
 			}
 			StopActivity();
-			foreach (Weapon incoming in AI.RocketMap.Instance.RocketsTargeting(this)) {
-				if (arsenal.NumWeaponsTotal == 0) {
-					break;
-				}
-				RequestInterceptorLaunch(null, incoming);
-			}
 			OnChanged();
+			return AI.RocketMap.Instance.RocketsTargeting(this);
 		}
 
 		/// <summary>

@@ -101,7 +101,8 @@ namespace FirstStrike.Player
 
 		public void RequestQuickDefend(NationModel nation) 
 		{
-			nation.RequestQuickDefend();
+			foreach (Weapon incoming in nation.RequestQuickDefend())
+				RequestInterceptorLaunch(nation, incoming);
 		}
 
 		public void RequestInterceptorLaunch(NationModel nation, Weapon weapon)
