@@ -85,6 +85,12 @@ public static class Scene
 			ui.GetComponent<Menuswitcher>().nationRotations = mainCamera.GetComponent<NationRotations>();
 		BuildEffects(earth, mainCamera.GetComponent<Camera>(), shell.GetComponent<Shell>().sm);
 		BuildHud(out GameObject hudCamera);
+		// The map highlight that the highlight button shows in its burn material.
+		HighlightController highlight = hudCamera.GetComponentInChildren<HighlightController>(true);
+		highlight.HighlighterParent = Child(earth, "Highlighter");
+		highlight.HighlighterParent.AddComponent<MeshRenderer>();
+		highlight.HighlighterParent.SetActive(false);
+		highlight.BurnMaterial = new Material(Shader.Find("Standard")) { name = "Burn" };
 		GameObject input = Root("InputManager");
 		input.AddComponent<InputManager>();
 		GameObject scroll = Root("ScrollWheelRecognizer");
