@@ -2,9 +2,8 @@ using Evdarel.Billing;
 
 /// <summary>
 /// Which super weapons the player may choose. The game keeps no per-weapon progress; what it keeps
-/// is whether the app is the premium one (the apptype file) and whether it was bought in the app
-/// (IAPBillingManager). The rule: premium or bought, every weapon is open; otherwise only the first
-/// two types, enough to fill both slots (the satellite stays locked).
+/// is whether the app was bought in the app (IAPBillingManager). The rule: bought, every weapon is
+/// open; otherwise only the first two types, enough to fill both slots (the satellite stays locked).
 /// </summary>
 public class UnlockManager {
 	private const int FREE_WEAPONS = 2;
@@ -19,8 +18,7 @@ public class UnlockManager {
 		if (type == SuperWeaponTypes.NONE) {
 			return false;
 		}
-		if (CydaNix.Util.AppType.ReadTypeFile().IsPremium
-		    || (IAPBillingManager.Instance != null && IAPBillingManager.Instance.IsAppUnlocked)) {
+		if (IAPBillingManager.Instance != null && IAPBillingManager.Instance.IsAppUnlocked) {
 			return true;
 		}
 		return (int)type <= FREE_WEAPONS;

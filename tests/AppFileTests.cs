@@ -31,6 +31,7 @@ public class AppFileTests
 			host.Frame();
 			Assert.Equal(premium, inverted.activeSelf);
 			Assert.Equal(premium ? Vector3.right : Vector3.up, offset.transform.localPosition);
+			Assert.False(UnlockManager.Instance.IsSuperWeaponUnlocked(SuperWeaponTypes.SATELLITE)); // only the purchase unlocks
 		}
 		finally
 		{

@@ -143,30 +143,21 @@ public class SuperWeaponTests
 	[Fact]
 	public void SelectionScreenChoosesTwoAndRefusesALockedOne()
 	{
-		var premium = CydaNix.Util.AppType.ReadTypeFile();
-		CydaNix.Util.AppType.WriteTypeFile(new CydaNix.Util.AppTypeObject { IsPremium = false });
-		try
-		{
-			Host host = TestWorld.Open();
-			host.Execute("send UICamera_iPhone SwitchMenu Select_1d");
-			var screen = Object.FindObjectOfType<FirstStrike.Player.SuperWeapon.SuperWeaponScreen>();
-			Assert.False(screen.highlighters[0].activeSelf);
-			host.Execute("click SW_INFILTRATORS");
-			host.Execute("click SW_STEALTHBOMBER");
-			screen.OnClick(SuperWeaponTypes.SATELLITE);
-			Assert.Equal(new[] { SuperWeaponTypes.INFILTRATORS, SuperWeaponTypes.STEALTHBOMBER }, PlayerSelection.Instance.ChosenWeapons);
-			Assert.True(TestWorld.Logged("SATELLITE is locked"));
-			Assert.True(screen.highlighters[1].activeSelf);
-			Assert.Equal(GameObject.Find("SW_STEALTHBOMBER").transform.Find("Button").position, screen.highlighters[1].transform.position);
-			// a chosen one clicked again is given up
-			host.Execute("click SW_INFILTRATORS");
-			Assert.Equal(SuperWeaponTypes.NONE, PlayerSelection.Instance.ChosenWeapons[0]);
-			Assert.False(screen.highlighters[0].activeSelf);
-		}
-		finally
-		{
-			CydaNix.Util.AppType.WriteTypeFile(premium);
-		}
+		Host host = TestWorld.Open();
+		host.Execute("send UICamera_iPhone SwitchMenu Select_1d");
+		var screen = Object.FindObjectOfType<FirstStrike.Player.SuperWeapon.SuperWeaponScreen>();
+		Assert.False(screen.highlighters[0].activeSelf);
+		host.Execute("click SW_INFILTRATORS");
+		host.Execute("click SW_STEALTHBOMBER");
+		screen.OnClick(SuperWeaponTypes.SATELLITE);
+		Assert.Equal(new[] { SuperWeaponTypes.INFILTRATORS, SuperWeaponTypes.STEALTHBOMBER }, PlayerSelection.Instance.ChosenWeapons);
+		Assert.True(TestWorld.Logged("SATELLITE is locked"));
+		Assert.True(screen.highlighters[1].activeSelf);
+		Assert.Equal(GameObject.Find("SW_STEALTHBOMBER").transform.Find("Button").position, screen.highlighters[1].transform.position);
+		// a chosen one clicked again is given up
+		host.Execute("click SW_INFILTRATORS");
+		Assert.Equal(SuperWeaponTypes.NONE, PlayerSelection.Instance.ChosenWeapons[0]);
+		Assert.False(screen.highlighters[0].activeSelf);
 	}
 
 	[Fact]
