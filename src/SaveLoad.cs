@@ -18,12 +18,11 @@ public static class SaveLoad {
 	public const int CONTINUE_SLOT = 0;
 
 	/// <summary>
-	/// Which ISaveLoad types run their Load while a file is read. A load reads the file three
-	/// times: first with none (the file is checked before the running game is touched), then
-	/// with PlayerSelection alone, whose Load starts the saved game again, then with every other
-	/// type, which fill the game that now exists.
+	/// Which ISaveLoad types run their Load while a file is read. A load reads the file twice:
+	/// first with PlayerSelection alone, whose Load starts the saved game again, then with every
+	/// other type, which fill the game that now exists.
 	/// </summary>
-	private enum Phase { None, Selection, Game }
+	private enum Phase { Selection, Game }
 
 	public static string GetSavePath(int slot) {
 		return Path.Combine(Application.persistentDataPath, "savegame" + slot + ".dat");
@@ -36,56 +35,29 @@ public static class SaveLoad {
 	/// <summary>
 	/// A NaN totaltime stands for the time played so far.
 	/// </summary>
-	public static bool Save(int slot, float totaltime) {
+	public static void Save(int slot, float totaltime) {
 		if (!IsGameRunning()) {
 			Debug.Log("SaveLoad: no game running, nothing saved in slot " + slot);
-			return false;
+			return;
 		}
 
 		SaveData data = Collect(float.IsNaN(totaltime) ? Shell.Instance.Game.TotalTime : totaltime);
-		string path = GetSavePath(slot);
-		string tempPath = path + ".tmp";
-		try {
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			// Written beside the slot first, so a failed save leaves the slot's old game whole.
-			using (FileStream stream = File.Create(tempPath)) {
-				CreateFormatter(Phase.Game).Serialize(stream, data);
-			}
-			File.Move(tempPath, path, true);
-		} catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is SerializationException) {
-			Debug.LogError("SaveLoad: saving slot " + slot + " failed: " + e.Message);
-			if (File.Exists(tempPath)) {
-				File.Delete(tempPath);
-			}
-			return false;
+		using (FileStream stream = File.Create(GetSavePath(slot))) {
+			CreateFormatter(Phase.Game).Serialize(stream, data);
 		}
 		Debug.Log("SaveLoad: game saved in slot " + slot + ": " + Describe());
-		return true;
 	}
 
-	public static bool SaveForContinue(float totaltime) {
-		return Save(CONTINUE_SLOT, totaltime);
+	public static void SaveForContinue(float totaltime) {
+		Save(CONTINUE_SLOT, totaltime);
 	}
 
-	public static bool Continue() {
-		return Load(CONTINUE_SLOT);
+	public static void Continue() {
+		Load(CONTINUE_SLOT);
 	}
 
-	public static bool Load(int slot) {
-		if (!HasSaveGame(slot)) {
-			Debug.Log("SaveLoad: no saved game in slot " + slot);
-			return false;
-		}
-
-		byte[] bytes;
-		try {
-			bytes = File.ReadAllBytes(GetSavePath(slot));
-			Read(bytes, Phase.None);
-		} catch (Exception e) {
-			Debug.LogError("SaveLoad: the saved game in slot " + slot + " can't be read: " + e.Message);
-			return false;
-		}
-
+	public static void Load(int slot) {
+		byte[] bytes = File.ReadAllBytes(GetSavePath(slot));
 		Debug.Log("SaveLoad: loading slot " + slot);
 		SaveLoadUtil.BeforeLoadCleanUp();
 		Read(bytes, Phase.Selection);
@@ -98,7 +70,6 @@ public static class SaveLoad {
 		Shell.Instance.Game.GameLoaded();
 
 		Debug.Log("SaveLoad: game loaded from slot " + slot + " (played " + data.totaltime + " s): " + Describe());
-		return true;
 	}
 
 	private static bool IsGameRunning() {
@@ -171,7 +142,7 @@ public static class SaveLoad {
 			} else {
 				continue;
 			}
-			bool loads = phase == Phase.Game ? type != typeof(PlayerSelection) : (phase == Phase.Selection && type == typeof(PlayerSelection));
+			bool loads = phase == Phase.Game ? type != typeof(PlayerSelection) : type == typeof(PlayerSelection);
 			selector.AddSurrogate(type, context, loads ? surrogate : new NoLoadSurrogate(surrogate));
 		}
 

@@ -126,10 +126,10 @@ public class ResearchTests
 	{
 		Host host = Start();
 		host.Execute("send TrickUIWrapper DoTrick");
-		Assert.True(SaveLoad.Save(2, float.NaN));
+		SaveLoad.Save(2, float.NaN);
 		host.Execute("start USA Brasil");
 		Assert.Equal(0, Alliance(UsedAlliances.AllianceName.USA).GetTechTree().GetLevel(TechTree.Branches.NATION));
-		Assert.True(SaveLoad.Load(2));
+		SaveLoad.Load(2);
 		host.Wait(1f);
 		AllianceModel usa = Alliance(UsedAlliances.AllianceName.USA);
 		Assert.Equal(AISettings.MAX_TECH_LEVEL, usa.GetTechTree().GetLevel(TechTree.Branches.NATION));

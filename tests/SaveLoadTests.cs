@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
 using AI;
@@ -99,45 +98,6 @@ public class SaveLoadTests
 		AdForGain.Instance.AdsEnabled = false;
 		Assert.True(TestWorld.Logged("AdForGain: ad shown"));
 		Assert.Equal(saved, Snapshot());
-	}
-
-	static string SavePath(int slot)
-	{
-		return Path.Combine(Application.persistentDataPath, "savegame" + slot + ".dat");
-	}
-
-	/// <summary>
-	/// No game, no save: nothing is written. No saved game, or one that can't be read: a load leaves
-	/// the running game as it is and says so. A save that fails keeps the slot's old game.
-	/// </summary>
-	[Fact]
-	public void FailedSavesAndLoadsLeaveTheGameAndTheSlotAlone()
-	{
-		TestWorld.Open();
-		Assert.False(SaveLoad.Save(2, float.NaN));
-		Assert.False(File.Exists(SavePath(2)));
-		Assert.True(TestWorld.Logged("SaveLoad: no game running, nothing saved in slot 2"));
-
-		Host host = TestWorld.Open();
-		host.Execute("start USA Russia");
-		host.Wait(5f);
-		host.Execute("send Game PauseGame");
-		string game = Snapshot();
-		Assert.False(SaveLoad.Load(2));
-		Assert.True(TestWorld.Logged("SaveLoad: no saved game in slot 2"));
-
-		File.WriteAllBytes(SavePath(2), new byte[] { 0, 1, 0, 0, 0, 255, 255 });
-		Assert.False(SaveLoad.Load(2));
-		Assert.True(TestWorld.Logged("SaveLoad: the saved game in slot 2 can't be read"));
-		Assert.Equal(GameModel.GameStatus.Paused, Shell.Instance.Game.Status);
-		Assert.Equal(game, Snapshot());
-
-		Assert.True(SaveLoad.Save(2, float.NaN));
-		byte[] kept = File.ReadAllBytes(SavePath(2));
-		Directory.CreateDirectory(SavePath(2) + ".tmp");
-		Assert.False(SaveLoad.Save(2, 100f));
-		Assert.True(TestWorld.Logged("SaveLoad: saving slot 2 failed"));
-		Assert.Equal(kept, File.ReadAllBytes(SavePath(2)));
 	}
 
 	/// <summary>

@@ -35,18 +35,14 @@ public class StartupTests
 	}
 
 	[Fact]
-	public void TheAnalyticsSettingOpensOrKeepsTheSessionClosed()
+	public void TheAnalyticsSettingIsKeptForTheNextStart()
 	{
 		TestWorld.Open();
-		Assert.True(CydaNix.AnalyticsCommon.SessionOpen && Shell.Instance.AnalyticsGameObject.activeSelf);
+		Assert.True(Shell.Instance.AnalyticsGameObject.activeSelf);
 		Shell.Instance.SetAnalytics(false);
-		Assert.False(CydaNix.AnalyticsCommon.SessionOpen);
 
 		TestWorld.Open(keepData: true);
-		Assert.False(Shell.Instance.AnalyticsEnabled || CydaNix.AnalyticsCommon.SessionOpen);
-		Assert.False(Shell.Instance.AnalyticsGameObject.activeSelf);
-		CydaNix.AnalyticsCommon.logEvent("test");
-		Assert.False(TestWorld.Logged("Analytics:"));
+		Assert.False(Shell.Instance.AnalyticsEnabled || Shell.Instance.AnalyticsGameObject.activeSelf);
 	}
 
 	[Theory]
@@ -77,9 +73,11 @@ public class StartupTests
 	public void PauseFocusLossAndQuitSaveForContinue()
 	{
 		Host host = TestWorld.Open();
+		string save = SaveLoad.GetSavePath(SaveLoad.CONTINUE_SLOT);
+		EngineLoop.SendApplicationPause(true);
+		Assert.False(File.Exists(save));
 		host.Start(new[] { "USA", "Russia" });
 		host.Frame();
-		string save = SaveLoad.GetSavePath(SaveLoad.CONTINUE_SLOT);
 		EngineLoop.SendApplicationPause(false);
 		EngineLoop.SendApplicationFocus(true);
 		Assert.False(File.Exists(save));

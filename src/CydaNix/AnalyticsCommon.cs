@@ -15,10 +15,6 @@ namespace CydaNix
 
 		private static bool _sessionOpen = false;
 
-		public static bool SessionOpen {
-			get { return _sessionOpen; }
-		}
-
 		public static void startSession(string apiKey) {
 			_sessionOpen = true;
 			Debug.Log("Analytics: session started");
@@ -31,21 +27,9 @@ namespace CydaNix
 			_sessionOpen = false;
 		}
 
-		public static void logEvent(string eventName) {
-			Report("event", eventName);
-		}
-
-		public static void endTimedEvent(string eventName) {
-			Report("timed event ended", eventName);
-		}
-
 		public static void GUAEventHit(string eventName) {
-			Report("hit", eventName);
-		}
-
-		private static void Report(string kind, string eventName) {
 			if (_sessionOpen) {
-				Debug.Log("Analytics: " + kind + " " + eventName);
+				Debug.Log("Analytics: hit " + eventName);
 			}
 		}
 	}
