@@ -103,7 +103,6 @@ public class TrickUIWrapper : MonoBehaviour {
 		// to slot 1, and so on.
 		int slot = 0;
 		foreach(SuperWeaponTypes type in player.GetTechTree().SuperWeapons.Keys){
-			// A slot already given its weapon (an earlier trick, or research) is not given it again.
 			if(player.SuperWeaponManager.GetAssignedTypeForSlot(slot) == SuperWeaponTypes.NONE)
 				player.SuperWeaponManager.ResearchSuperWeapon(slot,type,false);
 			player.GetTechTree().OnResearchedSuperWeapon(type, slot);
