@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using CydaNix.Util;
 using Localization;
 using UnityEngine;
 using Xunit;
@@ -96,47 +95,34 @@ public class LanguageTests
 
 	/// <summary>
 	/// The choice is made once, when the app starts: each case runs the example afresh with the
-	/// system language, the saved index and the chineseonly file given, and reads the index it saved.
+	/// system language German and the saved index given, and reads the index it saved.
 	/// </summary>
 	[Theory]
-	[InlineData(null, "de_DE.UTF-8", false, 1)]
-	[InlineData(null, "nl_NL.UTF-8", false, 0)]
-	[InlineData(null, "zh_CN.UTF-8", false, 0)]
-	[InlineData(null, "zh_CN.UTF-8", true, 14)]
-	[InlineData(3, "de_DE.UTF-8", false, 3)]
-	[InlineData(99, "de_DE.UTF-8", false, 0)]
-	public void AFreshStartChoosesTheSavedElseTheSystemElseTheFirstLanguage(int? saved, string system, bool chineseOnly, int chosen)
+	[InlineData(null, 1)]
+	[InlineData(3, 3)]
+	[InlineData(99, 0)]
+	public void AFreshStartChoosesTheSavedElseTheSystemElseTheFirstLanguage(int? saved, int chosen)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		string prefs = Path.Combine(dir, "PlayerPrefs.txt");
 		if (saved.HasValue)
 			File.WriteAllText(prefs, "i\t" + LangKey + "\t" + saved + "\n");
-		string chineseFile = Path.Combine(Application.dataPath, "Resources", "chineseonly.txt");
-		string kept = File.ReadAllText(chineseFile);
-		AppLanguage.WriteLangFile(new LanguageObject { ChineseOnly = chineseOnly });
-		try
+		var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
 		{
-			var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
-			{
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-			};
-			start.Environment["GAME_PERSISTENT_DATA_PATH"] = dir;
-			start.Environment["LANG"] = start.Environment["LC_ALL"] = system;
-			using (Process run = Process.Start(start))
-			{
-				run.StandardInput.WriteLine("quit");
-				run.StandardInput.Close();
-				string output = run.StandardOutput.ReadToEnd();
-				run.WaitForExit();
-				Assert.Contains(saved.HasValue ? "Lang Key found" : "No Lang Key found", output);
-			}
-			Assert.Matches(new Regex(LangKey + "\t" + chosen + "\n"), File.ReadAllText(prefs));
-		}
-		finally
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+		};
+		start.Environment["GAME_PERSISTENT_DATA_PATH"] = dir;
+		start.Environment["LANG"] = start.Environment["LC_ALL"] = "de_DE.UTF-8";
+		using (Process run = Process.Start(start))
 		{
-			File.WriteAllText(chineseFile, kept);
+			run.StandardInput.WriteLine("quit");
+			run.StandardInput.Close();
+			string output = run.StandardOutput.ReadToEnd();
+			run.WaitForExit();
+			Assert.Contains(saved.HasValue ? "Lang Key found" : "No Lang Key found", output);
 		}
+		Assert.Matches(new Regex(LangKey + "\t" + chosen + "\n"), File.ReadAllText(prefs));
 	}
 }

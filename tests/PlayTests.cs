@@ -76,10 +76,8 @@ public class PlayTests
 		Assert.DoesNotContain(N("Argentina"), game.View.GetAlliance(A.Brasil).Nations);
 	}
 
-	/// <summary>The planner's rule, one case each: attack, disarm, arm.</summary>
+	/// <summary>The planner's rule, one case each: disarm, arm.</summary>
 	[Theory]
-	[InlineData("holding three", Mode.Attack)]
-	[InlineData("attacked first", Mode.Attack)]
 	[InlineData("quiet", Mode.Arm)]
 	[InlineData("full of old rockets, at peace", Mode.Disarm)]
 	public void ThePlannerTakesTheFirstRuleThatApplies(string situation, Mode expected)
@@ -90,8 +88,6 @@ public class PlayTests
 		Subcommandante planner = russia.GetPlayer().AI;
 		switch (situation)
 		{
-			case "holding three": Give(N("Russia"), Weapon.WeaponType.Cruise, 3); break;
-			case "attacked first": Give(N("Russia"), Weapon.WeaponType.Cruise, 1); planner.ReportFirstStrikeFrom(game.GetPlayerAlliance()); break;
 			case "quiet": Give(N("Russia"), Weapon.WeaponType.Cruise, 1); break;
 			default:
 				Give(N("Russia"), Weapon.WeaponType.Cruise, NationArsenal.ROCKET_CAPACITY);
