@@ -29,6 +29,7 @@ public class AppFileTests
 			Assert.Equal(premium, inverted.activeSelf);
 			// The version label's place in the screen's corner (y -1) depends on the edition.
 			Assert.Equal(premium ? -0.9f : -0.7f, Host.Find("VersionNumber").transform.localPosition.y, 3);
+			Assert.False(UnlockManager.Instance.IsSuperWeaponUnlocked(SuperWeaponTypes.SATELLITE)); // only the purchase unlocks
 		}
 		finally
 		{

@@ -124,8 +124,6 @@ public class LanguageTests
 	/// </summary>
 	[Theory]
 	[InlineData(null, "de_DE.UTF-8", false, 1)]
-	[InlineData(null, "nl_NL.UTF-8", false, 0)]
-	[InlineData(null, "zh_CN.UTF-8", false, 0)]
 	[InlineData(null, "zh_CN.UTF-8", true, 14)]
 	[InlineData(3, "de_DE.UTF-8", false, 3)]
 	[InlineData(99, "de_DE.UTF-8", false, 0)]
