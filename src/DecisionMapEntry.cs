@@ -2,14 +2,13 @@ using System;
 using Models;
 
 /// <summary>
-/// What the decision map knows of one alliance: its rockets and standing nations. Raises
+/// What the decision map knows of one alliance: its rockets. Raises
 /// NumOfWeaponsChangedEvent when the alliance's rocket count changes.
 /// </summary>
 public class DecisionMapEntry {
 
 	private UsedAlliances.AllianceName allianceName;
 	private int numRocketsTotal;
-	private int numNations;
 
 	public event EventHandler<AI.NumOfWeaponsChangedArgs> NumOfWeaponsChangedEvent;
 
@@ -25,15 +24,10 @@ public class DecisionMapEntry {
 		get { return numRocketsTotal; }
 	}
 
-	public int NumNations {
-		get { return numNations; }
-	}
-
 	/// <summary>
-	/// Takes the counts; true when the rocket count changed (the event is raised then).
+	/// Takes the count; true when it changed (the event is raised then).
 	/// </summary>
-	public bool SetCounts(int rockets, int nations) {
-		numNations = nations;
+	public bool SetCounts(int rockets) {
 		if (rockets == numRocketsTotal) {
 			return false;
 		}

@@ -75,8 +75,8 @@ public class FirstStrikeController : HUDButton,ISaveLoad {
 		
 		UpdateButtonState();
 		
-		// Subscribed on every InitAndStart, including via AfterLoad, so repeated calls add
-		// repeated handlers.
+		// InitAndStart runs again through AfterLoad: the handler is added once.
+		Player.GetPlayerAlliance().DME.NumOfWeaponsChangedEvent -= HandleNumOfWeaponsChangedEvent;
 		Player.GetPlayerAlliance().DME.NumOfWeaponsChangedEvent += HandleNumOfWeaponsChangedEvent;
 
 	}

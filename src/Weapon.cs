@@ -34,6 +34,8 @@ public class Weapon : MonoBehaviour {
 	private float flightTime;
 	private float elapsed;
 	private bool landed;
+	// A loaded rocket's id in the save, and for an interceptor that of its rocket.
+	private int savedId, savedTargetId;
 
 	public WeaponType Type { get { return type; } }
 	public NationModel LaunchNation { get { return launchNation; } }
@@ -46,13 +48,6 @@ public class Weapon : MonoBehaviour {
 	public bool IsInterceptor { get { return isInterceptor; } }
 	public bool IsDummy { get { return isDummy; } }
 	public bool Landed { get { return landed; } }
-	public float FlightTime { get { return flightTime; } }
-	public float Elapsed { get { return elapsed; } }
-
-	/// <summary>
-	/// Seconds until the rocket lands.
-	/// </summary>
-	public float TimeLeft { get { return flightTime - elapsed; } }
 
 	public void Launch(NationModel from, WeaponType weaponType, Vector3 start, Vector3 target, NationModel targetNation, bool dummy) {
 		type = weaponType;
@@ -136,21 +131,34 @@ public class Weapon : MonoBehaviour {
 		info.AddValue("targetPoint.z", targetPoint.z);
 		info.AddValue("elapsed", elapsed);
 		info.AddValue("isInterceptor", isInterceptor);
+		info.AddValue("id", GetInstanceID());
+		info.AddValue("interceptTarget", interceptTarget != null ? interceptTarget.GetInstanceID() : 0);
 	}
 
 	/// <summary>
 	/// Launches the rocket again from its nation's base and sets it to where it was; the rocket map
-	/// follows it (without a new warning). A saved interceptor is not restored, as its rocket is
-	/// saved on its own; null is returned for it.
+	/// follows it (without a new warning). An interceptor flies again at its rocket, which it finds
+	/// among the loaded ones, before or after it.
 	/// </summary>
 	public object Load(SerializationInfo info) {
-		if (info.GetBoolean("isInterceptor")) {
-			return null;
-		}
 		NationModel from = SaveLoadUtil.GetNationByName(info, "launchNation");
 		Vector3 target = new Vector3(info.GetSingle("targetPoint.x"), info.GetSingle("targetPoint.y"), info.GetSingle("targetPoint.z"));
 		Weapon weapon = from.GetRocketBase().Launch(from, (WeaponType)info.GetInt32("type"), target, SaveLoadUtil.GetNationByName(info, "targetNation"));
 		weapon.elapsed = info.GetSingle("elapsed");
+		if (info.GetBoolean("isInterceptor")) {
+			weapon.isInterceptor = true;
+			weapon.flightTime = INTERCEPT_TIME;
+		}
+		weapon.savedId = info.GetInt32("id");
+		weapon.savedTargetId = info.GetInt32("interceptTarget");
+		foreach (Weapon other in AI.RocketMap.Instance.InFlight) {
+			if (other.savedTargetId == weapon.savedId) {
+				other.interceptTarget = weapon;
+			}
+			if (other.savedId == weapon.savedTargetId) {
+				weapon.interceptTarget = other;
+			}
+		}
 		AI.RocketMap.Instance.Track(weapon);
 		return weapon;
 	}

@@ -170,6 +170,29 @@ public class SaveLoadTests
 		Assert.Single(TestWorld.Log.Where(l => l.StartsWith("SaveLoad: game saved in slot 2")));
 	}
 
+	/// <summary>A rocket being intercepted when the game is saved is caught after the load, on time.</summary>
+	[Fact]
+	public void AnInterceptorInTheAirIsSavedAndCatchesItsRocketAfterTheLoad()
+	{
+		Host host = TestWorld.Open();
+		host.Execute("start USA Russia");
+		NationModel usa = GameStartTests.Nation("USA"), russia = GameStartTests.Nation("Russia");
+		usa.Arsenal.QueueBuild(Weapon.WeaponType.IRBM);
+		usa.Arsenal.Tick(100f);
+		russia.Arsenal.QueueBuild(Weapon.WeaponType.Cruise);
+		russia.Arsenal.Tick(100f);
+		Assert.True(usa.RequestRocketLaunch(null, russia.Position, russia));
+		russia.RequestInterceptorLaunch(null, RocketMap.Instance.RocketsTargeting(russia).Single());
+		host.Wait(1f);
+		Assert.True(SaveLoad.Save(2, float.NaN));
+		Assert.True(SaveLoad.Load(2));
+		Assert.False(TestWorld.Logged("is intercepted"));
+		host.Wait(Weapon.INTERCEPT_TIME - 1f + 0.1f);
+		Assert.True(TestWorld.Logged("USA's IRBM is intercepted"));
+		host.Wait(Weapon.FLIGHT_TIME[1]);
+		Assert.Equal(NationModel.MAX_HIT_POINTS, russia.HitPoints);
+	}
+
 	/// <summary>An object kept through PlayerPrefs comes back after a restart; a key never set gives null.</summary>
 	[Fact]
 	public void PlayerPrefsSerializerKeepsAnObject()

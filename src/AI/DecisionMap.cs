@@ -7,8 +7,7 @@ namespace AI
 {
 	/// <summary>
 	/// Counts, for every alliance, the rockets it holds and its standing nations, from the nations'
-	/// changes the game model reports. Entries stay as long as the game model, so handlers on them
-	/// last from game to game.
+	/// changes the game model reports. Entries last one game: a reset drops them with their handlers.
 	/// </summary>
 	public class DecisionMap : ISaveLoad
 	{
@@ -64,19 +63,17 @@ namespace AI
 						rockets += nation.Arsenal.NumWeaponsTotal;
 					}
 				}
-				if (GetEntry(alliance).SetCounts(rockets, nations)) {
+				if (GetEntry(alliance).SetCounts(rockets)) {
 					Debug.Log("Decision map: " + alliance.Name + " holds " + rockets + " rockets in " + nations + " nations");
 				}
 			}
 		}
 
 		/// <summary>
-		/// Every alliance back to nothing (a reset game).
+		/// Forgets every alliance (a reset game).
 		/// </summary>
 		public void Clear() {
-			foreach (DecisionMapEntry entry in entries.Values) {
-				entry.SetCounts(0, 0);
-			}
+			entries.Clear();
 		}
 
 		#region ISaveLoad implementation

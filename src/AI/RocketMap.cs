@@ -66,11 +66,13 @@ namespace AI
 		}
 
 		/// <summary>
-		/// Removes every rocket in flight (a reset game).
+		/// Removes every rocket in flight (a reset game); each stops at once, as Destroy takes it only
+		/// at the end of the frame.
 		/// </summary>
 		public void Clear() {
 			foreach (Weapon weapon in inFlight) {
 				if (weapon != null) {
+					weapon.enabled = false;
 					Object.Destroy(weapon.gameObject);
 				}
 			}
@@ -79,11 +81,12 @@ namespace AI
 
 		#region ISaveLoad implementation
 		public void Save(SerializationInfo info) {
-			info.AddValue("rockets", inFlight.FindAll(w => w != null && !w.Landed && !w.IsInterceptor).ToArray());
+			info.AddValue("rockets", inFlight.FindAll(w => w != null && !w.Landed).ToArray());
 		}
 
 		/// <summary>
-		/// The rockets load themselves (Weapon.Load) and join the map; the one rocket map is returned.
+		/// The rockets and interceptors load themselves (Weapon.Load) and join the map; the one rocket
+		/// map is returned.
 		/// </summary>
 		public object Load(SerializationInfo info) {
 			info.GetValue("rockets", typeof(Weapon[]));
