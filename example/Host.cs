@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using Models;
-using FirstStrike.Player;
 
 /// <summary>
 /// The player's hands and Unity's frame loop: runs frames and carries out the commands of the
@@ -207,27 +205,19 @@ public class Host
 	}
 
 	/// <summary>
-	/// What the selection menus do: the player's alliance and the enemies into PlayerSelection (the
-	/// super weapons chosen on the selection screen kept), each alliance used, then a new game.
+	/// A short way to press the selection menus' buttons: NewGame, the player's alliance, each enemy,
+	/// then the start (the super weapons chosen on the selection screen kept).
 	/// </summary>
 	public void Start(string[] alliances)
 	{
 		if (alliances.Length == 0)
 			throw new ArgumentException("start ALLIANCE [ENEMY ...]");
-		PlayerSelection selection = PlayerSelection.Instance;
-		SuperWeaponTypes[] weapons = selection.ChosenWeapons;
-		selection.Reset();
-		selection.ChosenWeapons = weapons;
-		selection.AllianceName = Alliance(alliances[0]);
-		selection.NumCPUEnemies = alliances.Length - 1;
+		Menuswitcher menus = Shell.Instance.Menuswitcher;
+		menus.NewGame();
+		menus.SelectAlliance(alliances[0]);
 		foreach (string enemy in alliances.Skip(1))
-			selection.AddEnemyAllianceName(Alliance(enemy));
-		UsedAlliances.GetInstance().Reset();
-		UsedAlliances.GetInstance().UseAlliance(selection.AllianceName);
-		foreach (UsedAlliances.AllianceName enemy in selection.EnemyAllianceNameList)
-			UsedAlliances.GetInstance().UseAlliance(enemy);
-		// false: a new game, not a restart from a saved one (PlayerSelection.Load passes true).
-		Shell.Instance.Game.StartGame(false);
+			menus.AddEnemy(enemy);
+		menus.StartNewGame();
 	}
 
 	/// <summary>Binds an InControl action of the InputSet (by field or action name) to a key.</summary>
@@ -301,11 +291,6 @@ public class Host
 		if (s.Length == 1 && char.IsDigit(s[0]))
 			s = "Alpha" + s;
 		return (KeyCode)Enum.Parse(typeof(KeyCode), s, true);
-	}
-
-	static UsedAlliances.AllianceName Alliance(string s)
-	{
-		return (UsedAlliances.AllianceName)Enum.Parse(typeof(UsedAlliances.AllianceName), s, true);
 	}
 
 	static object Parse(string s, Type type)

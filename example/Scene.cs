@@ -252,8 +252,8 @@ public static class Scene
 			parents[i] = Child(cam, menus[i]);
 		Menuswitcher switcher = cam.AddComponent<Menuswitcher>();
 		switcher.vectorparents = parents;
-		Label(parents[0], "NewGame", "MENU_NewGame");
-		Label(parents[0], "Newsletter", "MENU_Newsletter");
+		Clickable(Label(parents[0], "NewGame", "MENU_NewGame")).OnClick += switcher.NewGame;
+		tk2dUIItem newsletter = Clickable(Label(parents[0], "Newsletter", "MENU_Newsletter"));
 
 		GameObject options = parents[2];
 		Bar<MusicVolumeBar>(options, "MusicVolumeBar");
@@ -282,7 +282,8 @@ public static class Scene
 		trickWrapper.trickBtn = Button(trick, "Do_Trick_", null);
 
 		BuildSuperWeaponScreen(parents[1]);
-		BuildMailChimpOverlay(cam);
+		Button(parents[1], "Do_StartGame_", "MENU_OK").OnClick += switcher.StartNewGame;
+		newsletter.OnClick += BuildMailChimpOverlay(cam).Show;
 
 		GameObject version = Child(parents[0], "VersionNumber");
 		VersionNumber versionNumber = version.AddComponent<VersionNumber>();
@@ -290,7 +291,9 @@ public static class Scene
 		versionNumber.GUICam = camera;
 		versionNumber.defaultText = "v%version% (%buildnr%.%patchnr%)";
 		version.AddComponent<VersionOffset>();
-		Text(Child(parents[0], "PremiumLink"), "premium").gameObject.AddComponent<PremiumLinkController>();
+		GameObject premium = Text(Child(parents[0], "PremiumLink"), "premium").gameObject;
+		premium.AddComponent<PremiumLinkController>();
+		Clickable(premium).OnClick += switcher.OpenPremiumLink;
 		return cam;
 	}
 
@@ -328,7 +331,7 @@ public static class Scene
 		}
 	}
 
-	static void BuildMailChimpOverlay(GameObject cam)
+	static FirstStrike.UI.Overlays.MailChimpSignupOverlay BuildMailChimpOverlay(GameObject cam)
 	{
 		GameObject go = Child(cam, "MailChimpSignupOverlay");
 		go.transform.localPosition = new Vector3(100f, 0f, 0f);
@@ -349,6 +352,7 @@ public static class Scene
 		overlay.responseMessage = Text(Child(response, "ResponseMessage"), string.Empty);
 		overlay.buttonCloseInResponse = Button(response, "Do_MCClose_", "MENU_Back");
 		response.SetActive(false);
+		return overlay;
 	}
 	#endregion
 
@@ -476,10 +480,18 @@ public static class Scene
 		return mesh;
 	}
 
-	static void Label(GameObject parent, string name, string id)
+	static GameObject Label(GameObject parent, string name, string id)
 	{
 		tk2dTextMesh mesh = Text(Child(parent, name), string.Empty);
 		mesh.gameObject.AddComponent<LocalizeThis>().myID = id;
+		return mesh.gameObject;
+	}
+
+	/// <summary>A menu entry a tap lands on: a collider and a tk2dUIItem.</summary>
+	static tk2dUIItem Clickable(GameObject go)
+	{
+		go.AddComponent<BoxCollider>();
+		return go.AddComponent<tk2dUIItem>();
 	}
 
 	/// <summary>A tk2d UI button: a collider and a tk2dUIItem, a sprite as first child and a label (localised by key, where one is given).</summary>

@@ -5,9 +5,9 @@ using FirstStrike.Player;
 using CydaNix;
 
 /// <summary>
-/// The menus on the UI camera: which menu is shown, the nation choice on the selection screen and
-/// the options. An option change is kept in PlayerPrefsCommon and announced through its event with
-/// the number of bar segments to light.
+/// The menus on the UI camera: which menu is shown, the choices of the selection screen, the start
+/// of a new game, the premium link and the options. An option change is kept in PlayerPrefsCommon
+/// and announced through its event with the number of bar segments to light.
 /// </summary>
 public class Menuswitcher : MonoBehaviour {
 	/// <summary>
@@ -77,6 +77,9 @@ public class Menuswitcher : MonoBehaviour {
 		currentMenu = (MainMenus)Enum.Parse(typeof(MainMenus), menuName);
 		Debug.Log("Menu: " + currentMenu);
 		ShowCurrentMenu();
+		if (currentMenu == MainMenus.Main || currentMenu == MainMenus.Ingame) {
+			ShowIntro(currentMenu == MainMenus.Main);
+		}
 	}
 
 	/// <summary>
@@ -111,7 +114,15 @@ public class Menuswitcher : MonoBehaviour {
 		} else {
 			index = (index + step + selectableAlliances.Length) % selectableAlliances.Length;
 		}
-		UsedAlliances.AllianceName chosen = selectableAlliances[index];
+		SelectAlliance(selectableAlliances[index].ToString());
+	}
+
+	/// <summary>
+	/// For UI events: the player's alliance by its name in UsedAlliances.AllianceName; the globe
+	/// turns to it.
+	/// </summary>
+	public void SelectAlliance(string allianceName) {
+		UsedAlliances.AllianceName chosen = (UsedAlliances.AllianceName)Enum.Parse(typeof(UsedAlliances.AllianceName), allianceName);
 		if (nationRotations == null) {
 			nationRotations = FindObjectOfType<NationRotations>();
 		}
@@ -121,6 +132,62 @@ public class Menuswitcher : MonoBehaviour {
 		}
 		PlayerSelection.Instance.AllianceName = chosen;
 		Debug.Log("Selected alliance " + chosen);
+	}
+
+	/// <summary>
+	/// For UI events: one more computer enemy, of the alliance named.
+	/// </summary>
+	public void AddEnemy(string allianceName) {
+		PlayerSelection.Instance.AddEnemyAllianceName((UsedAlliances.AllianceName)Enum.Parse(typeof(UsedAlliances.AllianceName), allianceName));
+		PlayerSelection.Instance.NumCPUEnemies = PlayerSelection.Instance.EnemyAllianceNameList.Count;
+	}
+	#endregion
+
+	#region New game
+	/// <summary>
+	/// The main menu's "NewGame": a new selection (the super weapons chosen before kept) on the
+	/// selection screen.
+	/// </summary>
+	public void NewGame() {
+		SuperWeaponTypes[] weapons = PlayerSelection.Instance.ChosenWeapons;
+		PlayerSelection.Instance.Reset();
+		PlayerSelection.Instance.ChosenWeapons = weapons;
+		SwitchMenu(MainMenus.Select_1d.ToString());
+	}
+
+	/// <summary>
+	/// The selection screen's start: the chosen alliances used, the in-game menu, a new game.
+	/// </summary>
+	public void StartNewGame() {
+		UsedAlliances.GetInstance().Reset();
+		UsedAlliances.GetInstance().UseAlliance(PlayerSelection.Instance.AllianceName);
+		foreach (UsedAlliances.AllianceName enemy in PlayerSelection.Instance.EnemyAllianceNameList) {
+			UsedAlliances.GetInstance().UseAlliance(enemy);
+		}
+		SwitchMenu(MainMenus.Ingame.ToString());
+		// false: a new game, not a restart from a saved one (PlayerSelection.Load passes true).
+		Shell.Instance.Game.StartGame(false);
+	}
+
+	/// <summary>
+	/// The logo and the intro's rockets: shown in the main menu, gone in a game.
+	/// </summary>
+	private void ShowIntro(bool show) {
+		IntroRocketLauncher intro = FindObjectOfType<IntroRocketLauncher>();
+		intro.launching = show;
+		if (show) {
+			LogoController.Instance.ShowLogo();
+		} else {
+			LogoController.Instance.HideLogo();
+			intro.DestroyMyRockets();
+		}
+	}
+
+	/// <summary>
+	/// A tap on the premium link: the premium edition's page in the store.
+	/// </summary>
+	public void OpenPremiumLink() {
+		Application.OpenURL(Shell.Instance.StoreManager.GetPremiumLink());
 	}
 	#endregion
 

@@ -40,8 +40,8 @@ public class EffectsTests
 
 		var said = new System.IO.StringWriter();
 		host = new Host(said);
-		host.Execute("start USA Russia");
 		Weapon[] flying = launcher.GetComponentsInChildren<Weapon>();
+		host.Execute("start USA Russia");
 		host.Execute("start China Iran");
 		Assert.NotEmpty(flying);
 		Assert.All(flying, w => Assert.True(w == null, said.ToString()));

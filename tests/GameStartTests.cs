@@ -9,22 +9,10 @@ using A = Models.UsedAlliances.AllianceName;
 /// <summary>A new game: the selection, the players, the HUD and the game status (job 4).</summary>
 public class GameStartTests
 {
-	/// <summary>What the selection menus do: PlayerSelection filled, its alliances used, then StartGame.</summary>
+	/// <summary>A new game through the selection menus' handlers (the host's start).</summary>
 	public static GameModel Start(Host host, A human, params A[] enemies)
 	{
-		PlayerSelection selection = PlayerSelection.Instance;
-		selection.Reset();
-		selection.AllianceName = human;
-		selection.NumCPUEnemies = enemies.Length;
-		UsedAlliances.GetInstance().Reset();
-		UsedAlliances.GetInstance().UseAlliance(human);
-		foreach (A enemy in enemies)
-		{
-			selection.AddEnemyAllianceName(enemy);
-			UsedAlliances.GetInstance().UseAlliance(enemy);
-		}
-		Shell.Instance.Game.StartGame(false);
-		host.Frame();
+		host.Execute("start " + human + " " + string.Join(" ", enemies));
 		return Shell.Instance.Game;
 	}
 
@@ -33,25 +21,51 @@ public class GameStartTests
 		return GameObject.Find(name).GetComponent<NationView>().GetModel();
 	}
 
+	static string FirstStrikeStatus()
+	{
+		return Host.Find("Do_NewFirstStrike_/Status").GetComponent<tk2dTextMesh>().text;
+	}
+
+	/// <summary>Rockets into the nation's arsenal as if built.</summary>
+	static void Give(NationModel nation, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			nation.Arsenal.QueueBuild(Weapon.WeaponType.Cruise);
+			nation.Arsenal.Tick(100f);
+		}
+		AI.DecisionMap.Instance.Recount();
+	}
+
 	[Fact]
-	public void AStartMakesOnePlayerAnAllianceTheStatusReachesListenersAndARestartIsClean()
+	public void TheMenusStartAGameOnePlayerAnAllianceAndTheStatusReachesListeners()
 	{
 		Host host = TestWorld.Open();
 		InputManager input = Object.FindObjectOfType<InputManager>();
 		tk2dTextMesh napStatus = Host.Find("Do_NewNAP_/Status").GetComponent<tk2dTextMesh>();
 		Assert.Equal(string.Empty, napStatus.text);
 
-		GameModel game = Start(host, A.USA, A.Russia, A.China);
-		Assert.Equal(new[] { A.USA, A.Russia, A.China }, game.GetPlayers().Select(p => p.Alliance.Name));
-		Assert.IsType<HumanPlayer>(game.GetPlayers()[0]);
-		Assert.All(game.GetPlayers().Skip(1), p => Assert.IsType<AIPlayer>(p));
-		foreach (IPlayer p in game.GetPlayers())
+		host.Execute("click NewGame");
+		Assert.Equal(Menuswitcher.MainMenus.Select_1d, Shell.Instance.Menuswitcher.currentMenu);
+		host.Execute("swipe left");
+		host.Execute("send UICamera_iPhone AddEnemy Russia");
+		host.Execute("send UICamera_iPhone AddEnemy China");
+		host.Execute("click Do_StartGame_");
+		PlayerSelection selection = PlayerSelection.Instance;
+		Assert.Equal(A.USA, selection.AllianceName);
+		Assert.Equal(2, selection.NumCPUEnemies);
+		Assert.Equal(new[] { A.Russia, A.China }, selection.EnemyAllianceNameList);
+		Assert.Equal(Menuswitcher.MainMenus.Ingame, Shell.Instance.Menuswitcher.currentMenu);
+		GameModel game = Shell.Instance.Game;
+		Assert.Equal(new[] { A.USA, A.Russia, A.China }, game.GetAlliancesList().Select(a => a.Name));
+		foreach (AllianceModel a in game.GetAlliancesList())
 		{
-			Assert.Same(p, p.Alliance.GetPlayer());
-			Assert.Same(p.Alliance.DME, p.AI.DME);
-			Assert.Equal(2, p.Alliance.Nations.Count);
+			Assert.IsType(a.IsHuman ? typeof(HumanPlayer) : typeof(AIPlayer), a.GetPlayer());
+			Assert.Same(a, a.GetPlayer().Alliance);
+			Assert.Same(a.DME, a.GetPlayer().AI.DME);
+			Assert.Equal(2, a.Nations.Count);
 		}
-		Assert.Same(game.GetPlayers()[0], GameObject.Find("Player1Control").GetComponent<Controllers.HumanPlayerController>().GetHumanPlayer());
+		Assert.Same(game.GetPlayerAlliance().GetPlayer(), GameObject.Find("Player1Control").GetComponent<Controllers.HumanPlayerController>().GetHumanPlayer());
 		Assert.Same(game.GetPlayerAlliance(), Nation("Canada").Alliance);
 		Assert.Null(Nation("Brasil").Alliance);
 		Assert.NotEqual(string.Empty, napStatus.text);
@@ -67,24 +81,71 @@ public class GameStartTests
 		Assert.True(input.ProcessKeys);
 		host.Wait(8f);
 		Assert.True(game.GetAlliancesList().Sum(a => a.DME.NumRocketsTotal) > 0);
-
-		IPlayer[] old = game.GetPlayers().ToArray();
 		game.ResetGame();
 		Assert.Equal(GameModel.GameStatus.Reset, game.Status);
 		Assert.False(input.ProcessKeys);
-		game = Start(host, A.Brasil, A.Iran);
-		Assert.Equal(new[] { A.Brasil, A.Iran }, game.GetPlayers().Select(p => p.Alliance.Name));
-		Assert.All(old, p => Assert.Null(p.Alliance));
-		Assert.Null(Nation("Russia").Alliance);
-		Assert.Equal(0, Nation("Russia").Arsenal.NumWeaponsTotal);
-		Assert.Equal(NationState.States.idle, Nation("Russia").CurrentState);
-		Assert.Equal(0, Rockets(A.Russia));
-		Assert.Equal(A.Brasil, game.GetPlayerAlliance().Name);
-		Assert.True(input.ProcessKeys);
 	}
 
-	static int Rockets(A name)
+	/// <summary>
+	/// Won with a rocket about to land: the next game (another human alliance) has every nation whole,
+	/// no rocket in the air, and the first strike button follows the new human's count only.
+	/// </summary>
+	[Fact]
+	public void ASecondGameAfterAWonOneStartsClean()
 	{
-		return Shell.Instance.Game.View.GetAlliance(name).DME.NumRocketsTotal;
+		Host host = TestWorld.Open();
+		GameModel game = Start(host, A.USA, A.Russia);
+		NationModel usa = Nation("USA"), russia = Nation("Russia");
+		Give(usa, 1);
+		Assert.True(usa.RequestRocketLaunch(null, russia.Position, russia));
+		host.Wait(Weapon.FLIGHT_TIME[0]);  // one frame short of the landing
+		Nation("Ukraine").Hit(Weapon.WeaponType.ICBM, usa.Alliance);
+		russia.Hit(Weapon.WeaponType.ICBM, usa.Alliance);
+		Assert.True(TestWorld.Logged("Game over: USA wins"));
+		IPlayer[] old = game.GetAlliancesList().Select(a => a.GetPlayer()).ToArray();
+
+		game = Start(host, A.Brasil, A.USA);
+		host.Wait(1f);
+		Assert.All(old, p => Assert.Null(p.Alliance));
+		Assert.Empty(Object.FindObjectsOfType<Weapon>());
+		Assert.All(Object.FindObjectsOfType<NationView>(), v => Assert.Equal(NationModel.MAX_HIT_POINTS, v.GetModel().HitPoints));
+		Assert.Null(russia.Alliance);
+		Assert.Equal(NationState.States.idle, russia.CurrentState);
+		Assert.Equal(A.Brasil, game.GetPlayerAlliance().Name);
+
+		string low = Localization.LocalizationManager.getLocalizedString("14_FS_lowArsenal", "---");
+		Assert.Equal(low, FirstStrikeStatus());
+		Give(usa, 5);
+		Give(Nation("Canada"), 4);
+		Assert.Equal(low, FirstStrikeStatus());
+		Give(Nation("Brasil"), 5);
+		Give(Nation("Argentina"), 4);
+		Assert.Equal(Localization.LocalizationManager.getLocalizedString("14_ready", "---"), FirstStrikeStatus());
+	}
+
+	/// <summary>
+	/// The main menu: the premium link and the newsletter entry open; the logo and the intro's
+	/// rockets go when a game starts and come back in the main menu.
+	/// </summary>
+	[Fact]
+	public void TheMainMenuOpensItsLinksAndKeepsTheIntroOutOfTheGame()
+	{
+		Host host = TestWorld.Open();
+		GameObject logo = LogoController.Instance.transform.GetChild(0).gameObject;
+		IntroRocketLauncher intro = Object.FindObjectOfType<IntroRocketLauncher>();
+		host.Execute("click PremiumLink");
+		Assert.True(TestWorld.Logged("OpenURL: http://localhost/premium"));
+		host.Execute("click Newsletter");
+		Assert.True(Host.Find("MailChimpSignupOverlay").GetComponent<FirstStrike.UI.Overlays.MailChimpSignupOverlay>().IsVisible);
+		Assert.NotEmpty(intro.GetComponentsInChildren<Weapon>());
+
+		host.Execute("start USA Russia");
+		host.Wait(7f);
+		Assert.False(logo.activeSelf);
+		Assert.Empty(intro.GetComponentsInChildren<Weapon>());
+		host.Execute("send UICamera_iPhone SwitchMenu Main");
+		host.Wait(7f);
+		Assert.True(logo.activeSelf);
+		Assert.NotEmpty(intro.GetComponentsInChildren<Weapon>());
 	}
 }

@@ -31,7 +31,7 @@ public class PlayTests
 		var counts = new List<int>();
 		game.View.GetAlliance(A.Russia).DME.NumOfWeaponsChangedEvent += (s, e) => counts.Add(e.NumWeapons);
 		host.Wait(GameModel.TURN_PERIOD + 0.1f);
-		Assert.Equal(Mode.Arm, game.GetPlayers()[1].GetCommandMode());
+		Assert.Equal(Mode.Arm, game.View.GetAlliance(A.Russia).GetPlayer().GetCommandMode());
 		Assert.Equal(NationState.States.building, N("Russia").CurrentState);
 		Assert.Equal(NationState.States.idle, N("USA").CurrentState);
 
@@ -49,7 +49,7 @@ public class PlayTests
 	{
 		Host host = TestWorld.Open();
 		GameModel game = GameStartTests.Start(host, A.USA, A.Brasil);
-		HumanPlayer human = (HumanPlayer)game.GetPlayers()[0];
+		HumanPlayer human = (HumanPlayer)game.GetPlayerAlliance().GetPlayer();
 		PlayerView view = Object.FindObjectOfType<PlayerView>();
 		NationModel usa = N("USA"), brasil = N("Brasil");
 		Assert.False(human.RequestRocketLaunch(usa, brasil.Position, brasil));

@@ -300,10 +300,6 @@ namespace Models
 			return alliances;
 		}
 
-		public List<IPlayer> GetPlayers() {
-			return players;
-		}
-
 		public AllianceModel GetPlayerAlliance() {
 			return alliances.Find(a => a.IsHuman);
 		}

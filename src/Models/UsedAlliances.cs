@@ -51,10 +51,6 @@ namespace Models
 			alliances.Add(name);
 		}
 
-		public bool IsUsed(AllianceName name) {
-			return alliances.Contains(name);
-		}
-
 		public List<AllianceName> Alliances {
 			get { return new List<AllianceName>(alliances); }
 		}
