@@ -436,6 +436,31 @@ public static class Scene
 			Resources.RegisterPrefab(name, go);
 			Prefabs.Add(go);
 		}
+		// The satellite: a hinge, turning about z, holds one turning about x, which holds the body on
+		// its orbit (scaled to lie outside the globe), the pod it drops and the part that detaches.
+		GameObject sat = new GameObject("Satellite"), detach = new GameObject("SatelliteDetach");
+		sat.SetActive(false);
+		detach.SetActive(false);
+		SattelitePath path = sat.AddComponent<SattelitePath>();
+		path.myHinge = Child(sat, "Hinge").transform;
+		path.MyABHinge = Child(path.myHinge.gameObject, "ABHinge").transform;
+		path.theSatelite = Child(path.MyABHinge.gameObject, "Body");
+		path.theSatelite.transform.localPosition = new Vector3(0f, 0f, 47f);
+		path.thePod = Child(path.theSatelite, "Pod");
+		path.particleCharger = Child(sat, "Charger");
+		path.particleFire = Child(sat, "Fire");
+		path.particleReady = Child(sat, "Ready");
+		path.satAnimator = sat.AddComponent<Animator>();
+		sat.transform.localScale = Vector3.one * 3f;
+		detach.AddComponent<MeshRenderer>();
+		Rocket_fadeintoNothingness fade = detach.AddComponent<Rocket_fadeintoNothingness>();
+		fade.exhausts = new ParticleSystem[0];
+		fade.newMaterial = new Material(Shader.Find("Standard"));
+		path.theDetach = detach;
+		Resources.RegisterPrefab("Satellite", sat);
+		Resources.RegisterPrefab("SatelliteDetach", detach);
+		Prefabs.Add(sat);
+		Prefabs.Add(detach);
 	}
 	#endregion
 

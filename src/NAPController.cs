@@ -7,6 +7,7 @@ public class NAPController : HUDButton {
 	
 
 	private bool _isAvailable;
+	private Models.UsedAlliances.AllianceName chosenAlliance;
 
 	public override void Awake()
 	{
@@ -37,9 +38,28 @@ public class NAPController : HUDButton {
 	}
 	
 	
+	/// <summary>
+	/// The alliance the next click asks for a pact, as a scene's alliance button chooses it.
+	/// </summary>
+	public void ChooseAlliance(Models.UsedAlliances.AllianceName alliance)
+	{
+		chosenAlliance = alliance;
+	}
+	
+	/// <summary>
+	/// Asks the chosen alliance of the game for a pact; its planner answers on its turn.
+	/// </summary>
 	protected override void OnClick ()
 	{
 		base.OnClick();
+		Models.AllianceModel own = Player.GetPlayerAlliance();
+		Models.AllianceModel other = SaveLoadUtil.GetAllianceByName(chosenAlliance);
+		if(isButtonEnabled && other != own && Shell.Instance.Game.GetAlliancesList().Contains(other)
+		   && !NAP.NAPManager2.Instance.AreInPact(own, other) && !NAP.NAPManager2.Instance.ListRequests.Exists(r => r.receiver == other.Name))
+		{
+			NAP.NAPManager2.Instance.ListRequests.Add(new NAP.NAPRequest2 { requester = own.Name, receiver = other.Name });
+			Debug.Log(own.Name + " asks " + other.Name + " for a pact");
+		}
 	}
 	
 	

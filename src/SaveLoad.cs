@@ -90,6 +90,7 @@ public static class SaveLoad {
 		SaveLoadUtil.BeforeLoadCleanUp();
 		Read(bytes, Phase.Selection);
 		SaveData data = Read(bytes, Phase.Game);
+		SaveLoadUtil.ReadPaintAndRequests(data);
 
 		foreach (SaveLoadMetaInfo.SWMMInfo info in SaveLoadMetaInfo.swmms) {
 			AllianceModel alliance = SaveLoadUtil.GetAllianceByName(info.alliance);
@@ -116,6 +117,7 @@ public static class SaveLoad {
 		data.decisionMap = AI.DecisionMap.Instance;
 		data.rocketMap = AI.RocketMap.Instance;
 		data.napManager = NAP.NAPManager2.Instance;
+		SaveLoadUtil.WritePaintAndRequests(data);
 		data.gameModel = game;
 		data.totaltime = totaltime;
 		data.camera = FindInScene<TBOrbitMod>("Main Camera");

@@ -97,6 +97,26 @@ public static class SaveLoadUtil {
 	}
 
 	/// <summary>
+	/// The globe's textures as the satellite painted them (WriteTextureColor's, LookUpTextureColor's
+	/// and the globe's own, one texture in this scene) and the pact requests not yet answered.
+	/// </summary>
+	internal static void WritePaintAndRequests(SaveData data){
+		WriteTextureColor writer = GameObject.FindObjectOfType<WriteTextureColor>();
+		data.tex = writer.tex;
+		data.texCaster = writer.GetComponent<LookUpTextureColor>().tex;
+		data.oriTex = writer.GetComponent<Renderer>().material.mainTexture as Texture2D;
+		data.napRequests = NAP.NAPManager2.Instance.ListRequests.ToArray();
+	}
+
+	internal static void ReadPaintAndRequests(SaveData data){
+		WriteTextureColor writer = GameObject.FindObjectOfType<WriteTextureColor>();
+		writer.tex = data.tex;
+		writer.GetComponent<LookUpTextureColor>().tex = data.texCaster;
+		writer.GetComponent<Renderer>().material.mainTexture = data.oriTex;
+		NAP.NAPManager2.Instance.ListRequests.AddRange(data.napRequests);
+	}
+
+	/// <summary>
 	/// Coroutines are stopped first so nothing running touches state while the game is reset.
 	/// </summary>
 	public static void BeforeLoadCleanUp(){

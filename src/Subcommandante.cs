@@ -32,11 +32,13 @@ public class Subcommandante {
 	private UsedAlliances.AllianceName enemyName = UsedAlliances.AllianceName.NULL;
 	private CommandMode commandMode = CommandMode.Idle;
 	private int turns;
+	// The super weapon slots whose build is under way (bit 1 << slot); not saved: a load builds anew.
+	[NonSerialized] private int building;
 	private Dictionary<Ministers, Agent> ministers = new Dictionary<Ministers, Agent>();
 
 	public Subcommandante() {
 		foreach (Ministers m in Enum.GetValues(typeof(Ministers))) {
-			ministers.Add(m, new Agent(m));
+			ministers.Add(m, new Agent());
 		}
 	}
 
@@ -84,6 +86,7 @@ public class Subcommandante {
 	/// One turn of a computer alliance; the first rule that can act is taken:
 	/// 1. attack: when attacked first, or holding ATTACK_AT rockets, the nation holding the most
 	///    rockets fires at the enemy nation holding the most (the last attacker's nations first);
+	///    before that, a super weapon ready for use strikes that nation, one ready to build is built;
 	/// 2. disarm: a nation with a full arsenal takes apart a rocket of a type older than it can build;
 	/// 3. arm: while holding and building fewer than ATTACK_AT rockets, an idle nation builds the best
 	///    type its missile research allows;
@@ -91,11 +94,20 @@ public class Subcommandante {
 	/// 5. research: an idle nation researches the branch with the lowest level, and, the tree full,
 	///    for the next super weapon waiting (4 and 5 swap places every other turn, so both go on);
 	/// 6. arm: an idle nation with room builds.
+	/// Before these, pacts asked of it are answered: accepted unless the asker is its last attacker.
 	/// </summary>
 	public void Act() {
 		AllianceModel own = Alliance;
 		if (own == null || own.IsHuman || game == null) {
 			return;
+		}
+		foreach (NAP.NAPRequest2 request in NAP.NAPManager2.Instance.ListRequests.FindAll(r => r.receiver == allianceName)) {
+			NAP.NAPManager2.Instance.ListRequests.Remove(request);
+			bool accepted = request.requester != enemyName;
+			if (accepted) {
+				NAP.NAPManager2.Instance.MakePact(SaveLoadUtil.GetAllianceByName(request.requester), own);
+			}
+			Debug.Log(own.Name + (accepted ? " accepts" : " refuses") + " the pact " + request.requester + " asks for");
 		}
 		List<NationModel> nations = own.Nations.FindAll(n => !n.IsDestroyed);
 		if (nations.Count == 0) {
@@ -109,12 +121,31 @@ public class Subcommandante {
 			enemyName = UsedAlliances.AllianceName.NULL;
 			enemy = null;
 		}
+		NationModel target = FindTarget(own, enemy);
+		for (int slot = 0; slot < 2; slot++) {
+			SuperWeaponTypes swType = own.SuperWeaponManager.GetAssignedTypeForSlot(slot);
+			AI.TechTreeSuperWeapon.WeaponStates state = own.GetTechTree().GetSuperWeaponState(swType);
+			if (state == AI.TechTreeSuperWeapon.WeaponStates.CanUse && own.CanLaunchSuperweapon && target != null) {
+				RequestSuperWeapon(swType, target.Position, target, own);
+				commandMode = CommandMode.Attack;
+				return;
+			}
+			if (state == AI.TechTreeSuperWeapon.WeaponStates.CanBuild && (building & 1 << slot) == 0) {
+				Debug.Log(own.Name + " builds " + swType);
+				building |= 1 << slot;
+				own.SuperWeaponManager.BuildSuperWeaponForSlot(slot);
+				commandMode = CommandMode.Arm;
+				return;
+			}
+			if (state != AI.TechTreeSuperWeapon.WeaponStates.CanBuild) {
+				building &= ~(1 << slot);
+			}
+		}
 		if (enemy != null || DME.NumRocketsTotal >= ATTACK_AT) {
 			NationModel launcher = Most(nations, n => n.Arsenal.NumWeaponsTotal);
-			NationModel target = FindTarget(own, enemy);
 			if (launcher != null && target != null && launcher.Arsenal.NumWeaponsTotal > 0
 				&& launcher.RequestRocketLaunch(this, target.Position, target)) {
-				Took(CommandMode.Attack, Ministers.War, target);
+				commandMode = CommandMode.Attack;
 				return;
 			}
 		}
@@ -123,7 +154,7 @@ public class Subcommandante {
 			if (nation.CurrentState == NationState.States.idle && nation.Arsenal.FreeCapacity == 0) {
 				for (int t = 0; t < (int)bestType; t++) {
 					if (nation.Arsenal.NumWeaponsOfType((Weapon.WeaponType)t) > 0 && nation.RequestDebuild(this, (Weapon.WeaponType)t)) {
-						Took(CommandMode.Disarm, Ministers.Disarmament, nation);
+						commandMode = CommandMode.Disarm;
 						return;
 					}
 				}
@@ -164,7 +195,7 @@ public class Subcommandante {
 		if (neutral != null) {
 			foreach (NationModel nation in nations) {
 				if (nation.ExpandTo(this, neutral, 0f)) {
-					Took(CommandMode.Expand, Ministers.Expansion, neutral);
+					commandMode = CommandMode.Expand;
 					return true;
 				}
 			}
@@ -177,7 +208,7 @@ public class Subcommandante {
 		if (!own.GetTechTree().IsFullyResearched || own.GetTechTree().HasSuperWeaponToResearch) {
 			foreach (NationModel nation in nations) {
 				if (nation.RequestResearch(this, branch)) {
-					Took(CommandMode.Research, Ministers.Research, nation);
+					commandMode = CommandMode.Research;
 					return true;
 				}
 			}
@@ -188,16 +219,11 @@ public class Subcommandante {
 	private bool Arm(List<NationModel> nations, Weapon.WeaponType type) {
 		foreach (NationModel nation in nations) {
 			if (nation.CurrentState == NationState.States.idle && nation.RequestBuild(this, type)) {
-				Took(CommandMode.Arm, Ministers.Armament, nation);
+				commandMode = CommandMode.Arm;
 				return true;
 			}
 		}
 		return false;
-	}
-
-	private void Took(CommandMode mode, Ministers minister, NationModel target) {
-		commandMode = mode;
-		ministers[minister].Record(target.NationName);
 	}
 
 	/// <summary>
@@ -308,7 +334,6 @@ public class Subcommandante {
 		if (sent > 0) {
 			Debug.Log("First strike from " + own.Name + " on " + epicenter.NationName + ": " + sent + " rockets");
 			Shell.Instance.Game.ReportFirstStrike(own);
-			ministers[Ministers.War].Record(epicenter.NationName);
 		}
 		return sent;
 	}
@@ -363,8 +388,25 @@ public class Subcommandante {
 		manager.ConfirmReusableWeaponUse(slot);
 		if (alliance.GetTechTree().GetSuperWeaponState(swType) == AI.TechTreeSuperWeapon.WeaponStates.InUse) {
 			Shell.Instance.StartCoroutine(ReusableWeaponOut(alliance, swType, shotDown));
+			if (swType == SuperWeaponTypes.SATELLITE) {
+				Shell.Instance.StartCoroutine(SatelliteOut(targets[0], alliance));
+			}
 		}
-		ministers[Ministers.War].Record(targets.Count > 0 && targets[0] != null ? targets[0].NationName : string.Empty);
+	}
+
+	/// <summary>
+	/// The satellite (the scene's "Satellite" prefab) flies its path over the target nation from the
+	/// shooting alliance; once in orbit it fires, painting the globe under it, until its mission ends.
+	/// </summary>
+	private static IEnumerator SatelliteOut(NationModel target, AllianceModel alliance) {
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Satellite"));
+		SattelitePath path = go.GetComponent<SattelitePath>();
+		path.targetNation = target.View;
+		path.shootingAlliance = alliance.View;
+		yield return new WaitForSeconds(3f);
+		path.SwitchAnimationState(3);
+		yield return new WaitForSeconds(AI.AISettings.REUSABLE_WEAPON_MISSION_TIME - 3f);
+		UnityEngine.Object.Destroy(go);
 	}
 
 	/// <summary>

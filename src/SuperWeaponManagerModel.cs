@@ -100,15 +100,16 @@ public class SuperWeaponManagerModel : ISubject, ISaveLoad {
 	{
 		bool isSWUseChosen = false;
 		
-		// An open radial menu is closed and its command aborted before the slot acts.
-		if(Shell.Instance.Radialmaster.MenuActive)
+		// An open radial menu is closed and its command aborted before the player's slot acts.
+		if(techTree.GetAlliance().IsHuman && Shell.Instance.Radialmaster.MenuActive)
 		{
 			Shell.Instance.Radialmaster.EndMenu();
 			GameObject.FindObjectOfType<PlayerView>().AbortCommand();
 			Debug.Log ("Closing RadialMenu");
 		}
-		// During load the enabled check is skipped because restored buttons may still be disabled.
-		if(!view.IsHudButtonEnabledForSlot(slotInt) && !duringLoad)
+		// During load the enabled check is skipped because restored buttons may still be disabled;
+		// a computer alliance has no button.
+		if(techTree.GetAlliance().IsHuman && !view.IsHudButtonEnabledForSlot(slotInt) && !duringLoad)
 			return false; 
 		
 		// CanBuild starts the build timer; CanUse hands targeting to the player. Any other state

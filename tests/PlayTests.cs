@@ -186,14 +186,20 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void NapDebugListsEachPactsMembersALineEach()
+	public void TheTruceButtonAsksThePlannerAnswersNapDebugListsAndASaveKeepsPactsAndRequests()
 	{
 		Host host = TestWorld.Open();
-		GameModel game = GameStartTests.Start(host, A.USA, A.Russia, A.China, A.Iran);
-		List<AllianceModel> a = game.GetAlliancesList();
-		NAP.NAPManager2.Instance.MakePact(a[0], a[1]);
-		NAP.NAPManager2.Instance.MakePact(a[2], a[3]);
-		host.Wait(1.2f);
-		Assert.Equal("usa\nrussia\n\nchina\niran\n\n", Host.Find("NAPDebug").GetComponent<tk2dTextMesh>().text);
+		GameStartTests.Start(host, A.USA, A.Russia, A.China);
+		host.Execute("send Do_NewNAP_ ChooseAlliance Russia");
+		host.Execute("click Do_NewNAP_");
+		host.Wait(GameModel.TURN_PERIOD);
+		Assert.True(TestWorld.Logged("Russia accepts the pact USA asks for"));
+		// China's request waits for its turn through a save and a load.
+		host.Execute("send Do_NewNAP_ ChooseAlliance China");
+		host.Execute("click Do_NewNAP_");
+		Assert.True(SaveLoad.Save(2, float.NaN) && SaveLoad.Load(2));
+		Assert.Equal(A.China, NAP.NAPManager2.Instance.ListRequests.Single().receiver);
+		host.Wait(GameModel.TURN_PERIOD + 1.2f);
+		Assert.Equal("usa\nrussia\n\nusa\nchina\n\n", Host.Find("NAPDebug").GetComponent<tk2dTextMesh>().text);
 	}
 }

@@ -170,40 +170,62 @@ public class SuperWeaponTests
 	}
 
 	[Fact]
-	public void SatelliteFiringPaintsTheGlobeUnderIt()
+	public void ABoughtSatelliteFliesPaintsTheGlobeUnderItAndThePaintIsSaved()
+	{
+		// Bought in the app: the store's inventory at start lists the purchase.
+		Prime31.GoogleIAB.TestRecordPurchase("my.purchase.id");
+		try
+		{
+			Host host = TestWorld.Open();
+			host.Execute("send UICamera_iPhone SwitchMenu Select_1d");
+			host.Execute("click SW_SATELLITE");
+			host.Execute("click SW_STEALTHBOMBER");
+			host.Execute("start USA Brasil");
+			NAP.NAPManager2.Instance.MakePact(Shell.Instance.Game.GetAlliancesList().ToArray());
+			host.Execute("send TrickUIWrapper DoTrick");
+			host.Execute("click " + Slot0);
+			host.Execute("tap Argentina");
+			Assert.True(TestWorld.Logged("USA uses SATELLITE on Argentina"));
+			host.Wait(5f);
+			SattelitePath path = Object.FindObjectOfType<SattelitePath>();
+			Assert.Same(Nation("Argentina").View, path.targetNation);
+			Assert.True(path.particleFire.activeSelf);
+			Texture2D tex = (Texture2D)GameObject.Find("Globe").GetComponent<Renderer>().material.mainTexture;
+			int Painted(Texture2D t) => Enumerable.Range(0, t.width * t.height).Count(i => t.GetPixel(i % t.width, i / t.width) == Color.black);
+			Assert.True(Painted(tex) > 0);
+			Vector3 p = path.theSatelite.transform.position;
+			Assert.True(Physics.Raycast(p, -p, out RaycastHit hit));
+			Assert.Equal(Color.black, tex.GetPixel(Mathf.RoundToInt(hit.textureCoord.x * tex.width), Mathf.RoundToInt(hit.textureCoord.y * tex.height)));
+
+			// Its mission over, the satellite is gone; the paint comes back with a saved game.
+			host.Wait(AISettings.REUSABLE_WEAPON_MISSION_TIME);
+			Assert.Null(Object.FindObjectOfType<SattelitePath>());
+			int painted = Painted(tex);
+			Assert.True(SaveLoad.Save(2, float.NaN) && SaveLoad.Load(2));
+			Texture2D loaded = (Texture2D)GameObject.Find("Globe").GetComponent<Renderer>().material.mainTexture;
+			Assert.NotSame(tex, loaded);
+			Assert.Equal(painted, Painted(loaded));
+			Assert.Same(loaded, Object.FindObjectOfType<WriteTextureColor>().tex);
+		}
+		finally
+		{
+			Prime31.GoogleIAB.TestClearPurchases();
+		}
+	}
+
+	[Fact]
+	public void AComputerAllianceBuildsAndUsesItsSuperWeapon()
 	{
 		Host host = TestWorld.Open();
-		GameObject Go(string name, Transform parent) { var g = new GameObject(name); g.transform.parent = parent; g.transform.localPosition = Vector3.zero; return g; }
-		GameObject sat = Go("Satellite", null);
-		SattelitePath path = sat.AddComponent<SattelitePath>();
-		path.myHinge = Go("Hinge", sat.transform).transform;
-		path.MyABHinge = Go("ABHinge", path.myHinge).transform;
-		path.theSatelite = Go("Body", path.MyABHinge);
-		path.theSatelite.transform.localPosition = new Vector3(0f, 0f, 47f);
-		path.thePod = Go("Pod", path.theSatelite.transform);
-		path.theDetach = Go("Detach", null);
-		path.theDetach.AddComponent<Rocket_fadeintoNothingness>();
-		path.particleCharger = Go("Charger", sat.transform);
-		path.particleFire = Go("Fire", sat.transform);
-		path.particleReady = Go("Ready", sat.transform);
-		path.satAnimator = sat.AddComponent<Animator>();
-		path.targetNation = GameObject.Find("Australia").GetComponent<NationView>();
-		path.shootingAlliance = GameObject.Find("Alliance_USA").GetComponent<AllianceView>();
-		path.shootingAlliance.legacyAllianceEmblem = GameObject.Find("USA");
-		sat.transform.localScale = Vector3.one * 3f; // the orbit (62) outside the globe (100)
-		host.Frame();
-
-		Texture2D tex = (Texture2D)GameObject.Find("Globe").GetComponent<Renderer>().material.mainTexture;
-		int Painted() => Enumerable.Range(0, tex.width * tex.height).Count(i => tex.GetPixel(i % tex.width, i / tex.width) == Color.black);
-		host.Wait(3f);
-		Assert.Equal(0, Painted());
-		path.SwitchAnimationState(3);
-		host.Wait(3f);
-		Assert.True(Painted() > 0);
-		// under the satellite
-		Vector3 p = path.theSatelite.transform.position;
-		Assert.True(Physics.Raycast(p, -p, out RaycastHit hit));
-		Assert.Equal(Color.black, tex.GetPixel(Mathf.RoundToInt(hit.textureCoord.x * tex.width), Mathf.RoundToInt(hit.textureCoord.y * tex.height)));
-		Assert.True(path.particleFire.activeSelf);
+		host.Execute("start USA Brasil");
+		AllianceModel brasil = Shell.Instance.Game.GetAlliancesList().Find(a => a.Name == UsedAlliances.AllianceName.Brasil);
+		ResearchTree(brasil.GetTechTree());
+		brasil.SuperWeaponManager.ResearchSuperWeapon(0, SuperWeaponTypes.STEALTHBOMBER, true);
+		host.Wait(GameModel.TURN_PERIOD + 0.5f);
+		Assert.True(TestWorld.Logged("Brasil builds STEALTHBOMBER"));
+		brasil.SuperWeaponManager.RushSuperWeaponBuildForSlot(0);
+		host.Wait(GameModel.TURN_PERIOD + 0.5f);
+		Assert.True(TestWorld.Logged("Brasil uses STEALTHBOMBER on"));
+		Assert.Single(TestWorld.Log, l => l.Contains("builds STEALTHBOMBER"));
 	}
 }

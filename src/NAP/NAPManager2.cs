@@ -12,6 +12,8 @@ namespace NAP
 		private static NAPManager2 instance;
 
 		private List<NAPact> pacts = new List<NAPact>();
+		// Requests waiting for the receiver's planner to answer on its turn.
+		private List<NAPRequest2> requests = new List<NAPRequest2>();
 
 		public static NAPManager2 Instance {
 			get {
@@ -26,14 +28,14 @@ namespace NAP
 			get { return pacts; }
 		}
 
+		public List<NAPRequest2> ListRequests {
+			get { return requests; }
+		}
+
 		public NAPact MakePact(params AllianceModel[] members) {
 			NAPact pact = new NAPact(new List<AllianceModel>(members));
 			pacts.Add(pact);
 			return pact;
-		}
-
-		public void EndPact(NAPact pact) {
-			pacts.Remove(pact);
 		}
 
 		public bool AreInPact(AllianceModel a, AllianceModel b) {
@@ -42,6 +44,7 @@ namespace NAP
 
 		public void Reset() {
 			pacts.Clear();
+			requests.Clear();
 		}
 
 		#region ISaveLoad implementation
