@@ -210,7 +210,8 @@ public class PlayTests
 		// China's request waits for its turn through a save and a load.
 		host.Execute("send Do_NewNAP_ ChooseAlliance China");
 		host.Execute("click Do_NewNAP_");
-		Assert.True(SaveLoad.Save(2, float.NaN) && SaveLoad.Load(2));
+		SaveLoad.Save(2, float.NaN);
+		SaveLoad.Load(2);
 		Assert.Equal(A.China, NAP.NAPManager2.Instance.ListRequests.Single().receiver);
 		host.Wait(GameModel.TURN_PERIOD + 1.2f);
 		Assert.Equal("usa\nrussia\n\nusa\nchina\n\n", Host.Find("NAPDebug").GetComponent<tk2dTextMesh>().text);

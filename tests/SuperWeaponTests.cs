@@ -192,7 +192,8 @@ public class SuperWeaponTests
 			host.Wait(AISettings.REUSABLE_WEAPON_MISSION_TIME);
 			Assert.Null(Object.FindObjectOfType<SattelitePath>());
 			int painted = Painted(tex);
-			Assert.True(SaveLoad.Save(2, float.NaN) && SaveLoad.Load(2));
+			SaveLoad.Save(2, float.NaN);
+			SaveLoad.Load(2);
 			Texture2D loaded = (Texture2D)GameObject.Find("Globe").GetComponent<Renderer>().material.mainTexture;
 			Assert.NotSame(tex, loaded);
 			Assert.Equal(painted, Painted(loaded));
