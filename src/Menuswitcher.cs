@@ -9,7 +9,7 @@ using CydaNix;
 /// of a new game, the premium link and the options. An option change is kept in PlayerPrefsCommon
 /// and announced through its event with the number of bar segments to light.
 /// </summary>
-public class Menuswitcher : MonoBehaviour {
+public class Menuswitcher : GameStatusListenerMonoBehaviour {
 	/// <summary>
 	/// The menus, in the order of their parents in vectorparents.
 	/// </summary>
@@ -64,9 +64,21 @@ public class Menuswitcher : MonoBehaviour {
 	};
 
 	void Start() {
+		SetupGameStatusListener();
 		ApplyVolumes();
 		UpdateOptionBars();
 		ShowCurrentMenu();
+	}
+
+	void OnDestroy() {
+		TearDownGameStatusListener();
+	}
+
+	/// <summary>
+	/// A game started, new or loaded: the in-game menu.
+	/// </summary>
+	public override void HandleGameStateStarted() {
+		SwitchMenu(MainMenus.Ingame.ToString());
 	}
 
 	void OnEnable() {
@@ -173,7 +185,7 @@ public class Menuswitcher : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The selection screen's start: the chosen alliances used, the in-game menu, a new game.
+	/// The selection screen's start: the chosen alliances used, a new game.
 	/// </summary>
 	public void StartNewGame() {
 		UsedAlliances.GetInstance().Reset();
@@ -181,7 +193,6 @@ public class Menuswitcher : MonoBehaviour {
 		foreach (UsedAlliances.AllianceName enemy in PlayerSelection.Instance.EnemyAllianceNameList) {
 			UsedAlliances.GetInstance().UseAlliance(enemy);
 		}
-		SwitchMenu(MainMenus.Ingame.ToString());
 		// false: a new game, not a restart from a saved one (PlayerSelection.Load passes true).
 		Shell.Instance.Game.StartGame(false);
 	}
