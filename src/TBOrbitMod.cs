@@ -8,8 +8,7 @@ using UnityEngine;
 /// smoothMotion is set. The scroll wheel changes the ideal distance. It takes the camera over from
 /// NationRotations when a game starts and hands it back when the game stops.
 /// </summary>
-public class TBOrbitMod : GameStatusListenerMonoBehaviour, ISaveLoad
-{
+public class TBOrbitMod : GameStatusListenerMonoBehaviour, ISaveLoad {
 	public Transform target;
 
 	public float minDistance = 150f;

@@ -3,14 +3,12 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using Models;
 
-namespace AI
-{
+namespace AI {
 	/// <summary>
 	/// Counts, for every alliance, the rockets it holds and its standing nations, from the nations'
 	/// changes the game model reports. Entries last one game: a reset drops them with their handlers.
 	/// </summary>
-	public class DecisionMap : ISaveLoad
-	{
+	public class DecisionMap : ISaveLoad {
 		private static DecisionMap instance;
 
 		private readonly Dictionary<UsedAlliances.AllianceName, DecisionMapEntry> entries = new Dictionary<UsedAlliances.AllianceName, DecisionMapEntry>();

@@ -3,14 +3,12 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using Models;
 
-namespace AI
-{
+namespace AI {
 	/// <summary>
 	/// Follows the rockets in flight. When a rocket leaves for a nation of an alliance, that
 	/// alliance's player gets the attack warning.
 	/// </summary>
-	public class RocketMap : ISaveLoad
-	{
+	public class RocketMap : ISaveLoad {
 		private static RocketMap instance;
 
 		private readonly List<Weapon> inFlight = new List<Weapon>();

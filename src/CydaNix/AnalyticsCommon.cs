@@ -1,13 +1,11 @@
 using UnityEngine;
 
-namespace CydaNix
-{
+namespace CydaNix {
 	/// <summary>
 	/// Front of the analytics service: events are only reported while a session is open. This
 	/// build sends them nowhere; each reported event is written to the log.
 	/// </summary>
-	public static class AnalyticsCommon
-	{
+	public static class AnalyticsCommon {
 		public const string GUA_EV_IAP_SUPPORTED = "IAP:Supported";
 		public const string GUA_EV_IAP_NOT_SUPPORTED = "IAP:NotSupported";
 		public const string GUA_EV_IAP_SUCCCESS = "IAP:Success";

@@ -1,12 +1,10 @@
 using UnityEngine;
 
-namespace CydaNix
-{
+namespace CydaNix {
 	/// <summary>
 	/// The preferences every part of the app shares, kept in Unity's PlayerPrefs.
 	/// </summary>
-	public class PlayerPrefsCommon
-	{
+	public class PlayerPrefsCommon {
 		/// <summary>
 		/// Readies the preferences: the first use of Settings writes the DB version on a first run
 		/// and reads it on every later one; the log tells which it was.

@@ -3,14 +3,12 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using FirstStrike.AI;
 
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// An alliance of nations with its player, research and super weapons. The model lives with its
 	/// AllianceView in the scene; Init makes it part of a game.
 	/// </summary>
-	public class AllianceModel : ISaveLoad
-	{
+	public class AllianceModel : ISaveLoad {
 		private AllianceView view;
 		private bool isHuman;
 		private IPlayer player;

@@ -5,17 +5,14 @@ using UnityEngine;
 using FirstStrike.AI;
 using FirstStrike.Player;
 
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// The running game: its alliances and players, the status every GameStatusListener hears, and
 	/// the clock that moves the nations and gives each player its turn every TURN_PERIOD seconds
 	/// (GameView's Update drives it).
 	/// </summary>
-	public class GameModel : ISaveLoad
-	{
-		public enum GameStatus
-		{
+	public class GameModel : ISaveLoad {
+		public enum GameStatus {
 			Init,
 			Started,
 			Paused,

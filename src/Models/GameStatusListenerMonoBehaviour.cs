@@ -1,13 +1,11 @@
 using UnityEngine;
 
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// Base for scene scripts that follow the game status; they register with SetupGameStatusListener
 	/// (usually in Start) and leave with TearDownGameStatusListener.
 	/// </summary>
-	public class GameStatusListenerMonoBehaviour : MonoBehaviour, GameStatusListener
-	{
+	public class GameStatusListenerMonoBehaviour : MonoBehaviour, GameStatusListener {
 		public virtual void HandleGameStateInit() { }
 		public virtual void HandleGameStateStarted() { }
 		public virtual void HandleGameStatePaused() { }

@@ -1,13 +1,11 @@
 using UnityEngine;
 
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// On the scene object "Game": finds the alliances and nations of the scene, runs the game model's
 	/// clock each frame, and pauses and resumes the game for the pause key and the UI.
 	/// </summary>
-	public class GameView : MonoBehaviour
-	{
+	public class GameView : MonoBehaviour {
 		public GameModel model;
 
 		void OnEnable() {

@@ -1,13 +1,11 @@
 using System.Runtime.Serialization;
 
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// The rockets a nation holds by type and the rockets it is building or taking apart. Jobs run one
 	/// at a time, builds first, in type order; Tick advances the current job.
 	/// </summary>
-	public class NationArsenal : ISaveLoad
-	{
+	public class NationArsenal : ISaveLoad {
 		public const int ROCKET_CAPACITY = 5;
 		// Seconds to build or take apart one rocket, by Weapon.WeaponType.
 		public static readonly float[] BUILD_TIME = { 4f, 6f, 8f };

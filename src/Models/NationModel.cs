@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using UnityEngine;
 
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// A nation on the globe: its alliance, arsenal, state and what it is asked to do. Requests take
 	/// the planner that asks (null: the human player). A nation does one thing at a time; its timers
 	/// run in Tick, which the game model calls while the game runs.
 	/// </summary>
-	public class NationModel : ISaveLoad
-	{
+	public class NationModel : ISaveLoad {
 		public const float RESEARCH_TIME = 8f;
 		public const float EXPAND_TIME = 10f;
 		public const float BURN_TIME = 10f;

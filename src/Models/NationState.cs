@@ -1,13 +1,10 @@
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// What a nation is doing. A nation does one thing at a time; cobalt is final (the nation is
 	/// destroyed and out of the game).
 	/// </summary>
-	public class NationState
-	{
-		public enum States
-		{
+	public class NationState {
+		public enum States {
 			idle,
 			building,
 			disarming,

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 
-namespace Models
-{
+namespace Models {
 	/// <summary>
 	/// The alliances taking part in the next game, in the order they were chosen.
 	/// </summary>
-	public class UsedAlliances
-	{
+	public class UsedAlliances {
 		// NULL stands for "no alliance" in save files, so it must stay 0.
-		public enum AllianceName
-		{
+		public enum AllianceName {
 			NULL = 0,
 			NOTSET,
 			USA,

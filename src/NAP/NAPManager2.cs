@@ -2,13 +2,11 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Models;
 
-namespace NAP
-{
+namespace NAP {
 	/// <summary>
 	/// The pacts of the running game.
 	/// </summary>
-	public class NAPManager2 : ISaveLoad
-	{
+	public class NAPManager2 : ISaveLoad {
 		private static NAPManager2 instance;
 
 		private List<NAPact> pacts = new List<NAPact>();

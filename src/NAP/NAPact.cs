@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using Models;
 
-namespace NAP
-{
+namespace NAP {
 	/// <summary>
 	/// A non-aggression pact: its members do not attack each other.
 	/// </summary>
-	public class NAPact
-	{
+	public class NAPact {
 		private List<AllianceModel> members;
 
 		public NAPact(List<AllianceModel> members) {

@@ -4,24 +4,20 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-namespace Evdarel.Integrations
-{
+namespace Evdarel.Integrations {
 	/// <summary>
 	/// Newsletter sign-up through the MailChimp v3 API at Settings.MAILCHIMP_API_URL: adds the
 	/// member to Settings' list in Settings' group. The request is a WWW post in a coroutine; the
 	/// callback runs when it is done, with the answer in MCResponse.
 	/// </summary>
-	public class MailChimp : MonoBehaviour
-	{
+	public class MailChimp : MonoBehaviour {
 		public MailChimpResponse MCResponse { get; private set; }
 
-		public void Subscribe(string firstName, string lastName, string email, Action callback)
-		{
+		public void Subscribe(string firstName, string lastName, string email, Action callback) {
 			StartCoroutine(DoSubscribe(firstName, lastName, email, callback));
 		}
 
-		IEnumerator DoSubscribe(string firstName, string lastName, string email, Action callback)
-		{
+		IEnumerator DoSubscribe(string firstName, string lastName, string email, Action callback) {
 			Debug.Log("MailChimp: subscribing " + email + " to list " + Settings.MAILCHIMP_LIST_ID + " (grouping " + Settings.MAILCHIMP_GROUPINGS_NAME + ", group " + Settings.MAILCHIMP_GROUP_NAME + ")");
 			string body = "{\"email_address\":" + Quote(email) + ",\"status\":\"subscribed\",\"merge_fields\":{\"FNAME\":" + Quote(firstName)
 				+ ",\"LNAME\":" + Quote(lastName) + "},\"interests\":{" + Quote(Settings.MAILCHIMP_GROUP_NAME) + ":true}}";
@@ -47,8 +43,7 @@ namespace Evdarel.Integrations
 			}
 		}
 
-		static string Quote(string s)
-		{
+		static string Quote(string s) {
 			return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 		}
 	}

@@ -1,13 +1,11 @@
 using UnityEngine;
 
-namespace Evdarel.Monetization
-{
+namespace Evdarel.Monetization {
 	/// <summary>
 	/// Rewarded ad that is shown before a game continues. No ad network is part of this build, so
 	/// the ad is only reported in the log and the reward, the continue, follows at once.
 	/// </summary>
-	public sealed class AdForGain
-	{
+	public sealed class AdForGain {
 		private static AdForGain _instance;
 
 		public static AdForGain Instance {
