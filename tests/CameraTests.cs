@@ -58,8 +58,7 @@ public class CameraTests
 	[Fact]
 	public void TheGameTakesTheCameraFromTheIntroZoomIntoItsRange()
 	{
-		Host host = TestWorld.Open();
-		host.Execute("start USA Russia");
+		Host host = TestWorld.Start("USA Russia");
 		host.Wait(3f);
 		TBOrbitMod orbit = GameObject.Find("Main Camera").GetComponent<TBOrbitMod>();
 		Assert.True(orbit.distance <= orbit.maxDistance + 1f, "camera left at " + orbit.distance);
@@ -68,8 +67,7 @@ public class CameraTests
 	[Fact]
 	public void ASwipeAfterAnotherGameIsTakenOnce()
 	{
-		Host host = TestWorld.Open();
-		host.Execute("start USA Russia");
+		Host host = TestWorld.Start("USA Russia");
 		Shell.Instance.Game.StopGame();
 		host.Execute("start USA Russia");
 		Shell.Instance.Game.StopGame();

@@ -82,8 +82,7 @@ public class EffectsTests
 		Assert.True(Vector3.Angle(Host.Find("USA/Progressbar").transform.forward, -Camera.main.transform.forward) < 0.5f);
 
 		host.Start(new[] { "USA", "Brasil" });
-		Func<string, Models.NationModel> n = name => Host.Find(name).GetComponent<NationView>().GetModel();
-		Models.NationModel usa = n("USA"), canada = n("Canada"), brasil = n("Brasil"), argentina = n("Argentina");
+		Models.NationModel usa = TestWorld.Nation("USA"), canada = TestWorld.Nation("Canada"), brasil = TestWorld.Nation("Brasil"), argentina = TestWorld.Nation("Argentina");
 		canada.ExpandTo(null, argentina, 0f);
 		Vector3 arrow = canada.Transform.Find("Expander(Clone)/Arrow").position;
 		Assert.True((arrow - Vector3.Lerp(canada.Position, argentina.Position, 0.5f)).magnitude < 1.5f);

@@ -4,39 +4,12 @@ using Models;
 using FirstStrike.AI;
 using FirstStrike.Player;
 using Xunit;
+using static TestWorld;
 using A = Models.UsedAlliances.AllianceName;
 
 /// <summary>A new game: the selection, the players, the HUD and the game status (job 4).</summary>
 public class GameStartTests
 {
-	/// <summary>A new game through the selection menus' handlers (the host's start).</summary>
-	public static GameModel Start(Host host, A human, params A[] enemies)
-	{
-		host.Execute("start " + human + " " + string.Join(" ", enemies));
-		return Shell.Instance.Game;
-	}
-
-	public static NationModel Nation(string name)
-	{
-		return GameObject.Find(name).GetComponent<NationView>().GetModel();
-	}
-
-	static string FirstStrikeStatus()
-	{
-		return Host.Find("Do_NewFirstStrike_/Status").GetComponent<tk2dTextMesh>().text;
-	}
-
-	/// <summary>Rockets into the nation's arsenal as if built.</summary>
-	static void Give(NationModel nation, int count)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			nation.Arsenal.QueueBuild(Weapon.WeaponType.Cruise);
-			nation.Arsenal.Tick(100f);
-		}
-		AI.DecisionMap.Instance.Recount();
-	}
-
 	[Fact]
 	public void TheMenusStartAGameOnePlayerAnAllianceAndTheStatusReachesListeners()
 	{
@@ -93,8 +66,8 @@ public class GameStartTests
 	[Fact]
 	public void ASecondGameAfterAWonOneStartsClean()
 	{
-		Host host = TestWorld.Open();
-		GameModel game = Start(host, A.USA, A.Russia);
+		Host host = Start("USA Russia");
+		GameModel game = Shell.Instance.Game;
 		NationModel usa = Nation("USA"), russia = Nation("Russia");
 		Give(usa, 1);
 		Assert.True(usa.RequestRocketLaunch(null, russia.Position, russia));
@@ -104,23 +77,23 @@ public class GameStartTests
 		Assert.True(TestWorld.Logged("Game over: USA wins"));
 		IPlayer[] old = game.GetAlliancesList().Select(a => a.GetPlayer()).ToArray();
 
-		game = Start(host, A.Brasil, A.USA);
+		host.Execute("start Brasil USA");
 		host.Wait(1f);
 		Assert.All(old, p => Assert.Null(p.Alliance));
 		Assert.Empty(Object.FindObjectsOfType<Weapon>());
 		Assert.All(Object.FindObjectsOfType<NationView>(), v => Assert.Equal(NationModel.MAX_HIT_POINTS, v.GetModel().HitPoints));
 		Assert.Null(russia.Alliance);
 		Assert.Equal(NationState.States.idle, russia.CurrentState);
-		Assert.Equal(A.Brasil, game.GetPlayerAlliance().Name);
+		Assert.Equal(A.Brasil, Human.Name);
 
-		string low = Localization.LocalizationManager.getLocalizedString("14_FS_lowArsenal", "---");
-		Assert.Equal(low, FirstStrikeStatus());
+		string low = Text("14_FS_lowArsenal");
+		Assert.Equal(low, Status("Do_NewFirstStrike_"));
 		Give(usa, 5);
 		Give(Nation("Canada"), 4);
-		Assert.Equal(low, FirstStrikeStatus());
+		Assert.Equal(low, Status("Do_NewFirstStrike_"));
 		Give(Nation("Brasil"), 5);
 		Give(Nation("Argentina"), 4);
-		Assert.Equal(Localization.LocalizationManager.getLocalizedString("14_ready", "---"), FirstStrikeStatus());
+		Assert.Equal(Text("14_ready"), Status("Do_NewFirstStrike_"));
 	}
 
 	/// <summary>

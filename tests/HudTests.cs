@@ -3,26 +3,16 @@ using AI;
 using Models;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class HudTests
 {
-	static string Status(string button) => GameObject.Find(button).transform.Find("Status").GetComponent<tk2dTextMesh>().text;
-	static string Text(string key) => Localization.LocalizationManager.getLocalizedString(key, "---");
 	static T Button<T>(string name) where T : HUDButton => GameObject.Find(name).GetComponent<T>();
-	static AllianceModel Human => Shell.Instance.Game.GetPlayerAlliance();
-
-	static Host Start()
-	{
-		Host host = TestWorld.Open();
-		host.Execute("start USA Brasil");
-		NAP.NAPManager2.Instance.MakePact(Shell.Instance.Game.GetAlliancesList().ToArray());
-		return host;
-	}
 
 	[Fact]
 	public void FirstStrikeOpensAtNineRocketsAndStrikesTheTappedNation()
 	{
-		Host host = Start();
+		Host host = Truce();
 		var fs = Button<FirstStrikeController>("Do_NewFirstStrike_");
 		Assert.Equal(Text("14_FS_lowArsenal"), Status("Do_NewFirstStrike_"));
 		Assert.True(fs.isButtonLocked);
@@ -58,7 +48,7 @@ public class HudTests
 	[Fact]
 	public void HighlightOpensAtRecon2AndCoolsDownFor60Seconds()
 	{
-		Host host = Start();
+		Host host = Truce();
 		var hl = Button<HighlightController>("Do_NewHighlight_");
 		int raised = 0;
 		System.EventHandler count = (s, e) => raised++;
@@ -97,9 +87,7 @@ public class HudTests
 	[Fact]
 	public void TheHumanCapitalDestroyedBlocksTheSuperWeaponSlots()
 	{
-		Host host = TestWorld.Open();
-		FirstStrike.Player.PlayerSelection.Instance.ChosenWeapons = new[] { SuperWeaponTypes.STEALTHBOMBER, SuperWeaponTypes.INFILTRATORS };
-		host.Execute("start USA Brasil");
+		Host host = Start("USA Brasil", "STEALTHBOMBER", "INFILTRATORS");
 		host.Execute("send TrickUIWrapper DoTrick");
 		Assert.Equal(Text("14_ready"), Status("Do_NewSuperWeapon_0"));
 		Human.Nations[1].Hit(Weapon.WeaponType.ICBM, null);
@@ -113,7 +101,7 @@ public class HudTests
 	[Fact]
 	public void HudResetsEveryButtonAndInitsThemOnce()
 	{
-		Host host = Start();
+		Host host = Truce();
 		Human.GetTechTree().UpdateResearch(TechTree.Branches.RECON);
 		Human.GetTechTree().UpdateResearch(TechTree.Branches.RECON);
 		Assert.Equal(Text("14_ready"), Status("Do_NewHighlight_"));

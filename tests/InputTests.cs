@@ -80,9 +80,8 @@ public class InputTests
 		TestWorld.Press(host, "X");
 		Assert.Equal(PlayerView.Command.SuperWeapon, player.CurrentCommand);
 		player.AbortCommand();
-		foreach (NationModel n in Shell.Instance.Game.GetPlayerAlliance().Nations)
-			for (int i = 0; i < NationArsenal.ROCKET_CAPACITY; i++) { n.Arsenal.QueueBuild(Weapon.WeaponType.Cruise); n.Arsenal.Tick(100f); }
-		AI.DecisionMap.Instance.Recount();
+		foreach (NationModel n in TestWorld.Human.Nations)
+			TestWorld.Give(n, NationArsenal.ROCKET_CAPACITY);
 		TestWorld.Press(host, "F");
 		Assert.Equal(PlayerView.Command.FirstStrike, player.CurrentCommand);
 		player.AbortCommand();
@@ -104,8 +103,7 @@ public class InputTests
 	[Fact]
 	public void ATapOrAPointOnTheGlobePicksTheNationOfThatColour()
 	{
-		Host host = TestWorld.Open();
-		host.Execute("start USA Russia");
+		Host host = TestWorld.Start("USA Russia");
 		host.Wait(1f);
 		host.Execute("tap Canada");
 		PlayerView player = GameObject.Find("Player1Control").GetComponent<PlayerView>();

@@ -4,36 +4,24 @@ using UnityEngine;
 using Models;
 using FirstStrike.Player;
 using Xunit;
+using static TestWorld;
 using A = Models.UsedAlliances.AllianceName;
 using Mode = Subcommandante.CommandMode;
 
 /// <summary>Playing: the planners' turns, the player's requests, rockets and the decision map (job 5).</summary>
 public class PlayTests
 {
-	static NationModel N(string name) { return GameStartTests.Nation(name); }
-
-	/// <summary>Rockets into the nation's arsenal as if built.</summary>
-	static void Give(NationModel nation, Weapon.WeaponType type, int count)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			nation.Arsenal.QueueBuild(type);
-			nation.Arsenal.Tick(100f);
-		}
-		AI.DecisionMap.Instance.Recount();
-	}
-
 	[Fact]
 	public void ComputerTurnsBuildLaunchAndHitAndTheDecisionMapCounts()
 	{
-		Host host = TestWorld.Open();
-		GameModel game = GameStartTests.Start(host, A.USA, A.Russia, A.China);
+		Host host = Start("USA Russia China");
+		GameModel game = Shell.Instance.Game;
 		var counts = new List<int>();
 		game.View.GetAlliance(A.Russia).DME.NumOfWeaponsChangedEvent += (s, e) => counts.Add(e.NumWeapons);
 		host.Wait(GameModel.TURN_PERIOD + 0.1f);
 		Assert.Equal(Mode.Arm, game.View.GetAlliance(A.Russia).GetPlayer().GetCommandMode());
-		Assert.Equal(NationState.States.building, N("Russia").CurrentState);
-		Assert.Equal(NationState.States.idle, N("USA").CurrentState);
+		Assert.Equal(NationState.States.building, Nation("Russia").CurrentState);
+		Assert.Equal(NationState.States.idle, Nation("USA").CurrentState);
 
 		host.Wait(20f);
 		// Built up to three, then fired.
@@ -47,14 +35,14 @@ public class PlayTests
 	[Fact]
 	public void ThePlayersLaunchLeavesWarnsAndLandsARocketlessNationRefusesAndAnExpansionTakesOver()
 	{
-		Host host = TestWorld.Open();
-		GameModel game = GameStartTests.Start(host, A.USA, A.Brasil);
+		Host host = Start("USA Brasil");
+		GameModel game = Shell.Instance.Game;
 		HumanPlayer human = (HumanPlayer)game.GetPlayerAlliance().GetPlayer();
 		PlayerView view = Object.FindObjectOfType<PlayerView>();
-		NationModel usa = N("USA"), brasil = N("Brasil");
+		NationModel usa = Nation("USA"), brasil = Nation("Brasil");
 		Assert.False(human.RequestRocketLaunch(usa, brasil.Position, brasil));
 
-		human.ExpandTo(N("Canada"), N("Argentina"));
+		human.ExpandTo(Nation("Canada"), Nation("Argentina"));
 		view.HandleTap(usa, usa.Position);
 		view.SetCommand(PlayerView.Command.BuildCruise);
 		host.Wait(NationArsenal.BUILD_TIME[0] + 0.2f);
@@ -72,8 +60,8 @@ public class PlayTests
 		host.Wait(Weapon.FLIGHT_TIME[0]);
 		Assert.Equal(NationModel.MAX_HIT_POINTS - 1, brasil.HitPoints);
 		Assert.DoesNotContain(rocket, AI.RocketMap.Instance.InFlight);
-		Assert.Same(usa.Alliance, N("Argentina").Alliance);
-		Assert.DoesNotContain(N("Argentina"), game.View.GetAlliance(A.Brasil).Nations);
+		Assert.Same(usa.Alliance, Nation("Argentina").Alliance);
+		Assert.DoesNotContain(Nation("Argentina"), game.View.GetAlliance(A.Brasil).Nations);
 	}
 
 	/// <summary>The planner's rule, one case each: disarm, arm.</summary>
@@ -82,15 +70,15 @@ public class PlayTests
 	[InlineData("full of old rockets, at peace", Mode.Disarm)]
 	public void ThePlannerTakesTheFirstRuleThatApplies(string situation, Mode expected)
 	{
-		Host host = TestWorld.Open();
-		GameModel game = GameStartTests.Start(host, A.USA, A.Russia);
+		Start("USA Russia");
+		GameModel game = Shell.Instance.Game;
 		AllianceModel russia = game.View.GetAlliance(A.Russia);
 		Subcommandante planner = russia.GetPlayer().AI;
 		switch (situation)
 		{
-			case "quiet": Give(N("Russia"), Weapon.WeaponType.Cruise, 1); break;
+			case "quiet": Give(Nation("Russia"), 1); break;
 			default:
-				Give(N("Russia"), Weapon.WeaponType.Cruise, NationArsenal.ROCKET_CAPACITY);
+				Give(Nation("Russia"), NationArsenal.ROCKET_CAPACITY);
 				russia.GetTechTree().UpdateResearch(AI.TechTree.Branches.MISSILE);
 				russia.GetTechTree().UpdateResearch(AI.TechTree.Branches.MISSILE);
 				NAP.NAPManager2.Instance.MakePact(russia, game.GetPlayerAlliance());
@@ -98,17 +86,17 @@ public class PlayTests
 		}
 		planner.Act();
 		Assert.Equal(expected, planner.GetCommandMode());
-		Assert.Equal(expected == Mode.Attack, AI.RocketMap.Instance.InFlight.Any(w => w != null && w.LaunchNation == N("Russia")));
+		Assert.Equal(expected == Mode.Attack, AI.RocketMap.Instance.InFlight.Any(w => w != null && w.LaunchNation == Nation("Russia")));
 	}
 
 	[Fact]
 	public void HitsBurnAndDestroyInterceptorsCatchAndTheLastAllianceStandingEndsTheGame()
 	{
-		Host host = TestWorld.Open();
-		GameModel game = GameStartTests.Start(host, A.USA, A.Russia);
-		NationModel usa = N("USA"), russia = N("Russia"), ukraine = N("Ukraine");
-		Give(usa, Weapon.WeaponType.IRBM, 1);
-		Give(russia, Weapon.WeaponType.Cruise, 1);
+		Host host = Start("USA Russia");
+		GameModel game = Shell.Instance.Game;
+		NationModel usa = Nation("USA"), russia = Nation("Russia"), ukraine = Nation("Ukraine");
+		Give(usa, 1, Weapon.WeaponType.IRBM);
+		Give(russia, 1);
 		// Taking apart the one Cruise, when an interceptor takes it: the nation must not stay disarming.
 		Assert.True(russia.RequestDebuild(null, Weapon.WeaponType.Cruise));
 		Assert.True(usa.RequestRocketLaunch(null, russia.Position, russia));
@@ -122,7 +110,7 @@ public class PlayTests
 		russia.Hit(Weapon.WeaponType.Cruise, usa.Alliance);
 		Assert.Equal(NationState.States.burning, russia.CurrentState);
 		Assert.Equal(NationModel.MAX_HIT_POINTS - 1, russia.HitPoints);
-		Assert.False(russia.ExpandTo(null, N("Brasil"), 0f));
+		Assert.False(russia.ExpandTo(null, Nation("Brasil"), 0f));
 		ukraine.Hit(Weapon.WeaponType.ICBM, usa.Alliance);
 		Assert.True(ukraine.IsDestroyed);
 		Assert.Equal(GameModel.GameStatus.Started, game.Status);
@@ -134,11 +122,10 @@ public class PlayTests
 	[Fact]
 	public void ThePlayersQuickDefendSendsAnInterceptorAtTheRocketFlyingAtTheNation()
 	{
-		Host host = TestWorld.Open();
-		GameStartTests.Start(host, A.USA, A.Russia);
-		NationModel usa = N("USA"), russia = N("Russia");
-		Give(usa, Weapon.WeaponType.Cruise, 1);
-		Give(russia, Weapon.WeaponType.IRBM, 1);
+		Host host = Start("USA Russia");
+		NationModel usa = Nation("USA"), russia = Nation("Russia");
+		Give(usa, 1);
+		Give(russia, 1, Weapon.WeaponType.IRBM);
 		Assert.True(russia.RequestRocketLaunch(null, usa.Position, usa));
 		PlayerView view = Object.FindObjectOfType<PlayerView>();
 		view.HandleTap(usa, usa.Position);
@@ -151,12 +138,12 @@ public class PlayTests
 	[Fact]
 	public void AHitCountsForTheLaunchingAllianceThoughItsNationChangedSidesInFlight()
 	{
-		Host host = TestWorld.Open();
-		GameModel game = GameStartTests.Start(host, A.USA, A.Russia, A.China);
-		NationModel canada = N("Canada"), china = N("China");
-		Give(canada, Weapon.WeaponType.Cruise, 1);
+		Host host = Start("USA Russia China");
+		GameModel game = Shell.Instance.Game;
+		NationModel canada = Nation("Canada"), china = Nation("China");
+		Give(canada, 1);
 		Assert.True(canada.RequestRocketLaunch(null, china.Position, china));
-		Assert.True(N("Ukraine").ExpandTo(null, canada, 0.99f));
+		Assert.True(Nation("Ukraine").ExpandTo(null, canada, 0.99f));
 		host.Wait(Weapon.FLIGHT_TIME[0] + 0.2f);
 		Assert.Same(game.View.GetAlliance(A.Russia), canada.Alliance);
 		Assert.True(TestWorld.Logged("China is hit by Cruise from USA"));
@@ -165,35 +152,33 @@ public class PlayTests
 	[Fact]
 	public void NationRequestsRefuseWhatTheRulesForbid()
 	{
-		Host host = TestWorld.Open();
-		GameStartTests.Start(host, A.USA, A.Russia);
-		NationModel usa = N("USA");
-		Assert.False(usa.ExpandTo(null, N("Canada"), 0f));
+		Start("USA Russia");
+		NationModel usa = Nation("USA");
+		Assert.False(usa.ExpandTo(null, Nation("Canada"), 0f));
 		Assert.False(usa.RequestDebuild(null, Weapon.WeaponType.Cruise));
 		for (int i = 0; i < NationArsenal.ROCKET_CAPACITY; i++)
 			Assert.True(usa.RequestBuild(null, Weapon.WeaponType.Cruise));
 		Assert.False(usa.RequestBuild(null, Weapon.WeaponType.Cruise));
 		Assert.False(usa.RequestResearch(null, AI.TechTree.Branches.MISSILE));
-		Assert.False(N("Brasil").RequestBuild(null, Weapon.WeaponType.Cruise));
+		Assert.False(Nation("Brasil").RequestBuild(null, Weapon.WeaponType.Cruise));
 	}
 
 	[Fact]
 	public void ThePlayersSelectionEndsWithATakeoverAndWithAResetGame()
 	{
-		Host host = TestWorld.Open();
-		GameStartTests.Start(host, A.USA, A.Russia);
+		Host host = Start("USA Russia");
 		PlayerView view = Object.FindObjectOfType<PlayerView>();
-		NationModel canada = N("Canada");
+		NationModel canada = Nation("Canada");
 		view.HandleTap(canada, canada.Position);
 		Assert.Same(canada, view.SelectedNation);
-		Assert.True(N("Ukraine").ExpandTo(null, canada, 0.99f));
+		Assert.True(Nation("Ukraine").ExpandTo(null, canada, 0.99f));
 		host.Wait(0.5f);
 		view.SetCommand(PlayerView.Command.BuildCruise);
 		Assert.Equal(NationState.States.idle, canada.CurrentState);
 
-		view.HandleTap(N("USA"), N("USA").Position);
+		view.HandleTap(Nation("USA"), Nation("USA").Position);
 		view.SelectFirstStrike();
-		GameStartTests.Start(host, A.USA, A.China);
+		host.Execute("start USA China");
 		Assert.Null(view.SelectedNation);
 		Assert.Equal(PlayerView.Command.None, view.CurrentCommand);
 	}
@@ -201,8 +186,7 @@ public class PlayTests
 	[Fact]
 	public void TheTruceButtonAsksThePlannerAnswersNapDebugListsAndASaveKeepsPactsAndRequests()
 	{
-		Host host = TestWorld.Open();
-		GameStartTests.Start(host, A.USA, A.Russia, A.China);
+		Host host = Start("USA Russia China");
 		host.Execute("send Do_NewNAP_ ChooseAlliance Russia");
 		host.Execute("click Do_NewNAP_");
 		host.Wait(GameModel.TURN_PERIOD);

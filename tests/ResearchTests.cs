@@ -4,28 +4,18 @@ using AI;
 using Models;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 using States = AI.TechTreeSuperWeapon.WeaponStates;
 
 public class ResearchTests
 {
-	static AllianceModel Alliance(UsedAlliances.AllianceName name) => Shell.Instance.Game.GetAlliancesList().Find(a => a.Name == name);
 	static NationView View(string name) => GameObject.Find(name).GetComponent<NationView>();
 	static string Sprite(tk2dSprite s) => s.CurrentSprite.name;
-
-	static Host Start()
-	{
-		Host host = TestWorld.Open();
-		FirstStrike.Player.PlayerSelection.Instance.ChosenWeapons = new[] { SuperWeaponTypes.STEALTHBOMBER, SuperWeaponTypes.INFILTRATORS };
-		host.Execute("start USA Brasil");
-		NAP.NAPManager2.Instance.MakePact(Shell.Instance.Game.GetAlliancesList().ToArray());
-		host.Wait(1f);
-		return host;
-	}
 
 	[Fact]
 	public void TrickRaisesEveryBranchAndTheNationsBarShowsTheUpgrades()
 	{
-		Host host = Start();
+		Host host = Truce();
 		TechTree tree = Alliance(UsedAlliances.AllianceName.USA).GetTechTree();
 		NationModel usa = View("USA").GetModel();
 		usa.RequestBuild(null, Weapon.WeaponType.Cruise);
@@ -45,7 +35,7 @@ public class ResearchTests
 	[Fact]
 	public void TheRadialMenusResearchOfABranchRaisesThatBranchAndRecon2OpensTheHighlight()
 	{
-		Host host = Start();
+		Host host = Truce();
 		host.Execute("tap Canada");
 		for (int i = 0; i < 2; i++)
 		{
@@ -61,7 +51,7 @@ public class ResearchTests
 	[Fact]
 	public void TreeRaisesLevelsToTheTopGivesUpgradesAndThenOpensTheWeapons()
 	{
-		Start();
+		Truce();
 		TechTree tree = Alliance(UsedAlliances.AllianceName.USA).GetTechTree();
 		var updates = new List<TechTreeUpdateArgs>();
 		var weapons = new List<SuperWeaponUpdateArgs>();
@@ -98,10 +88,9 @@ public class ResearchTests
 	[Fact]
 	public void ComputerKeepsResearchingUntilBothWeaponsAreUnderResearch()
 	{
-		Host host = Start();
+		Host host = Truce();
 		AllianceModel brasil = Alliance(UsedAlliances.AllianceName.Brasil);
-		for (int i = 0; i < 28; i++)
-			brasil.GetTechTree().UpdateResearch((TechTree.Branches)(i % 4));
+		ResearchTree(brasil.GetTechTree());
 		Assert.True(brasil.GetTechTree().HasSuperWeaponToResearch);
 		host.Wait(60f);
 		Assert.Equal(SuperWeaponTypes.STEALTHBOMBER, brasil.SuperWeaponManager.GetAssignedTypeForSlot(0));
@@ -110,14 +99,13 @@ public class ResearchTests
 		host.Wait(AISettings.TIME_TO_RESEARCH_SUPERWEAPON[SuperWeaponTypes.STEALTHBOMBER]);
 		Assert.Equal(States.CanBuild, brasil.GetTechTree().GetSuperWeaponState(SuperWeaponTypes.STEALTHBOMBER));
 		// the computer's timers leave the human's buttons alone
-		Assert.Equal(Localization.LocalizationManager.getLocalizedString("14_locked", "---"),
-			GameObject.Find("Do_NewSuperWeapon_0").transform.Find("Status").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal(Text("14_locked"), Status("Do_NewSuperWeapon_0"));
 	}
 
 	[Fact]
 	public void NationsBarShowsSlotsBuildingAndDebuilding()
 	{
-		Host host = Start();
+		Host host = Truce();
 		NationModel usa = View("USA").GetModel();
 		Progressbar bar = View("USA").progressbar;
 		usa.RequestBuild(null, Weapon.WeaponType.Cruise);
@@ -140,7 +128,7 @@ public class ResearchTests
 	[Fact]
 	public void TechTreeAndWeaponsComeBackFromASave()
 	{
-		Host host = Start();
+		Host host = Truce();
 		host.Execute("send TrickUIWrapper DoTrick");
 		SaveLoad.Save(2, float.NaN);
 		host.Execute("start USA Brasil");
@@ -151,6 +139,6 @@ public class ResearchTests
 		Assert.Equal(AISettings.MAX_TECH_LEVEL, usa.GetTechTree().GetLevel(TechTree.Branches.NATION));
 		Assert.Equal(States.CanUse, usa.GetTechTree().GetSuperWeaponState(SuperWeaponTypes.STEALTHBOMBER));
 		Assert.Equal(SuperWeaponTypes.INFILTRATORS, usa.SuperWeaponManager.GetAssignedTypeForSlot(1));
-		Assert.Equal("ready", GameObject.Find("Do_NewSuperWeapon_1").transform.Find("Status").GetComponent<tk2dTextMesh>().text.ToLower());
+		Assert.Equal("ready", Status("Do_NewSuperWeapon_1").ToLower());
 	}
 }

@@ -20,7 +20,7 @@ public class SaveLoadTests
 		Host host = TestWorld.Open();
 		PlayerSelection.Instance.ChosenWeapons = new[] { SuperWeaponTypes.SATELLITE, SuperWeaponTypes.STEALTHBOMBER };
 		host.Execute("start USA Russia China");
-		AllianceModel usa = Shell.Instance.Game.GetPlayerAlliance();
+		AllianceModel usa = TestWorld.Human;
 		foreach (NationModel n in usa.Nations)
 			for (int i = 0; i < NationArsenal.ROCKET_CAPACITY; i++)
 				n.RequestBuild(null, Weapon.WeaponType.Cruise);
@@ -108,8 +108,7 @@ public class SaveLoadTests
 	[Fact]
 	public void MenuButtonsFollowTheirSlotsAndDoNotPileUp()
 	{
-		Host host = TestWorld.Open();
-		host.Execute("start USA Russia");
+		Host host = TestWorld.Start("USA Russia");
 		host.Execute("pause");
 		host = TestWorld.Open(keepData: true);
 		Func<string, float> alpha = name => Host.Find(name).GetComponentInChildren<tk2dTextMesh>().color.a;
@@ -134,13 +133,10 @@ public class SaveLoadTests
 	[Fact]
 	public void AnInterceptorInTheAirIsSavedAndCatchesItsRocketAfterTheLoad()
 	{
-		Host host = TestWorld.Open();
-		host.Execute("start USA Russia");
-		NationModel usa = GameStartTests.Nation("USA"), russia = GameStartTests.Nation("Russia");
-		usa.Arsenal.QueueBuild(Weapon.WeaponType.IRBM);
-		usa.Arsenal.Tick(100f);
-		russia.Arsenal.QueueBuild(Weapon.WeaponType.Cruise);
-		russia.Arsenal.Tick(100f);
+		Host host = TestWorld.Start("USA Russia");
+		NationModel usa = TestWorld.Nation("USA"), russia = TestWorld.Nation("Russia");
+		TestWorld.Give(usa, 1, Weapon.WeaponType.IRBM);
+		TestWorld.Give(russia, 1);
 		Assert.True(usa.RequestRocketLaunch(null, russia.Position, russia));
 		russia.RequestInterceptorLaunch(null, RocketMap.Instance.RocketsTargeting(russia).Single());
 		host.Wait(1f);

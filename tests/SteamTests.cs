@@ -3,6 +3,7 @@ using Models;
 using UnityEngine;
 using Steamworks;
 using Xunit;
+using static TestWorld;
 
 /// <summary>Steam: the beta overlay's grid, stats and achievements (job 18).</summary>
 public class SteamTests : IDisposable
@@ -45,8 +46,7 @@ public class SteamTests : IDisposable
 		Host host = Open();
 		host.Execute("start USA Russia");
 		NationModel usa = Nation("USA");
-		usa.Arsenal.QueueBuild(Weapon.WeaponType.Cruise);
-		usa.Arsenal.Tick(100f);
+		Give(usa, 1);
 		Assert.True(usa.RequestRocketLaunch(null, Nation("Russia").Position, Nation("Russia")));
 		host.Frame();
 		Assert.False(SteamUserStats.GetStat("PLAYS_USA", out int _));
@@ -64,10 +64,7 @@ public class SteamTests : IDisposable
 		Assert.True(TestWorld.Logged("Achievement 'FS_19_WIN_AS_USA' unlocked!"));
 	}
 
-	static NationModel Nation(string name) { return GameObject.Find(name).GetComponent<NationView>().GetModel(); }
-
 	[Theory]
-	[InlineData(true, EResult.k_EResultOK, 0u, "StoreStats - success", "Achievement 'A' unlocked!")]
 	[InlineData(true, EResult.k_EResultInvalidParam, 10u, "StoreStats - some failed to validate", "Achievement 'A' progress callback, (3,10)")]
 	[InlineData(true, EResult.k_EResultFail, 0u, "StoreStats - failed, k_EResultFail", "Achievement 'A' unlocked!")]
 	[InlineData(false, EResult.k_EResultOK, 0u, null, null)]

@@ -4,30 +4,12 @@ using FirstStrike.Player;
 using Models;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 using States = AI.TechTreeSuperWeapon.WeaponStates;
 
 public class SuperWeaponTests
 {
 	const string Slot0 = "Do_NewSuperWeapon_0", Slot1 = "Do_NewSuperWeapon_1";
-
-	static string Status(string button) => GameObject.Find(button).transform.Find("Status").GetComponent<tk2dTextMesh>().text;
-	static string Text(string key) => Localization.LocalizationManager.getLocalizedString(key, "---");
-	static AllianceModel Human => Shell.Instance.Game.GetPlayerAlliance();
-
-	/// <summary>Chooses the weapons on the selection screen, then starts USA against Brasil, in a pact (no rockets at USA).</summary>
-	static Host Start(params string[] weapons)
-	{
-		Host host = TestWorld.Open();
-		host.Execute("send UICamera_iPhone SwitchMenu Select_1d");
-		foreach (string w in weapons)
-			host.Execute("click SW_" + w);
-		host.Execute("start USA Brasil");
-		NAP.NAPManager2.Instance.MakePact(Shell.Instance.Game.GetAlliancesList().ToArray());
-		host.Wait(1f);
-		return host;
-	}
-
-	static NationModel Nation(string name) => GameObject.Find(name).GetComponent<NationView>().GetModel();
 
 	/// <summary>The nation holds no rockets (the planner may have built some there).</summary>
 	static void Disarm(NationModel n)
@@ -36,16 +18,10 @@ public class SuperWeaponTests
 			while (n.Arsenal.Remove((Weapon.WeaponType)t)) { }
 	}
 
-	static void ResearchTree(TechTree tree, int steps = 28)
-	{
-		for (int i = 0; i < steps; i++)
-			tree.UpdateResearch((TechTree.Branches)(i % 4));
-	}
-
 	[Fact]
 	public void HumanResearchesBuildsAndUsesAWeaponThatComesHome()
 	{
-		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		Host host = Truce();
 		Assert.Equal(Text("14_locked"), Status(Slot0));
 		ResearchTree(Human.GetTechTree());
 		Assert.Equal(Text("14_SW_unresearched"), Status(Slot0));
@@ -78,7 +54,7 @@ public class SuperWeaponTests
 	[Fact]
 	public void ShotDownWeaponGoesBackToBuildAndAbortGivesTheButtonBack()
 	{
-		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		Host host = Truce();
 		host.Execute("send TrickUIWrapper DoTrick");
 		Assert.Equal(Text("14_ready"), Status(Slot1));
 
@@ -105,7 +81,7 @@ public class SuperWeaponTests
 	[Fact]
 	public void RushFinishesResearchAndBuildEarly()
 	{
-		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		Host host = Truce();
 		ResearchTree(Human.GetTechTree());
 		SuperWeaponManagerModel manager = Human.SuperWeaponManager;
 		manager.ResearchSuperWeapon(1, SuperWeaponTypes.INFILTRATORS, true);
@@ -124,7 +100,7 @@ public class SuperWeaponTests
 	[Fact]
 	public void TrickResearchesAndBuildsBothAndStaysReady()
 	{
-		Host host = Start("STEALTHBOMBER", "INFILTRATORS");
+		Host host = Truce();
 		host.Execute("send TrickUIWrapper DoTrick");
 		Assert.Equal(Text("14_ready"), Status(Slot0));
 		Assert.Equal(Text("14_ready"), Status(Slot1));
@@ -135,7 +111,7 @@ public class SuperWeaponTests
 		// once more, and for all: no reassigning, and only the alliances of the game
 		host.Execute("send TrickUIWrapper DoTrickForAll");
 		Assert.False(TestWorld.Logged("Exception"));
-		AllianceModel brasil = Shell.Instance.Game.GetAlliancesList().Find(a => a.Name == UsedAlliances.AllianceName.Brasil);
+		AllianceModel brasil = Alliance(UsedAlliances.AllianceName.Brasil);
 		Assert.Equal(States.CanUse, brasil.GetTechTree().GetSuperWeaponState(SuperWeaponTypes.STEALTHBOMBER));
 		Assert.Equal(Text("14_ready"), Status(Slot1));
 	}
@@ -167,12 +143,7 @@ public class SuperWeaponTests
 		Prime31.GoogleIAB.TestRecordPurchase("my.purchase.id");
 		try
 		{
-			Host host = TestWorld.Open();
-			host.Execute("send UICamera_iPhone SwitchMenu Select_1d");
-			host.Execute("click SW_SATELLITE");
-			host.Execute("click SW_STEALTHBOMBER");
-			host.Execute("start USA Brasil");
-			NAP.NAPManager2.Instance.MakePact(Shell.Instance.Game.GetAlliancesList().ToArray());
+			Host host = Truce("SATELLITE", "STEALTHBOMBER");
 			host.Execute("send TrickUIWrapper DoTrick");
 			host.Execute("click " + Slot0);
 			host.Execute("tap Argentina");
@@ -208,9 +179,8 @@ public class SuperWeaponTests
 	[Fact]
 	public void AComputerAllianceBuildsAndUsesItsSuperWeapon()
 	{
-		Host host = TestWorld.Open();
-		host.Execute("start USA Brasil");
-		AllianceModel brasil = Shell.Instance.Game.GetAlliancesList().Find(a => a.Name == UsedAlliances.AllianceName.Brasil);
+		Host host = Start("USA Brasil");
+		AllianceModel brasil = Alliance(UsedAlliances.AllianceName.Brasil);
 		ResearchTree(brasil.GetTechTree());
 		brasil.SuperWeaponManager.ResearchSuperWeapon(0, SuperWeaponTypes.STEALTHBOMBER, true);
 		host.Wait(GameModel.TURN_PERIOD + 0.5f);
