@@ -116,9 +116,15 @@ public class GameStartTests
 		host.Wait(7f);
 		Assert.False(logo.activeSelf);
 		Assert.Empty(intro.GetComponentsInChildren<Weapon>());
+		SaveLoad.Save(2, float.NaN);
 		host.Execute("send UICamera_iPhone SwitchMenu Main");
 		host.Wait(7f);
 		Assert.True(logo.activeSelf);
 		Assert.NotEmpty(intro.GetComponentsInChildren<Weapon>());
+		// a game loaded from the main menu is a game too
+		host.Execute("click Do_Load_");
+		host.Wait(7f);
+		Assert.False(logo.activeSelf);
+		Assert.Empty(intro.GetComponentsInChildren<Weapon>());
 	}
 }
