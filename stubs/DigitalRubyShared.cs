@@ -14,7 +14,6 @@ namespace DigitalRubyShared
 		Began,
 		Executing,
 		Ended,
-		Failed,
 	}
 
 	public enum SwipeGestureRecognizerDirection
@@ -43,8 +42,6 @@ namespace DigitalRubyShared
 		public float Y { get; private set; }
 		public float PreviousX { get; private set; }
 		public float PreviousY { get; private set; }
-		public float DeltaX { get { return X - PreviousX; } }
-		public float DeltaY { get { return Y - PreviousY; } }
 	}
 
 	public delegate void GestureRecognizerUpdated(GestureRecognizer gesture, ICollection<GestureTouch> touches);
@@ -127,11 +124,6 @@ namespace DigitalRubyShared
 					instance = new FingersScript();
 				return instance;
 			}
-		}
-
-		public List<GestureRecognizer> Gestures
-		{
-			get { return gestures; }
 		}
 
 		public bool AddGesture(GestureRecognizer gesture)

@@ -13,8 +13,6 @@ namespace Prime31
 		public enum GooglePurchaseState
 		{
 			Purchased,
-			Canceled,
-			Refunded,
 		}
 
 		public string orderId;
@@ -29,7 +27,6 @@ namespace Prime31
 
 	public class GoogleSkuInfo
 	{
-		public string title;
 		public string price;
 		public string productId;
 
@@ -89,7 +86,7 @@ namespace Prime31
 				lock (Prices)
 					if (!Prices.TryGetValue(sku, out price))
 						price = DefaultPrice;
-				skuInfos.Add(new GoogleSkuInfo { productId = sku, title = sku, price = price });
+				skuInfos.Add(new GoogleSkuInfo { productId = sku, price = price });
 				lock (owned)
 					purchases.AddRange(owned.FindAll(p => p.productId == sku));
 			}

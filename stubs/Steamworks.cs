@@ -22,7 +22,6 @@ namespace Steamworks
 
 		public AppId_t(uint value) { m_AppId = value; }
 
-		public static explicit operator uint(AppId_t that) { return that.m_AppId; }
 		public override string ToString() { return m_AppId.ToString(); }
 	}
 
@@ -30,7 +29,6 @@ namespace Steamworks
 	{
 		public ulong m_GameID;
 
-		public CGameID(ulong gameId) { m_GameID = gameId; }
 		public CGameID(AppId_t appId) { m_GameID = appId.m_AppId; }
 
 		public static explicit operator ulong(CGameID that) { return that.m_GameID; }
@@ -39,7 +37,6 @@ namespace Steamworks
 
 	public struct GameOverlayActivated_t
 	{
-		public byte m_bActive;
 	}
 
 	public struct UserStatsReceived_t
@@ -57,7 +54,6 @@ namespace Steamworks
 	public struct UserAchievementStored_t
 	{
 		public ulong m_nGameID;
-		public bool m_bGroupAchievement;
 		public string m_rgchAchievementName;
 		public uint m_nCurProgress;
 		public uint m_nMaxProgress;
@@ -66,20 +62,6 @@ namespace Steamworks
 	public static class SteamAPI
 	{
 		private static readonly Queue<Action> pending = new Queue<Action>();
-
-		public static bool Initialized { get; private set; }
-
-		/// <summary>The stand-in is its own client, so start-up succeeds.</summary>
-		public static bool Init()
-		{
-			Initialized = true;
-			return true;
-		}
-
-		public static void Shutdown()
-		{
-			Initialized = false;
-		}
 
 		/// <summary>Delivers every queued callback to the callbacks registered for its type.</summary>
 		public static void RunCallbacks()
@@ -161,14 +143,6 @@ namespace Steamworks
 		}
 	}
 
-	public static class SteamUser
-	{
-		public static bool BLoggedOn()
-		{
-			return SteamAPI.Initialized;
-		}
-	}
-
 	public static class SteamUtils
 	{
 		/// <summary>The app id as Steam gives it to a started game: SteamAppId, else steam_appid.txt, else 0.</summary>
@@ -196,12 +170,6 @@ namespace Steamworks
 			get { return (ulong)new CGameID(SteamUtils.GetAppID()); }
 		}
 
-		public static bool RequestCurrentStats()
-		{
-			SteamAPI.QueueCallback(new UserStatsReceived_t { m_nGameID = GameId, m_eResult = EResult.k_EResultOK });
-			return true;
-		}
-
 		public static bool SetStat(string pchName, int nData)
 		{
 			lock (sync)
@@ -209,23 +177,10 @@ namespace Steamworks
 			return true;
 		}
 
-		public static bool SetStat(string pchName, float fData)
-		{
-			lock (sync)
-				floatStats[pchName] = fData;
-			return true;
-		}
-
 		public static bool GetStat(string pchName, out int pData)
 		{
 			lock (sync)
 				return intStats.TryGetValue(pchName, out pData);
-		}
-
-		public static bool GetStat(string pchName, out float pData)
-		{
-			lock (sync)
-				return floatStats.TryGetValue(pchName, out pData);
 		}
 
 		public static bool SetAchievement(string pchName)

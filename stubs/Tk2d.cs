@@ -96,12 +96,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		spriteId = newSpriteId;
 	}
 
-	/// <summary>Shows the named sprite; every name is known (as a blank), so this always succeeds.</summary>
-	public bool SetSprite(string spriteName)
-	{
-		spriteId = GetSpriteIdByName(spriteName);
-		return true;
-	}
 }
 
 public class tk2dSprite : tk2dBaseSprite
@@ -133,8 +127,6 @@ public class tk2dTextMesh : MonoBehaviour
 	public int maxChars = 16;
 	public Vector3 scale = Vector3.one;
 
-	/// <summary>The text as last committed.</summary>
-	public string committedText = string.Empty;
 	public bool overset;
 	private Vector3 fittedFrom = Vector3.zero;
 
@@ -146,7 +138,6 @@ public class tk2dTextMesh : MonoBehaviour
 
 	public void Commit()
 	{
-		committedText = text ?? string.Empty;
 	}
 
 	/// <summary>
@@ -171,13 +162,11 @@ public class tk2dTextMesh : MonoBehaviour
 }
 
 /// <summary>
-/// A touchable UI item. A tap raises OnDown, then OnRelease, then OnClick and OnClickUIItem.
+/// A touchable UI item. A tap raises OnClick, then OnClickUIItem.
 /// The host's click goes through SimulateClick.
 /// </summary>
 public class tk2dUIItem : MonoBehaviour
 {
-	public event Action OnDown;
-	public event Action OnRelease;
 	public event Action OnClick;
 	public event Action<tk2dUIItem> OnClickUIItem;
 
@@ -193,8 +182,6 @@ public class tk2dUIItem : MonoBehaviour
 		if (itemCollider != null && !itemCollider.enabled)
 			return false;
 
-		if (OnDown != null) OnDown();
-		if (OnRelease != null) OnRelease();
 		if (OnClick != null) OnClick();
 		if (OnClickUIItem != null) OnClickUIItem(this);
 		return true;

@@ -18,12 +18,9 @@ namespace UnityEngine
 	#region Attributes
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type t) { m_Type0 = t; } }
 	[AttributeUsage(AttributeTargets.Class)]
 	public class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
@@ -57,7 +54,7 @@ namespace UnityEngine
 	{
 		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
 		Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
-		Hugarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25,
+		Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25,
 		Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33,
 		Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40,
 		ChineseTraditional = 41, Unknown = 42, Hungarian = 18,
@@ -65,29 +62,22 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17,
+		OSXEditor = 0, WindowsEditor = 7, Android = 11, LinuxEditor = 16,
 	}
 
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Stationary = 2, Ended = 3, Canceled = 4 }
 
 	public enum Space { World = 0, Self = 1 }
 
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 = 4 }
 
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-
-	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
+	public enum TouchScreenKeyboardType { Default = 0, EmailAddress = 7 }
 	#endregion
 
 	#region Maths
@@ -95,7 +85,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static readonly float Epsilon = float.Epsilon;
@@ -105,84 +94,32 @@ namespace UnityEngine
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Asin(float f) { return (float)Math.Asin(f); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int v) { return Math.Abs(v); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Min(params float[] values) { return values.Length == 0 ? 0 : values.Min(); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Max(params float[] values) { return values.Length == 0 ? 0 : values.Max(); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Exp(float p) { return (float)Math.Exp(p); }
-		public static float Log(float f) { return (float)Math.Log(f); }
-		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-		public static float Log10(float f) { return (float)Math.Log10(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
 		public static float LerpAngle(float a, float b, float t) { float d = Repeat(b - a, 360f); if (d > 180f) d -= 360f; return a + d * Clamp01(t); }
-		public static float MoveTowards(float current, float target, float maxDelta) { return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta; }
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
 		public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360f); if (d > 180f) d -= 360f; return d; }
-		public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f); }
-		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, x = omega * Time.deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float temp = (currentVelocity + omega * change) * Time.deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (target - current > 0f == output > target) { output = target; currentVelocity = (output - target) / Time.deltaTime; }
-			return output;
-		}
 	}
 
 	public struct Vector2
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public float this[int i] { get { return i == 0 ? x : y; } set { if (i == 0) x = value; else y = value; } }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 one { get { return new Vector2(1, 1); } }
-		public static Vector2 up { get { return new Vector2(0, 1); } }
-		public static Vector2 down { get { return new Vector2(0, -1); } }
-		public static Vector2 left { get { return new Vector2(-1, 0); } }
-		public static Vector2 right { get { return new Vector2(1, 0); } }
-		public float sqrMagnitude { get { return x * x + y * y; } }
-		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
-		public void Set(float x, float y) { this.x = x; this.y = y; }
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static float Angle(Vector2 from, Vector2 to) { float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude); return d < 1E-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg; }
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 		public override bool Equals(object o) { return o is Vector2 v && x.Equals(v.x) && y.Equals(v.y); }
@@ -194,31 +131,21 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0f; }
 		public float this[int i] { get { return i == 0 ? x : (i == 1 ? y : z); } set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; } }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
-		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized { get { return Normalize(this); } }
-		public void Normalize() { this = Normalize(this); }
-		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1E-05f ? v / m : zero; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Magnitude(Vector3 v) { return v.magnitude; }
-		public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -226,21 +153,11 @@ namespace UnityEngine
 			Vector3 dir = Quaternion.Slerp(Quaternion.identity, Quaternion.FromToRotation(a, b), t) * a.normalized;
 			return dir * Mathf.Lerp(ma, mb, t);
 		}
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current; float m = d.magnitude;
-			return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
-		}
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			return d < 1E-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
 		}
-		public static Vector3 Project(Vector3 v, Vector3 onNormal) { float s = Dot(onNormal, onNormal); return s < Mathf.Epsilon ? zero : onNormal * Dot(v, onNormal) / s; }
-		public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) { return v - Project(v, planeNormal); }
-		public static Vector3 ClampMagnitude(Vector3 v, float maxLength) { return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v; }
-		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
-		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -252,19 +169,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-		public string ToString(string format) { return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")"; }
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Vector4 zero { get { return new Vector4(0, 0, 0, 0); } }
-		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0f); }
-		public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
-		public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
-		public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	/// <summary>Unity's quaternion: Euler angles in degrees, applied Z, then X, then Y.</summary>
@@ -291,8 +195,6 @@ namespace UnityEngine
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 
@@ -357,7 +259,6 @@ namespace UnityEngine
 			float m = Mathf.Sqrt(Dot(q, q));
 			return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
-		public Quaternion normalized { get { return Normalize(this); } }
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -413,12 +314,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Mathf.Min(Mathf.Abs(Dot(Normalize(a), Normalize(b))), 1f);
-			return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			float cos = Dot(a, b);
@@ -433,24 +328,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(a.x * k0 + b.x * k1, a.y * k0 + b.y * k1, a.z * k0 + b.z * k1, a.w * k0 + b.w * k1));
 		}
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			return angle == 0f ? to : SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-		}
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			angle = 2f * Mathf.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = Mathf.Sqrt(1f - q.w * q.w);
-			axis = s < 1E-06f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-		}
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
@@ -461,27 +338,9 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color red { get { return new Color(1, 0, 0, 1); } }
-		public static Color green { get { return new Color(0, 1, 0, 1); } }
-		public static Color blue { get { return new Color(0, 0, 1, 1); } }
-		public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f, 1); } }
-		public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-		public static Color magenta { get { return new Color(1, 0, 1, 1); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-		public static Color grey { get { return gray; } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public float this[int i] { get { return i == 0 ? r : i == 1 ? g : i == 2 ? b : a; } set { if (i == 0) r = value; else if (i == 1) g = value; else if (i == 2) b = value; else a = value; } }
-		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
-		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
-		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
-		public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
-		public static Color operator *(Color x, float d) { return new Color(x.r * d, x.g * d, x.b * d, x.a * d); }
-		public static Color operator *(float d, Color x) { return x * d; }
-		public static Color operator /(Color x, float d) { return new Color(x.r / d, x.g / d, x.b / d, x.a / d); }
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
-		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 		public override bool Equals(object o) { return o is Color c && this == c; }
 		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
@@ -494,7 +353,6 @@ namespace UnityEngine
 		static byte ToByte(float f) { return (byte)Mathf.Round(Mathf.Clamp01(f) * 255f); }
 		public static implicit operator Color32(Color c) { return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a)); }
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static Color32 Lerp(Color32 x, Color32 y, float t) { return Color.Lerp(x, y, t); }
 		public override bool Equals(object o) { return o is Color32 c && c.r == r && c.g == g && c.b == b && c.a == a; }
 		public override int GetHashCode() { return (r << 24) | (g << 16) | (b << 8) | a; }
 		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
@@ -504,24 +362,7 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
-	}
-
-	public struct Bounds
-	{
-		public Vector3 center, extents;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-		public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
 	}
 
 	public struct Ray
@@ -537,24 +378,16 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Vector2 textureCoord;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static int seed { set { InitState(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static Vector3 onUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f || v.sqrMagnitude < 1E-4f); return v.normalized; } }
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
-		public static Vector2 insideUnitCircle { get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
 	}
 	#endregion
 
@@ -568,8 +401,6 @@ namespace UnityEngine
 		string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return instanceId; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -596,11 +427,8 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object Instantiate(Object original) { return Scene.Instantiate(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Scene.Instantiate(original, position, rotation, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Scene.Instantiate(original, null, null, parent); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Scene.Instantiate(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Scene.Instantiate(original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Scene.Instantiate(original, null, null, parent); }
 
 		public static Object FindObjectOfType(Type type) { return Scene.FindObjects(type, false).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -618,8 +446,6 @@ namespace UnityEngine
 		}
 		internal Object RawClone() { Object o = (Object)MemberwiseClone(); o.instanceId = nextId++; return o; }
 	}
-
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
 
 	public sealed class GameObject : Object
 	{
@@ -644,7 +470,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return !isAsset && !destroyed && m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); } }
 		/// <summary>The old Unity 3 flag: reads activeInHierarchy, sets like SetActive.</summary>
@@ -666,8 +491,6 @@ namespace UnityEngine
 			foreach (var b in before) Scene.ActivationChangedSelf(b.Item1, b.Item2);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type componentType)
 		{
@@ -684,55 +507,18 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public Component GetComponent(string type) { foreach (Component c in components) if (c.GetType().Name == type) return c; return null; }
 		public T[] GetComponents<T>() { return components.Where(c => c is T).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return (Component[])Scene.ToArray(type, components.Where(type.IsInstanceOfType)); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive) { return Scene.InChildren(m_Transform, type, includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Scene.InChildren(m_Transform, typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return (Component[])Scene.ToArray(type, Scene.InChildren(m_Transform, type, includeInactive)); }
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 		public Component GetComponentInParent(Type type)
 		{
 			for (Transform t = m_Transform; t != null; t = t.parent)
 				if (t.gameObject.activeInHierarchy) { Component c = t.gameObject.GetComponent(type); if (c != null) return c; }
 			return null;
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (GameObject go in Scene.Descendants(m_Transform).Select(t => t.gameObject).ToList())
-				any |= Messages.Send(go, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for (Transform t = m_Transform; t != null; t = t.parent) any |= Messages.Send(t.gameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 
 		/// <summary>An active object by name, or by path ("Parent/Child", "/Root/Child").</summary>
@@ -756,7 +542,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return Scene.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Scene.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}
@@ -767,32 +552,15 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
 		public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -810,12 +578,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
-		public void SetSiblingIndex(int index) { if (m_Parent == null) return; m_Parent.children.Remove(this); m_Parent.children.Insert(Mathf.Clamp(index, 0, m_Parent.children.Count), this); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public bool IsChildOf(Transform parent) { for (Transform t = this; t != null; t = t.m_Parent) if (t == parent) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null, true); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -848,7 +610,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
 
 		public Vector3 position
 		{
@@ -873,7 +634,6 @@ namespace UnityEngine
 			Vector3 v = localPosition + m_LocalRotation * Vector3.Scale(localScale, p);
 			return m_Parent == null ? v : m_Parent.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
@@ -881,15 +641,9 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation; }
 
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
@@ -899,23 +653,8 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 d = worldPosition - position;
@@ -945,61 +684,24 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, onEnableCalled;
 		internal List<Coroutine> coroutines = new List<Coroutine>();
-		internal List<InvokeEntry> invokes = new List<InvokeEntry>();
-
-		public bool useGUILayout = true;
 
 		public static void print(object message) { Debug.Log(message); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1) ?? Messages.Find(GetType(), methodName, 1);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			return r is IEnumerator e ? Coroutines.Start(this, e, methodName) : null;
-		}
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.ToList()) if (c.methodName == methodName) c.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToList()) if (c.root == routine) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) c.Stop(); }
-
-		public void Invoke(string methodName, float time) { invokes.Add(new InvokeEntry { method = methodName, at = Time.time + time, repeat = -1f }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new InvokeEntry { method = methodName, at = Time.time + time, repeat = repeatRate }); }
-		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
 	}
-
-	internal class InvokeEntry { public string method; public float at; public float repeat; }
 
 	public class YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
-	public class WaitForSecondsRealtime : YieldInstruction { internal float m_Seconds; public WaitForSecondsRealtime(float time) { m_Seconds = time; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; } = true;
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingOn;
 		internal float waitUntil;
@@ -1032,7 +734,7 @@ namespace UnityEngine
 			MethodInfo m = Find(mb.GetType(), name, 0);
 			if (m == null) return;
 			object r = Invoke(mb, m, null);
-			if (r is IEnumerator e) Coroutines.Start(mb, e, name);
+			if (r is IEnumerator e) Coroutines.Start(mb, e);
 		}
 
 		public static object Invoke(object target, MethodInfo m, object[] args)
@@ -1041,24 +743,6 @@ namespace UnityEngine
 			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); return null; }
 		}
 
-		/// <summary>SendMessage on one object: every behaviour with the method is called. True when one had it.</summary>
-		public static bool Send(GameObject go, string name, object value)
-		{
-			if (!go.activeInHierarchy) return false;
-			bool any = false;
-			foreach (Component c in go.components.ToList())
-			{
-				if (!(c is MonoBehaviour) || Object.IsNull(c)) continue;
-				MethodInfo m = Find(c.GetType(), name, 1);
-				object[] args = new object[] { value };
-				if (m == null || (value != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))) { m = Find(c.GetType(), name, 0); args = null; }
-				if (m == null) continue;
-				any = true;
-				object r = Invoke(c, m, args);
-				if (r is IEnumerator e) Coroutines.Start((MonoBehaviour)c, e, name);
-			}
-			return any;
-		}
 	}
 
 	internal static class Scene
@@ -1198,7 +882,6 @@ namespace UnityEngine
 			{
 				if (mb.gameObject.activeInHierarchy) Deactivate(mb, true);
 				foreach (Coroutine co in mb.coroutines.ToList()) co.Stop();
-				mb.invokes.Clear();
 				if (mb.awoken) Messages.Call(mb, "OnDestroy");
 				behaviours.Remove(mb);
 			}
@@ -1290,7 +973,6 @@ namespace UnityEngine
 				{
 					mb.awoken = false; mb.started = false; mb.onEnableCalled = false;
 					mb.coroutines = new List<Coroutine>();
-					mb.invokes = new List<InvokeEntry>();
 				}
 				cc.OnCloned();
 				go.components.Add(cc);
@@ -1369,7 +1051,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<Coroutine> all = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
@@ -1377,7 +1059,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			owner.coroutines.Add(c);
 			all.Add(c);
@@ -1389,15 +1071,12 @@ namespace UnityEngine
 		{
 			object w = c.waitingOn;
 			if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
-			if (w is WaitForFixedUpdate) return phase == Phase.Fixed;
 			if (phase != Phase.Update) return false;
 			if (w == null) return Time.frameCount > c.waitFrame;
 			if (w is WaitForSeconds) return Time.time >= c.waitUntil;
-			if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= c.waitUntil;
 			if (w is Coroutine other) return other.finished;
 			if (w is WWW www) return www.isDone;
 			if (w is AsyncOperation op) return op.isDone;
-			if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
 			return Time.frameCount > c.waitFrame;
 		}
 
@@ -1429,11 +1108,10 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
+				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
 				c.waitingOn = y;
 				c.waitFrame = Time.frameCount;
 				if (y is WaitForSeconds ws) c.waitUntil = Time.time + ws.m_Seconds;
-				if (y is WaitForSecondsRealtime wr) c.waitUntil = Time.realtimeSinceStartup + wr.m_Seconds;
 				return;
 			}
 		}
@@ -1443,7 +1121,7 @@ namespace UnityEngine
 	public static class EngineLoop
 	{
 		/// <summary>Host: one frame of deltaTime unscaled seconds: Start of new behaviours, FixedUpdate steps,
-		/// Update, Invoke timers, coroutines, LateUpdate, OnGUI, WaitForEndOfFrame, then deferred Destroy.</summary>
+		/// Update, coroutines, LateUpdate, OnGUI, WaitForEndOfFrame, then deferred Destroy.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.BeginFrame(deltaTime);
@@ -1457,7 +1135,6 @@ namespace UnityEngine
 				Time.inFixedStep = false;
 			}
 			ForEach("Update");
-			RunInvokes();
 			Coroutines.Run(Coroutines.Phase.Update);
 			ForEach("LateUpdate");
 			GUI.Drawn.Clear();
@@ -1524,22 +1201,6 @@ namespace UnityEngine
 				if (m != null) Messages.Invoke(mb, m, null);
 			}
 		}
-
-		static void RunInvokes()
-		{
-			foreach (MonoBehaviour mb in Scene.behaviours.ToList())
-			{
-				if (mb.destroyed || mb.invokes.Count == 0) continue;
-				foreach (InvokeEntry e in mb.invokes.ToList())
-				{
-					if (Time.time < e.at || !mb.invokes.Contains(e)) continue;
-					if (e.repeat > 0f) e.at += e.repeat; else mb.invokes.Remove(e);
-					MethodInfo m = Messages.Find(mb.GetType(), e.method, 0);
-					if (m != null) Messages.Invoke(mb, m, null);
-					else Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + e.method + " couldn't be called.");
-				}
-			}
-		}
 	}
 	#endregion
 
@@ -1556,8 +1217,6 @@ namespace UnityEngine
 		public static float fixedTime { get; internal set; }
 		public static float fixedDeltaTime { get { return m_FixedDeltaTime; } set { m_FixedDeltaTime = Mathf.Max(0.0001f, value); } }
 		public static float timeScale { get { return m_TimeScale; } set { m_TimeScale = Mathf.Max(0f, value); } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float smoothDeltaTime { get { return m_DeltaTime; } }
 		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame(float dt)
@@ -1585,7 +1244,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -1600,21 +1258,8 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static Vector3 mousePosition { get { return m_MousePosition; } }
-		public static Vector2 mouseScrollDelta { get { return new Vector2(0f, scroll); } }
-		public static Touch[] touches { get { return (Touch[])m_Touches.Clone(); } }
-		public static int touchCount { get { return m_Touches.Length; } }
-		public static Touch GetTouch(int index) { return m_Touches[index]; }
-		public static bool touchSupported { get { return Application.isMobilePlatform; } }
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		/// <summary>"Mouse ScrollWheel", "Mouse X"/"Mouse Y" (this frame's pointer move), "Horizontal"/"Vertical" (arrows, WASD).</summary>
 		public static float GetAxis(string axisName)
@@ -1628,29 +1273,6 @@ namespace UnityEngine
 				case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
 				default: throw new ArgumentException("Input Axis " + axisName + " is not setup.");
 			}
-		}
-		public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return axisName.StartsWith("Mouse") ? v : Mathf.Sign(v) * Mathf.Ceil(Mathf.Abs(v)); }
-
-		static KeyCode KeyFromName(string name)
-		{
-			name = name.Trim().ToLowerInvariant();
-			if (name.Length == 1 && name[0] >= 'a' && name[0] <= 'z') return (KeyCode)name[0];
-			if (name.Length == 1 && name[0] >= '0' && name[0] <= '9') return (KeyCode)name[0];
-			switch (name)
-			{
-				case "space": return KeyCode.Space;
-				case "escape": return KeyCode.Escape;
-				case "return": case "enter": return KeyCode.Return;
-				case "left shift": return KeyCode.LeftShift;
-				case "right shift": return KeyCode.RightShift;
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "tab": return KeyCode.Tab;
-				case "backspace": return KeyCode.Backspace;
-			}
-			return Enum.TryParse(name, true, out KeyCode k) ? k : throw new ArgumentException("Input Key named: " + name + " is unknown");
 		}
 
 		/// <summary>Host: a key goes down or up; GetKeyDown/GetKeyUp see it during the next frame.</summary>
@@ -1687,16 +1309,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
 	public static class Screen
 	{
 		public static int width { get; private set; } = 1024;
 		public static int height { get; private set; } = 768;
 		public static float dpi { get; private set; } = 96f;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool fullScreen { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		/// <summary>Host: the size of the screen in pixels and its dots per inch.</summary>
 		public static void SetSize(int width, int height, float dpi) { Screen.width = width; Screen.height = height; Screen.dpi = dpi; }
 	}
@@ -1709,11 +1327,6 @@ namespace UnityEngine
 		static string m_PersistentDataPath;
 
 		public static RuntimePlatform platform { get { return m_Platform; } }
-		public static bool isEditor { get { return m_Platform == RuntimePlatform.WindowsEditor || m_Platform == RuntimePlatform.OSXEditor || m_Platform == RuntimePlatform.LinuxEditor; } }
-		public static bool isMobilePlatform { get { return m_Platform == RuntimePlatform.Android || m_Platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
 
 		/// <summary>The output folder of the running program, where Resources/ and StreamingAssets/ are copied.</summary>
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
@@ -1729,11 +1342,9 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string temporaryCachePath { get { string p = Path.Combine(Path.GetTempPath(), "unity-standin-cache"); Directory.CreateDirectory(p); return p; } }
 
 		/// <summary>The bundle identifier: GAME_APP_IDENTIFIER, else Unity's default for a new project.</summary>
 		public static string identifier { get { string id = Environment.GetEnvironmentVariable("GAME_APP_IDENTIFIER"); return string.IsNullOrEmpty(id) ? "com.Company.ProductName" : id; } }
-		public static string bundleIdentifier { get { return identifier; } }
 
 		/// <summary>As in the editor: no genuine check is available and nothing reports genuine.</summary>
 		public static bool genuineCheckAvailable { get { return false; } }
@@ -1754,15 +1365,11 @@ namespace UnityEngine
 
 		/// <summary>The level last asked for by LoadLevel (none is loaded: the host sees the request).</summary>
 		public static string loadedLevelName { get; internal set; }
-		/// <summary>Host: raised when a script asks for a level.</summary>
-		public static event Action<string> LevelLoadRequested;
 		public static void LoadLevel(string name)
 		{
 			Debug.Log("LoadLevel: " + name);
 			loadedLevelName = name;
-			LevelLoadRequested?.Invoke(name);
 		}
-		public static void LoadLevel(int index) { LoadLevel(index.ToString(CultureInfo.InvariantCulture)); }
 
 		/// <summary>True after Quit; the host ends its loop.</summary>
 		public static bool quitRequested { get; internal set; }
@@ -1773,10 +1380,7 @@ namespace UnityEngine
 			Debug.Log("Application.Quit");
 			EngineLoop.Broadcast("OnApplicationQuit", null);
 		}
-		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
-		/// <summary>Host: the system language the scripts see.</summary>
-		public static void SetSystemLanguage(SystemLanguage language) { m_Language = language; }
 		/// <summary>Host: the network reachability the scripts see.</summary>
 		public static void SetInternetReachability(NetworkReachability reachability) { m_Reachability = reachability; }
 		/// <summary>Host: the platform the scripts see (default: the editor of this OS).</summary>
@@ -1821,15 +1425,12 @@ namespace UnityEngine
 				return "PC";
 			}
 		}
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
 	}
 
 	public static class Debug
 	{
 		/// <summary>Host/tests: every line as it is printed.</summary>
 		public static event Action<string> LogMessage;
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write(string line)
 		{
@@ -1838,21 +1439,9 @@ namespace UnityEngine
 			LogMessage?.Invoke(line);
 		}
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: " + (message ?? "Null")); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error: " + (message ?? "Null")); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write("Exception: " + exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static void Break() { }
 	}
 	#endregion
 
@@ -1916,17 +1505,11 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		internal static void ClearCache() { values = null; }
 	}
@@ -1934,11 +1517,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] m_Bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text { get { return DecodeText(m_Bytes); } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return text; }
 		internal static string DecodeText(byte[] b)
 		{
@@ -1965,10 +1545,7 @@ namespace UnityEngine
 			}
 			return prefabs.TryGetValue(path, out GameObject go) && !Object.IsNull(go) ? go : null;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-		public static Object Load(string path, Type systemTypeInstance) { Object o = Load(path); return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-		public static void UnloadAsset(Object assetToUnload) { }
 		/// <summary>Every object of the type: active, inactive and the registered prefabs.</summary>
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Scene.ToArray(type, Scene.FindObjects(type, true)); }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Scene.FindObjects(typeof(T), true).Cast<T>().ToArray(); }
@@ -1989,27 +1566,18 @@ namespace UnityEngine
 		}
 	}
 
-	public class AssetBundle : Object
-	{
-		internal byte[] data;
-		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
-	}
-
 	/// <summary>Downloads: file:// URLs and plain paths read local files; http(s) goes through HttpClient.</summary>
 	public class WWW : IDisposable
 	{
 		static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
-		readonly System.Threading.Tasks.Task<(byte[], string, Dictionary<string, string>)> task;
+		readonly System.Threading.Tasks.Task<(byte[], string)> task;
 		byte[] m_Bytes;
 		string m_Error;
-		Dictionary<string, string> m_Headers;
 		bool m_Done;
-		bool m_AsBundle;
 
 		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -2020,14 +1588,13 @@ namespace UnityEngine
 				string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
 				try { m_Bytes = File.ReadAllBytes(path); }
 				catch (Exception ex) { m_Error = "Couldn't open file " + path + ": " + ex.Message; m_Bytes = new byte[0]; }
-				m_Headers = new Dictionary<string, string>();
 				m_Done = true;
 				return;
 			}
 			task = Fetch(url, postData, headers);
 		}
 
-		static async System.Threading.Tasks.Task<(byte[], string, Dictionary<string, string>)> Fetch(string url, byte[] postData, Dictionary<string, string> headers)
+		static async System.Threading.Tasks.Task<(byte[], string)> Fetch(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			try
 			{
@@ -2046,15 +1613,12 @@ namespace UnityEngine
 						}
 				var resp = await client.SendAsync(req).ConfigureAwait(false);
 				byte[] body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-				var hs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-				foreach (var h in resp.Headers.Concat(resp.Content.Headers)) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-				hs["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
 				string error = resp.IsSuccessStatusCode ? null : (int)resp.StatusCode + " " + resp.ReasonPhrase;
-				return (body, error, hs);
+				return (body, error);
 			}
 			catch (Exception ex)
 			{
-				return (new byte[0], ex.InnerException?.Message ?? ex.Message, new Dictionary<string, string>());
+				return (new byte[0], ex.InnerException?.Message ?? ex.Message);
 			}
 		}
 
@@ -2062,25 +1626,17 @@ namespace UnityEngine
 		{
 			if (m_Done) return;
 			var r = task.GetAwaiter().GetResult();
-			m_Bytes = r.Item1; m_Error = r.Item2; m_Headers = r.Item3;
+			m_Bytes = r.Item1; m_Error = r.Item2;
 			m_Done = true;
 		}
 
 		public bool isDone { get { if (!m_Done && task != null && task.IsCompleted) Finish(); return m_Done; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { Finish(); return m_Error; } }
-		public byte[] bytes { get { Finish(); return m_Bytes; } }
 		public string text { get { Finish(); return TextAsset.DecodeText(m_Bytes); } }
-		public Dictionary<string, string> responseHeaders { get { Finish(); return m_Headers; } }
-		public Texture2D texture { get { Finish(); Texture2D t = new Texture2D(2, 2); t.LoadImage(m_Bytes); return t; } }
-		public AssetBundle assetBundle { get { Finish(); return m_Error == null && m_AsBundle ? new AssetBundle { data = m_Bytes, name = Path.GetFileName(url) } : null; } }
 		public void Dispose() { }
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 		/// <summary>No cache is kept: the bundle is read from the URL each time.</summary>
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url) { m_AsBundle = true }; }
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return LoadFromCacheOrDownload(url, version); }
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 	}
 	#endregion
 
@@ -2090,8 +1646,6 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode;
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public int anisoLevel = 1;
 	}
 
 	public class Texture2D : Texture
@@ -2099,13 +1653,11 @@ namespace UnityEngine
 		Color[] pixels;
 		int m_Width, m_Height;
 		public TextureFormat format { get; private set; }
-		public bool mipmap;
-		public bool isReadable { get { return true; } }
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			m_Width = width; m_Height = height; this.format = format; this.mipmap = mipmap;
+			m_Width = width; m_Height = height; this.format = format;
 			pixels = new Color[width * height];
 			for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color(0.804f, 0.804f, 0.804f, 0.804f);
 		}
@@ -2123,37 +1675,7 @@ namespace UnityEngine
 
 		public Color GetPixel(int x, int y) { return m_Width == 0 || m_Height == 0 ? Color.clear : pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) pixels[y * m_Width + x] = color; }
-		public Color GetPixelBilinear(float u, float v)
-		{
-			float fx = u * m_Width - 0.5f, fy = v * m_Height - 0.5f;
-			int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
-			float tx = fx - x0, ty = fy - y0;
-			Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-			Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-			return Color.Lerp(a, b, ty);
-		}
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return r;
-		}
-		public void SetPixels(Color[] colors) { if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height"); Array.Copy(colors, pixels, pixels.Length); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
-		public Color32[] GetPixels32() { return pixels.Select(c => (Color32)c).ToArray(); }
-		public void SetPixels32(Color32[] colors) { SetPixels(colors.Select(c => (Color)c).ToArray()); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int width, int height)
-		{
-			m_Width = width; m_Height = height; pixels = new Color[width * height];
-			return true;
-		}
 
 		/// <summary>PNG with the bottom row (y = 0) last, as Unity writes it.</summary>
 		public byte[] EncodeToPNG()
@@ -2190,12 +1712,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class Sprite : Object
-	{
-		public Texture2D texture;
-		public Rect rect;
-	}
-
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
@@ -2227,41 +1743,11 @@ namespace UnityEngine
 		public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.clear; }
 		public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { return textures.TryGetValue(propertyName, out Texture t) ? t : null; }
-		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { return floats.TryGetValue(propertyName, out float f) ? f : 0f; }
 		public bool HasProperty(string propertyName) { return colors.ContainsKey(propertyName) || textures.ContainsKey(propertyName) || floats.ContainsKey(propertyName); }
-	}
-
-	public class Font : Object
-	{
-		public Material material;
-		public Font() { }
-		public Font(string name) { this.name = name; }
-	}
-
-	public class Mesh : Object
-	{
-		public Vector3[] vertices = new Vector3[0];
-		public Vector3[] normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
-		public Color[] colors = new Color[0];
-		public int[] triangles = new int[0];
-		public Bounds bounds;
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateNormals() { }
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			Vector3 a = vertices[0], b = vertices[0];
-			foreach (Vector3 v in vertices) { a = Vector3.Min(a, v); b = Vector3.Max(b, v); }
-			bounds = new Bounds((a + b) * 0.5f, b - a);
-		}
 	}
 
 	public class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh ??= new Mesh(); } set { sharedMesh = value; } }
 	}
 
 	/// <summary>Renderer state only: enabled and the materials (material makes a per-renderer copy, as in Unity).</summary>
@@ -2270,8 +1756,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material m_Shared;
 		bool m_Instanced;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 
 		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Instanced = false; } }
 		public Material material
@@ -2287,9 +1771,6 @@ namespace UnityEngine
 			}
 			set { m_Shared = value; m_Instanced = true; }
 		}
-		public Material[] sharedMaterials { get { return m_Shared == null ? new Material[0] : new[] { m_Shared }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		internal override void OnCloned() { m_Instanced = false; }
 	}
 	public class MeshRenderer : Renderer { }
@@ -2303,7 +1784,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 
 		/// <summary>The sphere this collider is cast against: centre and world radius.</summary>
 		internal virtual bool Sphere(out Vector3 centre, out float radius)
@@ -2314,33 +1794,17 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Physics.CastAgainst(this, ray, maxDistance, out hitInfo); }
 	}
 
 	/// <summary>Cast against as a sphere: centre = the transform's position, radius = radius (when set above 0)
 	/// or 0.5 × the largest lossy scale component (Unity's unit sphere mesh).</summary>
 	public class MeshCollider : Collider
 	{
-		public Mesh sharedMesh;
-		public bool convex;
 		public float radius;
 		internal override bool Sphere(out Vector3 centre, out float r)
 		{
 			base.Sphere(out centre, out r);
 			if (radius > 0f) { Vector3 s = transform.lossyScale; r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
-			return true;
-		}
-	}
-
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		public Vector3 center;
-		internal override bool Sphere(out Vector3 c, out float r)
-		{
-			c = transform.TransformPoint(center);
-			Vector3 s = transform.lossyScale;
-			r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			return true;
 		}
 	}
@@ -2376,7 +1840,7 @@ namespace UnityEngine
 			if (axis < 0 || tNear < 0f || tNear > maxDistance) return false;
 			Vector3 n = Vector3.zero;
 			n[axis] = d[axis] > 0f ? -1f : 1f;
-			hit = new RaycastHit { point = ray.GetPoint(tNear), normal = transform.TransformDirection(n).normalized, distance = tNear, collider = this };
+			hit = new RaycastHit { point = ray.GetPoint(tNear), distance = tNear, collider = this };
 			return true;
 		}
 	}
@@ -2384,19 +1848,13 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-		static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		public static int NameToLayer(string layerName) { return Array.IndexOf(builtin, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < builtin.Length ? builtin[layer] : ""; }
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		/// <summary>The hit of the ray with one collider (its sphere, or its box for a BoxCollider), from outside it; textureCoord is the
 		/// equirectangular coordinate in the collider's local frame: u = 0.5 + atan2(x, -z) / 2π (longitude:
@@ -2419,12 +1877,10 @@ namespace UnityEngine
 			Vector3 local = (Quaternion.Inverse(c.transform.rotation) * n).normalized;
 			float u = 0.5f + Mathf.Atan2(local.x, -local.z) / (2f * Mathf.PI);
 			float v = 0.5f + Mathf.Asin(Mathf.Clamp(local.y, -1f, 1f)) / Mathf.PI;
-			hit = new RaycastHit { point = p, normal = n, distance = t, collider = c, textureCoord = new Vector2(u, v) };
+			hit = new RaycastHit { point = p, distance = t, collider = c, textureCoord = new Vector2(u, v) };
 			return true;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
@@ -2432,7 +1888,6 @@ namespace UnityEngine
 				if ((layerMask & (1 << c.gameObject.layer)) != 0 && CastAgainst(c, ray, maxDistance, out RaycastHit h)) hits.Add(h);
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -2440,9 +1895,7 @@ namespace UnityEngine
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray, out RaycastHit _, maxDistance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask); }
 	}
 
 	/// <summary>Projection from the camera's transform and the screen size; nothing is drawn.</summary>
@@ -2452,10 +1905,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 		/// <summary>The normalized viewport rectangle on the screen.</summary>
 		public Rect rect = new Rect(0, 0, 1, 1);
 		float? m_Aspect;
@@ -2469,13 +1918,9 @@ namespace UnityEngine
 			}
 		}
 		public static Camera[] allCameras { get { return Scene.FindObjects(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { return m_Aspect ?? (pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f); } set { m_Aspect = value; } }
-		public void ResetAspect() { m_Aspect = null; }
 
 		float HalfHeightAt(float z) { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z; }
 
@@ -2504,44 +1949,32 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
-	}
-
 	public class AnimationState
 	{
 		public string name;
-		public float time, speed = 1f, weight, length;
+		public float time, length;
 		public bool enabled;
-		public WrapMode wrapMode;
 		public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class AnimationClip : Object
 	{
 		public float length;
-		public WrapMode wrapMode;
 	}
 
 	/// <summary>Plays nothing; keeps which state plays and its time (Stop rewinds, Play goes on from there).</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		List<AnimationState> states = new List<AnimationState>();
 
 		AnimationState State(string n)
 		{
 			AnimationState s = states.FirstOrDefault(x => x.name == n);
-			if (s == null) { s = new AnimationState { name = n, length = clip != null && clip.name == n ? clip.length : 0f, wrapMode = wrapMode }; states.Add(s); }
+			if (s == null) { s = new AnimationState { name = n, length = clip != null && clip.name == n ? clip.length : 0f }; states.Add(s); }
 			return s;
 		}
 		public AnimationState this[string name] { get { return State(name); } }
-		public void AddClip(AnimationClip c, string newName) { State(newName).length = c.length; }
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
 		public bool Play() { return Play(clip != null ? clip.name : "Default"); }
@@ -2552,10 +1985,7 @@ namespace UnityEngine
 			return true;
 		}
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = State(name); s.enabled = false; s.time = 0f; }
 		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { State(name).time = 0f; }
-		public void Sample() { }
 		public IEnumerator GetEnumerator() { if (clip != null) State(clip.name); return states.ToList().GetEnumerator(); }
 		internal override void OnCloned() { states = states.Select(s => (AnimationState)s.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s, null)).ToList(); }
 	}
@@ -2564,102 +1994,46 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public float speed = 1f;
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters[name] = false; }
-		public void Play(string stateName) { parameters["__state"] = stateName; }
 		internal override void OnCloned() { parameters = new Dictionary<string, object>(parameters); }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool playOnAwake = true;
-		public bool loop = true;
-		public Color startColor = Color.white;
-		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f;
-		public bool enableEmission = true;
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
-		public int particleCount { get; private set; }
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { isPlaying = true; if (withChildren) foreach (ParticleSystem p in Children()) p.isPlaying = true; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { isPlaying = false; if (withChildren) foreach (ParticleSystem p in Children()) p.isPlaying = false; }
-		public void Clear() { particleCount = 0; }
-		public void Emit(int count) { particleCount += count; }
 		IEnumerable<ParticleSystem> Children() { return GetComponentsInChildren<ParticleSystem>(true).Where(p => p != this); }
-	}
-
-	public class AudioClip : Object
-	{
-		public float length;
 	}
 
 	/// <summary>Plays nothing; keeps what would play.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume { get; set; } = 1f;
-		public float pitch = 1f, time;
-		public bool mute, loop, playOnAwake = true;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; time = 0f; }
-		public void Stop() { isPlaying = false; time = 0f; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void Play() { isPlaying = true; }
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-	}
 	#endregion
 
 	#region Immediate-mode GUI (draws nothing: keeps the texts of a pass; the host presses a button by its label)
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { T o = (T)Activator.CreateInstance(typeof(T), true); Messages.Find(typeof(T), "Awake", 0)?.Invoke(o, null); return o; }
-		public static ScriptableObject CreateInstance(Type type) { ScriptableObject o = (ScriptableObject)Activator.CreateInstance(type, true); Messages.Find(type, "Awake", 0)?.Invoke(o, null); return o; }
 	}
 
 	public class GUIStyle
 	{
-		public string name;
-		public Font font;
-		public int fontSize;
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; font = other.font; fontSize = other.fontSize; }
-		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+		public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
 	}
 
 	public class GUISkin : ScriptableObject
 	{
-		public Font font;
-		public GUIStyle label = new GUIStyle { name = "label" }, button = new GUIStyle { name = "button" }, box = new GUIStyle { name = "box" };
-	}
-
-	public class GUIContent
-	{
-		public string text;
-		public Texture image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
 	}
 
 	public static class GUI
 	{
 		public static GUISkin skin { get; set; }
-		public static Color color = Color.white;
-		public static bool enabled = true;
-		public static int depth;
 		/// <summary>Host: the texts of the labels and buttons drawn in the last OnGUI pass.</summary>
 		public static readonly List<string> Drawn = new List<string>();
 		internal static string pressed;
@@ -2667,22 +2041,9 @@ namespace UnityEngine
 		public static bool HostPress(string label) { pressed = Drawn.Contains(label) ? label : null; return pressed != null; }
 		public static void Label(Rect position, string text) { Drawn.Add(text); }
 		public static void Label(Rect position, string text, GUIStyle style) { Drawn.Add(text); }
-		public static void Label(Rect position, GUIContent content) { }
-		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text) { Drawn.Add(text); return text == pressed; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
-		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
-	/// <summary>Legacy on-screen text: kept as state.</summary>
-	public class GUIText : Behaviour
-	{
-		public string text;
-		public Color color = Color.white;
-		public Font font;
-		public int fontSize;
-		public Material material;
-	}
 	#endregion
 
 	#region Touch-screen keyboard
@@ -2697,11 +2058,7 @@ namespace UnityEngine
 		public bool wasCanceled { get; private set; }
 		public TouchScreenKeyboardType type { get; private set; }
 		public string placeholder { get; private set; }
-		public static bool visible { get { return current != null && current.active; } }
-		public static bool hideInput { get; set; }
 
-		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default, true, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return Open(text, keyboardType, true, false, false, false, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
 		{
 			if (current != null && !current.done) { current.active = false; current.wasCanceled = true; current.done = true; }
@@ -2721,44 +2078,34 @@ namespace UnityEngine
 			current.done = true;
 			current.active = false;
 		}
-		/// <summary>Host: the open keyboard, or null.</summary>
-		public static TouchScreenKeyboard Current { get { return current != null && !current.done ? current : null; } }
 	}
 	#endregion
 
 	#region Android Java bridge
 	public class AndroidJavaException : Exception { public AndroidJavaException(string message) : base(message) { } }
 
-	/// <summary>Answers one Java class for tests: member is the method or field name ("&lt;init&gt;" for the
+	/// <summary>Answers one Java class: member is the method or field name ("&lt;init&gt;" for the
 	/// constructor), self is null for static members, args are the call's arguments (for Set, the value).</summary>
 	public delegate object AndroidJavaHandler(AndroidJavaObject self, string member, object[] args);
 
-	/// <summary>A Java object. There is no Android runtime: calls go to handlers a test registers per class
-	/// name with Register, or on the Android platform to AndroidClasses; a class without one is absent
+	/// <summary>A Java object. There is no Android runtime: calls go on the Android platform to the handlers of
+	/// AndroidClasses; a class without one is absent
 	/// (GetRawClass is zero, calls throw).</summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		static readonly Dictionary<string, AndroidJavaHandler> registry = new Dictionary<string, AndroidJavaHandler>();
 		static readonly Dictionary<string, IntPtr> classIds = new Dictionary<string, IntPtr>();
 
-		/// <summary>Tests: answer the Java class className with handler (turns that part of the Android stand-in on).</summary>
-		public static void Register(string className, AndroidJavaHandler handler)
-		{
-			registry[className] = handler;
-			if (!classIds.ContainsKey(className)) classIds[className] = new IntPtr(classIds.Count + 1);
-		}
-		public static void ClearRegistry() { registry.Clear(); classIds.Clear(); }
+		internal static void ClearRegistry() { classIds.Clear(); }
 		/// <summary>Classes there whenever the platform is Android (Application.SetPlatform), filled by the stand-ins
-		/// of the device and of the bundled Java libraries; a test's Register comes first.</summary>
+		/// of the device and of the bundled Java libraries.</summary>
 		public static readonly Dictionary<string, AndroidJavaHandler> AndroidClasses = new Dictionary<string, AndroidJavaHandler>();
 		static bool Present(string className, out AndroidJavaHandler h)
 		{
-			return registry.TryGetValue(className, out h) || Application.platform == RuntimePlatform.Android && AndroidClasses.TryGetValue(className, out h);
+			h = null;
+			return Application.platform == RuntimePlatform.Android && AndroidClasses.TryGetValue(className, out h);
 		}
 
 		public string className { get; private set; }
-		/// <summary>Plain state a handler may keep for this object.</summary>
-		public readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
 		protected AndroidJavaObject(string className, bool isClass) { this.className = className; }
 		public AndroidJavaObject(string className, params object[] args)
@@ -2783,13 +2130,7 @@ namespace UnityEngine
 		}
 
 		public void Call(string methodName, params object[] args) { Handler(className)(Self, methodName, args ?? new object[0]); }
-		public T Call<T>(string methodName, params object[] args) { return Convert<T>(Handler(className)(Self, methodName, args ?? new object[0])); }
-		public void CallStatic(string methodName, params object[] args) { Handler(className)(null, methodName, args ?? new object[0]); }
-		public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Handler(className)(null, methodName, args ?? new object[0])); }
-		public T Get<T>(string fieldName) { return Convert<T>(Handler(className)(Self, fieldName, new object[0])); }
-		public void Set<T>(string fieldName, T val) { Handler(className)(Self, fieldName, new object[] { val }); }
 		public T GetStatic<T>(string fieldName) { return Convert<T>(Handler(className)(null, fieldName, new object[0])); }
-		public void SetStatic<T>(string fieldName, T val) { Handler(className)(null, fieldName, new object[] { val }); }
 
 		/// <summary>Zero when the class has no handler, as when no Android runtime is there.</summary>
 		public IntPtr GetRawClass()
@@ -2798,7 +2139,6 @@ namespace UnityEngine
 			if (!classIds.TryGetValue(className, out IntPtr id)) classIds[className] = id = new IntPtr(classIds.Count + 1);
 			return id;
 		}
-		public IntPtr GetRawObject() { return GetRawClass(); }
 		public void Dispose() { }
 	}
 
@@ -2811,8 +2151,7 @@ namespace UnityEngine
 	/// <summary>A C# implementation of a Java interface; Invoke dispatches a Java call to the method of that name.</summary>
 	public class AndroidJavaProxy
 	{
-		public readonly string javaInterface;
-		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+		public AndroidJavaProxy(string javaInterface) { }
 		public virtual object Invoke(string methodName, object[] args)
 		{
 			args = args ?? new object[0];
@@ -2829,22 +2168,14 @@ namespace UnityEngine.UI
 {
 	public class Graphic : MonoBehaviour
 	{
-		public Color color = Color.white;
-		public Material material;
 	}
 
 	public class Text : Graphic
 	{
 		public string text = "";
-		public Font font;
-		public int fontSize = 14;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
 	}
 }
 
 namespace UnityEngine
 {
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
