@@ -63,9 +63,8 @@ namespace Prime31
 		public const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
 		public const int BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED = 7;
 
-		/// <summary>Prices of the SKUs as the store shows them; a SKU not in it gets DefaultPrice.</summary>
-		public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
-		public static string DefaultPrice = "$0.99";
+		/// <summary>The price the store shows for every SKU.</summary>
+		const string Price = "$0.99";
 
 		private static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
@@ -82,11 +81,7 @@ namespace Prime31
 			var purchases = new List<GooglePurchase>();
 			foreach (var sku in skus)
 			{
-				string price;
-				lock (Prices)
-					if (!Prices.TryGetValue(sku, out price))
-						price = DefaultPrice;
-				skuInfos.Add(new GoogleSkuInfo { productId = sku, price = price });
+				skuInfos.Add(new GoogleSkuInfo { productId = sku, price = Price });
 				lock (owned)
 					purchases.AddRange(owned.FindAll(p => p.productId == sku));
 			}

@@ -161,7 +161,6 @@ namespace Steamworks
 	{
 		private static readonly object sync = new object();
 		private static readonly Dictionary<string, int> intStats = new Dictionary<string, int>();
-		private static readonly Dictionary<string, float> floatStats = new Dictionary<string, float>();
 		private static readonly HashSet<string> achieved = new HashSet<string>();
 		private static readonly List<string> unstoredAchievements = new List<string>();
 
@@ -213,7 +212,6 @@ namespace Steamworks
 			lock (sync)
 			{
 				intStats.Clear();
-				floatStats.Clear();
 				if (bAchievementsToo)
 				{
 					achieved.Clear();
