@@ -1080,7 +1080,7 @@ namespace UnityEngine
 			return Time.frameCount > c.waitFrame;
 		}
 
-		internal enum Phase { Update, Fixed, EndOfFrame }
+		internal enum Phase { Update, EndOfFrame }
 
 		internal static void Run(Phase phase)
 		{
@@ -1131,7 +1131,6 @@ namespace UnityEngine
 				Time.fixedTime += Time.fixedDeltaTime;
 				Time.inFixedStep = true;
 				ForEach("FixedUpdate");
-				Coroutines.Run(Coroutines.Phase.Fixed);
 				Time.inFixedStep = false;
 			}
 			ForEach("Update");
