@@ -413,6 +413,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Object other ? this == other : (o == null && IsNull(this)); }
 		public override int GetHashCode() { return instanceId; }
+		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return IsNull(this) ? "null" : (name ?? "") + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -1348,6 +1349,7 @@ namespace UnityEngine
 		/// <summary>As in the editor: no genuine check is available and nothing reports genuine.</summary>
 		public static bool genuineCheckAvailable { get { return false; } }
 		public static bool genuine { get { return false; } }
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
 		/// <summary>The host's choice, else the language of this machine's UI culture.</summary>
 		public static SystemLanguage systemLanguage { get { return m_Language ?? LanguageOf(CultureInfo.CurrentUICulture); } }
