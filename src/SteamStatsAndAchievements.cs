@@ -197,15 +197,20 @@ public class SteamStatsAndAchievements : MonoBehaviour, GameStatusListener {
 		StoreStats();
 	}
 
+	// The super weapon types counted as unlocked (bit 1 << type).
+	private int unlockedTypes;
+
 	void OnRocketLaunched(Weapon weapon) {
 		if (weapon.LaunchNation.Alliance != null && weapon.LaunchNation.Alliance.IsHuman)
 			m_total_rockets_fired++;
 	}
 
-	/// <summary>Researchable is unlocked (locked while Idle); out on its mission is fired.</summary>
+	/// <summary>Researchable is unlocked (locked while Idle), each type counted once; out on its mission is fired.</summary>
 	void OnSuperWeaponUpdate(object sender, AI.SuperWeaponUpdateArgs e) {
-		if (e.WeaponState == AI.TechTreeSuperWeapon.WeaponStates.CanResearch)
+		if (e.WeaponState == AI.TechTreeSuperWeapon.WeaponStates.CanResearch && (unlockedTypes & 1 << (int)e.WeaponType) == 0) {
+			unlockedTypes |= 1 << (int)e.WeaponType;
 			m_unlocked_sw++;
+		}
 		else if (e.WeaponState == AI.TechTreeSuperWeapon.WeaponStates.InUse)
 			m_total_superweapons_fired++;
 	}
