@@ -176,11 +176,13 @@ public class SteamStatsAndAchievements : MonoBehaviour, GameStatusListener {
 	}
 
 	#region Counted from play
-	/// <summary>A play for the human alliance; its tech tree and the game's rockets are followed.</summary>
+	/// <summary>A new game is a play for the human alliance (a continue or load is not); its tech tree and the game's rockets are followed.</summary>
 	public void HandleGameStateStarted() {
 		AllianceModel human = Shell.Instance.Game.GetPlayerAlliance();
-		Count(human.Name, false);
-		m_play_total++;
+		if (!Shell.Instance.Game.FromSave) {
+			Count(human.Name, false);
+			m_play_total++;
+		}
 		human.GetTechTree().SuperWeaponUpdateEvent += OnSuperWeaponUpdate;
 		Shell.Instance.Game.RocketLaunched -= OnRocketLaunched;
 		Shell.Instance.Game.RocketLaunched += OnRocketLaunched;

@@ -1631,7 +1631,21 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		public bool isDone { get { if (!m_Done && task != null && task.IsCompleted) Finish(); return m_Done; } }
+		/// <summary>In Unity a frame takes clock time, so a near server's answer is there by the next
+		/// frame: the first question waits for the request (an error once the time-out passes).</summary>
+		public bool isDone
+		{
+			get
+			{
+				if (!m_Done && task != null && !task.Wait(TimeSpan.FromSeconds(30)))
+				{
+					m_Bytes = new byte[0]; m_Error = "Request timeout";
+					m_Done = true;
+				}
+				Finish();
+				return m_Done;
+			}
+		}
 		public string error { get { Finish(); return m_Error; } }
 		public string text { get { Finish(); return TextAsset.DecodeText(m_Bytes); } }
 		public void Dispose() { }

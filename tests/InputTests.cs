@@ -57,7 +57,7 @@ public class InputTests
 	}
 
 	[Fact]
-	public void ButtonKeysClickTheirButtonsBackLeavesAMenuFastForwardDoublesTimeAndMultiSelectRecalls()
+	public void ButtonKeysClickTheirButtonsBackLeavesAMenuFastForwardDoublesTimeForItsGameAndMultiSelectRecalls()
 	{
 		Host host = TestWorld.Open();
 		foreach (string b in new[] { "Back Escape", "FirstStrike F", "SuperWeapon1 X", "Scan S", "FastForward T", "Research R", "MultiSelect3 F3" })
@@ -98,6 +98,9 @@ public class InputTests
 		TestWorld.Press(host, "R");
 		host.Wait(NationModel.RESEARCH_TIME / 2f + 0.2f);
 		Assert.True(TestWorld.Logged("Canada (USA) researched MISSILE"));
+		// fast forward ends with its game
+		host.Execute("start USA Russia");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using UnityEngine;
 using FirstStrike.UI.Overlays;
 using Xunit;
@@ -22,13 +21,10 @@ public class NewsletterTests
 		host.Execute("done");
 	}
 
+	/// <summary>One frame: as in Unity, the near server's answer is there by the next frame, on every run.</summary>
 	static void WaitFor(Host host, Func<bool> done)
 	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			host.Frame();
-			Thread.Sleep(5);
-		}
+		host.Wait(Host.FrameTime);
 		Assert.True(done());
 	}
 

@@ -41,7 +41,7 @@ public class SteamTests : IDisposable
 	}
 
 	[Fact]
-	public void AGameWonAsTheUsaIsCountedAndStoredAtItsEnd()
+	public void AGameWonAsTheUsaIsCountedOnceThroughAContinueAndStoredAtItsEnd()
 	{
 		Host host = Open();
 		host.Execute("start USA Russia");
@@ -50,6 +50,12 @@ public class SteamTests : IDisposable
 		Assert.True(usa.RequestRocketLaunch(null, Nation("Russia").Position, Nation("Russia")));
 		host.Frame();
 		Assert.False(SteamUserStats.GetStat("PLAYS_USA", out int _));
+		// the app to the background and back, then the main menu's continue: the same game, no new play
+		host.Execute("pause");
+		host.Execute("pause false");
+		host.Execute("send UICamera_iPhone SwitchMenu Main");
+		host.Execute("click Do_Continue_");
+		usa = Nation("USA");
 
 		foreach (string name in new[] { "Russia", "Ukraine" })
 			while (!Nation(name).IsDestroyed)

@@ -60,6 +60,11 @@ namespace Models {
 		}
 
 		/// <summary>
+		/// Whether the game running was started from a save (a continue or a load), not as a new game.
+		/// </summary>
+		public bool FromSave { get; private set; }
+
+		/// <summary>
 		/// Nations work, rockets fly and players take turns only while this is true.
 		/// </summary>
 		public bool IsRunning {
@@ -154,6 +159,7 @@ namespace Models {
 			}
 			turnTime = 0f;
 			totalTime = 0f;
+			FromSave = fromSave;
 			if (HUD.Instance != null) {
 				HUD.Instance.InitAndStart();
 			}

@@ -3,19 +3,22 @@ using UnityEngine;
 namespace Models {
 	/// <summary>
 	/// On the scene object "Game": finds the alliances and nations of the scene, runs the game model's
-	/// clock each frame, and pauses and resumes the game for the pause key and the UI.
+	/// clock each frame, and pauses and resumes the game for the pause key and the UI; fast forward
+	/// ends with the game it was pressed in.
 	/// </summary>
-	public class GameView : MonoBehaviour {
+	public class GameView : GameStatusListenerMonoBehaviour {
 		public GameModel model;
 
 		void OnEnable() {
 			InputManager.OnPause += HandlePauseKey;
 			InputManager.OnFastForward += HandleFastForwardKey;
+			SetupGameStatusListener();
 		}
 
 		void OnDisable() {
 			InputManager.OnPause -= HandlePauseKey;
 			InputManager.OnFastForward -= HandleFastForwardKey;
+			TearDownGameStatusListener();
 		}
 
 		void Update() {
@@ -40,6 +43,20 @@ namespace Models {
 		/// </summary>
 		private void HandleFastForwardKey(object sender, EventArgs<bool> e) {
 			Time.timeScale = Time.timeScale > 1f ? 1f : 2f;
+		}
+
+		public override void HandleGameStateStopped() {
+			EndFastForward();
+		}
+
+		public override void HandleGameStateReset() {
+			EndFastForward();
+		}
+
+		private void EndFastForward() {
+			if (Time.timeScale > 1f) {
+				Time.timeScale = 1f;
+			}
 		}
 
 		public void PauseGame() {
