@@ -1623,29 +1623,17 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>In Unity a frame takes clock time, so a near server's answer is there by the next
+		/// frame: the first question waits for the request (an error once the time-out passes).</summary>
 		void Finish()
 		{
 			if (m_Done) return;
-			var r = task.GetAwaiter().GetResult();
+			var r = task.Wait(TimeSpan.FromSeconds(30)) ? task.Result : (new byte[0], "Request timeout");
 			m_Bytes = r.Item1; m_Error = r.Item2;
 			m_Done = true;
 		}
 
-		/// <summary>In Unity a frame takes clock time, so a near server's answer is there by the next
-		/// frame: the first question waits for the request (an error once the time-out passes).</summary>
-		public bool isDone
-		{
-			get
-			{
-				if (!m_Done && task != null && !task.Wait(TimeSpan.FromSeconds(30)))
-				{
-					m_Bytes = new byte[0]; m_Error = "Request timeout";
-					m_Done = true;
-				}
-				Finish();
-				return m_Done;
-			}
-		}
+		public bool isDone { get { Finish(); return m_Done; } }
 		public string error { get { Finish(); return m_Error; } }
 		public string text { get { Finish(); return TextAsset.DecodeText(m_Bytes); } }
 		public void Dispose() { }
