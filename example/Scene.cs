@@ -546,6 +546,7 @@ public static class Scene
 		sat.transform.localScale = Vector3.one * 3f;
 		detach.AddComponent<MeshRenderer>();
 		Rocket_fadeintoNothingness fade = detach.AddComponent<Rocket_fadeintoNothingness>();
+		fade.fadetime = 2f;
 		fade.exhausts = new ParticleSystem[0];
 		fade.newMaterial = new Material(Shader.Find("Standard"));
 		path.theDetach = detach;

@@ -29,13 +29,12 @@ public class HUD : Models.GameStatusListenerMonoBehaviour {
 		// Collected once in Awake; buttons added later are not driven by this HUD.
 		this.buttons = GetComponentsInChildren<HUDButton>();
 
-		// GUICam is used here before the null check below, so a missing camera throws in Awake.
-		Vector3 GUIBottomLeft = GUICam.ScreenToWorldPoint(new Vector3(0, Screen.height / 2f, 1));
-		Vector3 positionForNormalOffset = new Vector3(GUIBottomLeft.x + 100, GUIBottomLeft.y, this.transform.position.z);
-		// The shifted position is used only on the two device models matched by isIPhoneX.
-		Vector3 positionForNotchOffset = positionForNormalOffset + new Vector3(0.15f, 0f, 0f);
-
 		if (alignleft && GUICam != null) {
+			Vector3 GUIBottomLeft = GUICam.ScreenToWorldPoint(new Vector3(0, Screen.height / 2f, 1));
+			Vector3 positionForNormalOffset = new Vector3(GUIBottomLeft.x + 100, GUIBottomLeft.y, this.transform.position.z);
+			// The shifted position is used only on the two device models matched by isIPhoneX.
+			Vector3 positionForNotchOffset = positionForNormalOffset + new Vector3(0.15f, 0f, 0f);
+
 			if(isIPhoneX()){
 				this.transform.position = positionForNotchOffset;
 			}else{

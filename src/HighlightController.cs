@@ -83,6 +83,7 @@ public class HighlightController : HUDButton, ISaveLoad {
 	public override void InitAndStart ()
 	{
 		base.InitAndStart ();
+		playerController.GetHumanPlayer().Alliance.GetTechTree().TechTreeUpdateEvent -= HandleTechTreeUpdateEvent;
 		playerController.GetHumanPlayer().Alliance.GetTechTree().TechTreeUpdateEvent += HandleTechTreeUpdateEvent;
 		// Sets the starting availability from the current RECON level; later unlocks arrive
 		// through HandleTechTreeUpdateEvent.

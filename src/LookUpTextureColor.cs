@@ -94,16 +94,17 @@ public class LookUpTextureColor : MonoBehaviour {
             {
                 foreach (RaycastHit checkHit in hits)
                 {
-                    if(ignoreOverlays && hit.collider.gameObject.layer != 11){
-                        if (hit.point.sqrMagnitude > curMagnitude)
+                    // With ignoreOverlays, hits on the overlay layer 11 are skipped.
+                    if(ignoreOverlays && checkHit.collider.gameObject.layer != 11){
+                        if (checkHit.point.sqrMagnitude > curMagnitude)
                         {
-                            curMagnitude = hit.point.sqrMagnitude;
+                            curMagnitude = checkHit.point.sqrMagnitude;
                             hit = checkHit;
                         }
-                    }else{
-                        if (hit.point.sqrMagnitude > curMagnitude)
+                    }else if(!ignoreOverlays){
+                        if (checkHit.point.sqrMagnitude > curMagnitude)
                         {
-                            curMagnitude = hit.point.sqrMagnitude;
+                            curMagnitude = checkHit.point.sqrMagnitude;
                             hit = checkHit;
                         }
                     }

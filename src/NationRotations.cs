@@ -41,8 +41,8 @@ public class NationRotations : GameStatusListenerMonoBehaviour
     {
         if (rotating == true)
         {
-            // Dividing by timeScale makes the turn run in real time when the game is slowed down.
-            currentRotateTime += Time.deltaTime / Time.timeScale;
+            // Unscaled time makes the turn run in real time whatever the timeScale.
+            currentRotateTime += Time.unscaledDeltaTime;
 
             // The fraction is taken after the timer advances, so the last frame lands on the target.
             currentRotation = Vector3.Lerp(startRotation, targetRotation, 1f / rotateTime * currentRotateTime);
@@ -64,7 +64,7 @@ public class NationRotations : GameStatusListenerMonoBehaviour
         {
             // Yaw changes by rotationSpeed per real second; the default -3 spins the globe 3
             // degrees a second.
-            currentRotation = new Vector3(currentRotation.x, currentRotation.y += Time.deltaTime * rotationSpeed / Time.timeScale, currentRotation.z);
+            currentRotation = new Vector3(currentRotation.x, currentRotation.y += Time.unscaledDeltaTime * rotationSpeed, currentRotation.z);
             Apply();
         }
     }

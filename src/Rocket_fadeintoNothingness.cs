@@ -58,8 +58,8 @@ public class Rocket_fadeintoNothingness : MonoBehaviour
         {
 
             timecounter += Time.deltaTime;
-            // The direction's length is the speed in units per second.
-            transform.Translate(direction * Time.deltaTime);
+            // The direction's length is the speed in units per second; it is a world direction.
+            transform.Translate(direction * Time.deltaTime, Space.World);
 
             // Alpha falls linearly as 1 - timecounter/fadetime; with fadetime 2, it is 0.5 after
             // one second.

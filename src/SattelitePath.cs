@@ -220,7 +220,10 @@ public class SattelitePath : MonoBehaviour
                   MyABHinge.transform.localEulerAngles.y,
                   MyABHinge.transform.localEulerAngles.z);
 
-        return theSatelite.transform.position;
+        // The dummy chain is only needed for this position; destroying the hinge takes its children.
+        Vector3 position = dummySat.transform.position;
+        Destroy(dummyHinge);
+        return position;
     }
 
     public float GetSecondsTillDestination(Vector3 destination)

@@ -12,9 +12,9 @@ public class SaveLoadUIWrapper : MonoBehaviour {
 
 	public void OnEnable()
 	{
-		// The load button checks slot 2, the slot it loads; continue and save check slot 0, though
-		// save below writes slot 2.
-		if(SaveLoad.HasSaveGame(state == BtnState.LOAD ? 2 : 0)){
+		// The load button checks slot 2, the slot it loads, and continue slot 0; save is wired even
+		// when nothing is saved yet, since it makes the first save.
+		if(state == BtnState.SAVE || SaveLoad.HasSaveGame(state == BtnState.LOAD ? 2 : 0)){
 
             if (loadBtn != null)
             {

@@ -36,9 +36,9 @@ public class ScrollWheelRecognizer : GameStatusListenerMonoBehaviour {
 	void Update ()
 	{
 		float scroll = Input.GetAxis("Mouse ScrollWheel");
-		// Fires only when the axis value changes, so a steady value is not resent each frame; the
-		// first frame always fires, since NaN never equals any value.
-		if (scroll != lastScroll)
+		// The axis is this frame's scroll, so every non-zero value fires, and a change (back to 0)
+		// too; the first frame always fires, since NaN never equals any value.
+		if (scroll != lastScroll || scroll != 0f)
 		{
 			lastScroll = scroll;
 			if (Updated != null)

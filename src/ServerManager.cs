@@ -23,11 +23,14 @@ public class ServerManager : MonoBehaviour {
 	public event EventHandler UserCreationFailed;
 
 	/// <summary>
-	/// Only the first instance is stored; each instance is kept across scene loads.
+	/// Only the first instance is stored and kept across scene loads; a later one is destroyed.
 	/// </summary>
 	void Awake() {
 		if (_instance == null) {
 			_instance = this;
+		} else if (_instance != this) {
+			Destroy(this);
+			return;
 		}
 		DontDestroyOnLoad(this);
 	}

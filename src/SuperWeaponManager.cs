@@ -24,8 +24,9 @@ public class SuperWeaponManager : MonoBehaviour {
 	}
 
 	private void Reset() {
-		// Stops any pending ProgressDelay that has not begun its wait before the type is cleared.
-		StartCoroutine( CoroutineKiller() );
+		// Stops any pending ProgressDelay, waiting or not, before the type is cleared; a research
+		// started right after is not stopped.
+		StopAllCoroutines();
 		_assignedType	= TechTreeSuperWeapon.WeaponTypes.NONE;
 		if(hudButton != null) {
 			hudButton.LockButton();
@@ -107,8 +108,7 @@ public class SuperWeaponManager : MonoBehaviour {
 
 	private IEnumerator ProgressDelay() {
 		float progressTime	= GetProgressTime();
-		// The exit flag is checked only before the wait; a delay already waiting still calls
-		// OnProgressDone afterwards.
+		// The exit flag is checked before the wait; Reset stops a delay that is already waiting.
 		if(coroutineexit == true) { yield break;} else {
 		yield return new WaitForSeconds(progressTime);
 		OnProgressDone();

@@ -8,7 +8,9 @@ public class lookatcore : MonoBehaviour {
 	
 	// Update is called once per frame
 	public void Update () {
-		// Runs every editor frame; target must be set, or this throws.
+		// Runs every editor frame; nothing is turned until a target is set.
+		if (target == null)
+			return;
 		GameObject []gos =  GameObject.FindGameObjectsWithTag("temp") ;
 		for(int i = 0; i < gos.Length;i++){
 				gos[i].transform.LookAt(target.position, Vector3.up); 

@@ -10,8 +10,7 @@ public class orbit : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Dividing by timeScale keeps the spin speed the same in real time; a timeScale of 0 gives
-		// an infinite or NaN angle.
-		transform.Rotate(0,rotationSpeed * Time.deltaTime / Time.timeScale, 0);
+		// Unscaled time keeps the spin speed the same in real time, whatever the timeScale.
+		transform.Rotate(0,rotationSpeed * Time.unscaledDeltaTime, 0);
 	}
 }

@@ -116,4 +116,13 @@ public class HudTests
 		Assert.Equal(Text("14_ready"), Status("Do_NewHighlight_"));
 		Assert.False(Button<NAPController>("Do_NewNAP_").isButtonLocked);
 	}
+
+	/// <summary>A HUD placed without a GUI camera (not aligned left) wakes without an error.</summary>
+	[Fact]
+	public void AHudWithoutAGuiCameraWakesWithoutAnError()
+	{
+		Open();
+		new GameObject("Bare HUD").AddComponent<HUD>();
+		Assert.False(Logged("NullReferenceException"));
+	}
 }

@@ -127,6 +127,12 @@ public class SaveLoadTests
 		}
 		host.Execute("click Do_SaveGame_");
 		Assert.Single(TestWorld.Log.Where(l => l.StartsWith("SaveLoad: game saved in slot 2")));
+
+		// The pause menu's save makes the first save, with nothing saved yet.
+		host = TestWorld.Start("USA Russia");
+		host.Execute("send UICamera_iPhone SwitchMenu Pause");
+		host.Execute("click Do_Save_");
+		Assert.True(SaveLoad.HasSaveGame(2));
 	}
 
 	/// <summary>A rocket being intercepted when the game is saved is caught after the load, on time.</summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Evdarel.Billing;
 using Prime31;
@@ -94,6 +95,7 @@ public class StoreTests
 			Assert.Equal(loaded, TestWorld.Logged("deny access"));
 			Assert.Equal(loaded, TestWorld.Logged("paywall shown"));
 			Assert.Equal(loaded, Application.quitRequested);
+			Assert.Equal(!loaded, GUI.Drawn.Any(l => l.StartsWith("Couldn't open file")));
 			Assert.False(TestWorld.Logged("allow access"));
 		}
 		finally

@@ -148,7 +148,14 @@ public class SuperWeaponTests
 			host.Execute("click " + Slot0);
 			host.Execute("tap Argentina");
 			Assert.True(TestWorld.Logged("USA uses SATELLITE on Argentina"));
-			host.Wait(5f);
+			// At the intro's end the pod's part falls away toward the globe's centre, whatever its turn.
+			Transform part = null;
+			for (float t = 0f; part == null && t < 5f; t += Host.FrameTime, host.Frame())
+				part = GameObject.Find("SatelliteDetach(Clone)")?.transform;
+			Vector3 from = part.position;
+			host.Wait(0.5f);
+			Assert.True(Vector3.Angle(part.position - from, -from) < 1f);
+			host.Wait(2.5f);
 			SattelitePath path = Object.FindObjectOfType<SattelitePath>();
 			Assert.Same(Nation("Argentina").View, path.targetNation);
 			Assert.True(path.particleFire.activeSelf);

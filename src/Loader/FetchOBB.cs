@@ -37,6 +37,11 @@ namespace Loader
                 }
             }
 
+            if( showError )
+            {
+                GUI.Label( new Rect( Screen.width / 2 - 180, (Screen.height / 2) - 20, 360, 45), errorMessage );
+            }
+
 
         }
 

@@ -334,10 +334,12 @@ namespace FirstStrike.UI.Overlays
 
         void OpenKeyboard(tk2dUIItem uiItem)
         {
-            // Tapping the e-mail field resets its text colour to white.
-            if (uiItem.name.Contains("TM_email"))
+            // Tapping the e-mail field to correct it resets its text colour and the background that
+            // Subscribe turns red to white.
+            if (uiItem.name.Contains("Do_EMailPress_"))
             {
                 signupEMail.color = new Color(1f, 1f, 1f);
+                this.bgEmailButton.color = new Color(1f, 1f, 1f);
             }
             AwaitKeyboardInput(uiItem.name);
         }
