@@ -3,7 +3,7 @@ using Models;
 using FirstStrike.Player;
 using Xunit;
 
-/// <summary>The camera: intro zoom, idle spin, swipes, saved places, turns (job 7).</summary>
+/// <summary>The camera: intro zoom, idle spin, swipes, saved places, turns.</summary>
 public class CameraTests
 {
 	[Fact]

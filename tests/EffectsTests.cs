@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The intro and the effect scripts (job 19).</summary>
+/// <summary>The intro and the effect scripts.</summary>
 public class EffectsTests
 {
 	static T Make<T>(string name, Vector3 position) where T : Component

@@ -7,7 +7,7 @@ using Xunit;
 using static TestWorld;
 using A = Models.UsedAlliances.AllianceName;
 
-/// <summary>A new game: the selection, the players, the HUD and the game status (job 4).</summary>
+/// <summary>A new game: the selection, the players, the HUD and the game status.</summary>
 public class GameStartTests
 {
 	[Fact]

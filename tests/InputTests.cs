@@ -4,7 +4,7 @@ using UnityEngine;
 using Models;
 using Xunit;
 
-/// <summary>Keys, scroll and picking a nation (jobs 6 and 8).</summary>
+/// <summary>Keys, scroll and picking a nation.</summary>
 public class InputTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using FirstStrike.UI.Overlays;
 using Xunit;
 
-/// <summary>The newsletter sign-up against the MailChimp server stand-in (job 14).</summary>
+/// <summary>The newsletter sign-up against the MailChimp server stand-in.</summary>
 public class NewsletterTests
 {
 	static MailChimpSignupOverlay Open(out Host host, MailChimpServer server)

@@ -8,7 +8,7 @@ using static TestWorld;
 using A = Models.UsedAlliances.AllianceName;
 using Mode = Subcommandante.CommandMode;
 
-/// <summary>Playing: the planners' turns, the player's requests, rockets and the decision map (job 5).</summary>
+/// <summary>Playing: the planners' turns, the player's requests, rockets and the decision map.</summary>
 public class PlayTests
 {
 	[Fact]

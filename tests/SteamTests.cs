@@ -5,7 +5,7 @@ using Steamworks;
 using Xunit;
 using static TestWorld;
 
-/// <summary>Steam: the beta overlay's grid, stats and achievements (job 18).</summary>
+/// <summary>Steam: the beta overlay's grid, stats and achievements.</summary>
 public class SteamTests : IDisposable
 {
 	const string AppId = "480";

@@ -7,7 +7,7 @@ using Prime31;
 using Xunit;
 using State = Evdarel.Billing.IAPUnlockStateUpdateEventArgs.AppUnlockState;
 
-/// <summary>In-app purchase, licence check and expansion download (jobs 15, 16 and 17).</summary>
+/// <summary>In-app purchase, licence check and expansion download.</summary>
 public class StoreTests
 {
 	const string Sku = "my.purchase.id";
