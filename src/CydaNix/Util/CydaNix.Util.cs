@@ -20,9 +20,9 @@ namespace CydaNix.Util
 		{
 			string line1;
 			TextAsset asset = Resources.Load("chineseonly") as TextAsset;
-			string filepath = asset.text;
+			string text = asset.text;
 
-			line1 = filepath.Substring(0, 1);
+			line1 = text.Substring(0, 1);
 
 			LanguageObject langObject;
 			langObject = new LanguageObject();
@@ -60,9 +60,9 @@ namespace CydaNix.Util
 		{
 			string line1;
 			TextAsset asset = Resources.Load("apptype") as TextAsset;
-			string filepath = asset.text;
+			string text = asset.text;
 
-			line1 = filepath.Substring(0, 1);
+			line1 = text.Substring(0, 1);
 
 			AppTypeObject appTypeObject;
 			appTypeObject = new AppTypeObject();
@@ -94,13 +94,12 @@ namespace CydaNix.Util
 			TextAsset asset = Resources.Load("version") as TextAsset;
 			string vs = asset.text;
 			string[] verSplit = vs.Split(',');
-			var vo = new VersionObject()
+			return new VersionObject()
 			{
 				Version = verSplit[0],
 				BuildNumber = int.Parse(verSplit[1]),
 				PatchNumber = int.Parse(verSplit[2])
 			};
-			return vo;
 		}
 		public static void WriteVersionFile(VersionObject vo)
 		{
