@@ -56,8 +56,8 @@ namespace FirstStrike.UI.Overlays
 
             // vectorparents[5] is switched off while an overlay is shown and back on when it
             // hides; the null check skips it if that slot is empty.
-            if (menuSwitcher.vectorparents[5])
-                menuSwitcher.vectorparents[5].SetActiveRecursively(false);
+            if (menuSwitcher.vectorparents[(int)Menuswitcher.MainMenus.Ingame])
+                menuSwitcher.vectorparents[(int)Menuswitcher.MainMenus.Ingame].SetActiveRecursively(false);
         }
 
         /// <summary>
@@ -67,8 +67,8 @@ namespace FirstStrike.UI.Overlays
         {
             // Hidden means shifted 100 units along x in local space.
             transform.localPosition = new Vector3(100.0f, 0.0f, 0.0f);
-            if (menuSwitcher.vectorparents[5])
-                menuSwitcher.vectorparents[5].SetActiveRecursively(true);
+            if (menuSwitcher.vectorparents[(int)Menuswitcher.MainMenus.Ingame])
+                menuSwitcher.vectorparents[(int)Menuswitcher.MainMenus.Ingame].SetActiveRecursively(true);
             _isVisible = false;
         }
 
