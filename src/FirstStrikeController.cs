@@ -207,14 +207,14 @@ public class FirstStrikeController : HUDButton,ISaveLoad {
 	public object Load(SerializationInfo info)
 	{
 		
-		FirstStrikeController obj = (FirstStrikeController)GameObject.Find("Do_NewFirstStrike_").GetComponent(typeof(FirstStrikeController));
+		FirstStrikeController controller = (FirstStrikeController)GameObject.Find("Do_NewFirstStrike_").GetComponent(typeof(FirstStrikeController));
 
-		obj.IsAvailable = info.GetBoolean("IsAvailable");
-		obj.UpdateButtonState();
+		controller.IsAvailable = info.GetBoolean("IsAvailable");
+		controller.UpdateButtonState();
 
 		// Reads "progress" as a double; Save must store it under that key (through
 		// progressBar.Save) or this throws.
-		obj.progress = (float)info.GetDouble("progress");
+		controller.progress = (float)info.GetDouble("progress");
 		return null;
 	}
 	public override void AfterLoad() {
