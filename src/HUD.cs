@@ -30,8 +30,8 @@ public class HUD : Models.GameStatusListenerMonoBehaviour {
 		this.buttons = GetComponentsInChildren<HUDButton>();
 
 		if (alignleft && GUICam != null) {
-			Vector3 GUIBottomLeft = GUICam.ScreenToWorldPoint(new Vector3(0, Screen.height / 2f, 1));
-			Vector3 positionForNormalOffset = new Vector3(GUIBottomLeft.x + 100, GUIBottomLeft.y, this.transform.position.z);
+			Vector3 GUILeftMiddle = GUICam.ScreenToWorldPoint(new Vector3(0, Screen.height / 2f, 1));
+			Vector3 positionForNormalOffset = new Vector3(GUILeftMiddle.x + 100, GUILeftMiddle.y, this.transform.position.z);
 			// The shifted position is used only on the two device models matched by isIPhoneX.
 			Vector3 positionForNotchOffset = positionForNormalOffset + new Vector3(0.15f, 0f, 0f);
 
