@@ -218,11 +218,11 @@ namespace Localization
 		/// Clears the table first, so if the file is missing or unreadable every lookup returns its
 		/// default string.
 		/// </summary>
-		public static void ReadInLocalizationFile(string langlang){
+		public static void ReadInLocalizationFile(string langCode){
 			table.Clear();
 			string[] lines;
-			string path = Path.Combine(Application.streamingAssetsPath,"Localization/"+langlang+".lproj/Localizable.strings");
-			string iPhoneFileText = string.Empty;
+			string path = Path.Combine(Application.streamingAssetsPath,"Localization/"+langCode+".lproj/Localizable.strings");
+			string fileText = string.Empty;
 
 			// Busy-waits on the main thread until the load finishes; WWW is used because on
 			// Android streaming assets sit inside the package and can't be read with File IO.
@@ -233,10 +233,10 @@ namespace Localization
 			{
 				UnityEngine.Debug.LogError("Localization missing");
 			}
-			iPhoneFileText = reader.text;
+			fileText = reader.text;
 			Debug.Log("Loaded Quests on Android");
 			// Splits on CRLF, CR or LF so files saved on any platform parse the same.
-			lines = Regex.Split(iPhoneFileText, "\r\n|\r|\n");
+			lines = Regex.Split(fileText, "\r\n|\r|\n");
 			Debug.Log("------------> read in " + lines.Length);
 			bool findingMultilineComment = false;
 			foreach(string lineorig in lines){
