@@ -112,8 +112,6 @@ public class InputSet : PlayerActionSet
 	/// </summary>
 	public static InputSet CreateWithDefaultBindings()
 	{
-		var setting = new InputSet();
-
-		return setting;
+		return new InputSet();
 	}
 }
