@@ -53,7 +53,7 @@ public class LookUpTextureColor : MonoBehaviour {
         RaycastHit hit;
         // Casts from the point toward the world origin, so the globe is taken to be centred at the
         // origin.
-        if (!Physics.Raycast(worldposition, worldposition * -1.0f, out hit, Mathf.Infinity, (int)RaycastLayerMask))
+        if (!Physics.Raycast(worldposition, worldposition * -1.0f, out hit, Mathf.Infinity, RaycastLayerMask))
             return null;
 
 
@@ -84,10 +84,10 @@ public class LookUpTextureColor : MonoBehaviour {
     { 
         RaycastHit hit;
         // The closest hit is used unless castForAll replaces it.
-        Physics.Raycast(mycam.ScreenPointToRay(mouseposition),out hit, Mathf.Infinity, (int)RaycastLayerMask);
+        Physics.Raycast(mycam.ScreenPointToRay(mouseposition),out hit, Mathf.Infinity, RaycastLayerMask);
         if (castForAll)
         {
-            RaycastHit[] hits = Physics.RaycastAll(mycam.ScreenPointToRay(mouseposition), Mathf.Infinity, (int)RaycastLayerMask);
+            RaycastHit[] hits = Physics.RaycastAll(mycam.ScreenPointToRay(mouseposition), Mathf.Infinity, RaycastLayerMask);
             // The hit with the largest squared distance from the origin is kept.
             float curMagnitude = 0.0f;
             if (hits.Length > 0)
@@ -142,7 +142,7 @@ public class LookUpTextureColor : MonoBehaviour {
         // Like MakeRocketColorCast, aims at the origin, but stops after 500 units.
         var ray = new Ray(worldposition,worldposition.normalized*-1f);
 
-        if (Physics.Raycast(ray, out hit,500,(int)RaycastLayerMask))
+        if (Physics.Raycast(ray, out hit,500,RaycastLayerMask))
         {
             if (hit.collider.gameObject.tag == "selector")
             {
