@@ -45,17 +45,16 @@ public class OrbitLocations : MonoBehaviour
         }
 
         int shownchars = 0;
-        string textmessage = message;
-        while (shownchars <= textmessage.Length)
+        while (shownchars <= message.Length)
         {
             var s = string.Empty;
-            if (shownchars < textmessage.Length)
+            if (shownchars < message.Length)
             {
-                s = textmessage.Substring(0, shownchars) + "#";
+                s = message.Substring(0, shownchars) + "#";
             }
             else
             {
-                s = textmessage.Substring(0, shownchars);
+                s = message.Substring(0, shownchars);
             }
             mesh.text = s;
             mesh.Commit();

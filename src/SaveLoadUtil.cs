@@ -15,8 +15,7 @@ public static class SaveLoadUtil {
 	}
 	
 	public static NationModel GetNationByName(SerializationInfo info,string key){
-		string nName = info.GetString(key);
-		return GetNationByName(nName);
+		return GetNationByName(info.GetString(key));
 	}
 
 	public static void WriteAllianceNamesList(System.Collections.Generic.List<AllianceModel> nm, SerializationInfo info, string key)
@@ -72,8 +71,7 @@ public static class SaveLoadUtil {
 	}
 	
 	public static AllianceModel GetAllianceByName(SerializationInfo info,string key){
-		AllianceName aName = (AllianceName)info.GetValue(key,typeof(AllianceName));
-		return GetAllianceByName(aName);
+		return GetAllianceByName((AllianceName)info.GetValue(key,typeof(AllianceName)));
 	}
 	
 	public static AllianceModel GetAllianceByName(AllianceName aName){

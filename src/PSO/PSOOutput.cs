@@ -29,8 +29,6 @@ namespace PSO {
 		}
 
 		public void InitWith( int numOfCPUEnemies ) {
-			int numAi				= numOfCPUEnemies;
-
 			psoOutput.AddComponent<Camera>();
 			psoOutput.GetComponent<Camera>().clearFlags = CameraClearFlags.Depth;
 			// Near and far clip planes far out make the overlay camera render only its GUI layer,
@@ -38,9 +36,9 @@ namespace PSO {
 			psoOutput.GetComponent<Camera>().nearClipPlane = 1000000;
 			psoOutput.GetComponent<Camera>().farClipPlane = 1000001;
 
-			d					= new GUIText[numAi];
+			d					= new GUIText[numOfCPUEnemies];
 			
-			for ( int i = 0; i < numAi; i++ ) {
+			for ( int i = 0; i < numOfCPUEnemies; i++ ) {
 				GameObject GUICaptionTextGO = new GameObject( "GUIText " + i );
 				GUICaptionTextGO.transform.parent = psoOutput.transform;
 				
