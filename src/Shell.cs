@@ -98,7 +98,7 @@ public sealed class Shell : MonoBehaviour {
 
 	private void StartApp() {
 		_game = new GameModel ();
-		GameView gameView = GameObject.Find ("Game").GetComponent<GameView> () as GameView;
+		GameView gameView = GameObject.Find ("Game").GetComponent<GameView> ();
 		gameView.model = _game;
 		_game.SetView (gameView);
 
