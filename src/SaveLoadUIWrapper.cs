@@ -14,7 +14,7 @@ public class SaveLoadUIWrapper : MonoBehaviour {
 	{
 		// The load button checks slot 2, the slot it loads, and continue slot 0; save is wired even
 		// when nothing is saved yet, since it makes the first save.
-		if(state == BtnState.SAVE || SaveLoad.HasSaveGame(state == BtnState.LOAD ? 2 : 0)){
+		if(state == BtnState.SAVE || SaveLoad.HasSaveGame(state == BtnState.LOAD ? 2 : SaveLoad.CONTINUE_SLOT)){
 
             if (loadBtn != null)
             {
