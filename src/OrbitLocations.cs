@@ -14,7 +14,7 @@ public class OrbitLocations : MonoBehaviour
     private TBOrbitMod orbit;
     public tk2dTextMesh savedInfo;
     private bool saved;
-    private PlayerView p;
+    private PlayerView playerView;
     public OrbitLocationData Location1;
     public OrbitLocationData Location2;
     public OrbitLocationData Location3;
@@ -30,7 +30,7 @@ public class OrbitLocations : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        this.p = FindObjectOfType<PlayerView>();
+        this.playerView = FindObjectOfType<PlayerView>();
     }
 
     /// <summary>
