@@ -246,10 +246,10 @@ public sealed class Shell : MonoBehaviour {
 		alertViewGO.transform.localPosition = new Vector3(0.0f, 0.0f, 1.0f);
 
 		// add delegate to button
-		AlertView hideMe = alertViewGO.GetComponent("AlertView") as AlertView;
+		AlertView alertView = alertViewGO.GetComponent("AlertView") as AlertView;
 
 		// feed it with content
-		hideMe.SetContent(headline, text, "OK", texture, buttonAction);	
+		alertView.SetContent(headline, text, "OK", texture, buttonAction);	
 	}
 
 	public void HideAlertView() {
