@@ -18,11 +18,11 @@ public static class SaveLoadUtil {
 		return GetNationByName(info.GetString(key));
 	}
 
-	public static void WriteAllianceNamesList(System.Collections.Generic.List<AllianceModel> nm, SerializationInfo info, string key)
+	public static void WriteAllianceNamesList(System.Collections.Generic.List<AllianceModel> alliances, SerializationInfo info, string key)
 	{
-		info.AddValue(key+".count", nm.Count);
-		for (int i = 0; i < nm.Count; i++) {
-			WriteAllianceName(nm[i],info,key+"."+i);
+		info.AddValue(key+".count", alliances.Count);
+		for (int i = 0; i < alliances.Count; i++) {
+			WriteAllianceName(alliances[i],info,key+"."+i);
 		}
 	}
 
