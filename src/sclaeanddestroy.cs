@@ -33,7 +33,7 @@ public class sclaeanddestroy : MonoBehaviour {
 				{
 					Color color = GetComponent<Renderer>().material.GetColor("_TintColor");
 					
-					Color sColor = new Color ((float)color.r, (float)color.g, (float)color.b, (1-(1*colorstep))*3.33f*0.5f);
+					Color sColor = new Color (color.r, color.g, color.b, (1-(1*colorstep))*3.33f*0.5f);
 					GetComponent<Renderer>().material.SetColor ("_TintColor", sColor);
 				}
 		}else{

@@ -27,7 +27,7 @@ public class torrusdestroy : MonoBehaviour {
 						
 						Color color = GetComponent<Renderer>().material.GetColor("_Color");
 						
-						Color sColor = new Color ((float)color.r, (float)color.g, (float)color.b, 0);
+						Color sColor = new Color (color.r, color.g, color.b, 0);
 						GetComponent<Renderer>().material.SetColor ("_Color", sColor);
 						
 						
@@ -47,7 +47,7 @@ public class torrusdestroy : MonoBehaviour {
 					{
 						Color color = GetComponent<Renderer>().material.GetColor("_Color");
 						
-						Color sColor = new Color ((float)color.r, (float)color.g, (float)color.b, colorstep*5);
+						Color sColor = new Color (color.r, color.g, color.b, colorstep*5);
 						GetComponent<Renderer>().material.SetColor ("_Color", sColor);
 					}
 				}
@@ -59,7 +59,7 @@ public class torrusdestroy : MonoBehaviour {
 					{
 						Color color = GetComponent<Renderer>().material.GetColor("_Color");
 						
-						Color sColor = new Color ((float)color.r, (float)color.g, (float)color.b, (1-colorstep)*3.33f);
+						Color sColor = new Color (color.r, color.g, color.b, (1-colorstep)*3.33f);
 						GetComponent<Renderer>().material.SetColor ("_Color", sColor);
 						
 						
