@@ -182,9 +182,9 @@ public class SuperWeaponManagerModel : ISubject, ISaveLoad {
 		if(_assignedTypes[slotInt] == SuperWeaponTypes.STEALTHBOMBER
 		   || _assignedTypes[slotInt] == SuperWeaponTypes.INFILTRATORS
 		   || _assignedTypes[slotInt] == SuperWeaponTypes.SATELLITE) {
-			TechTreeSuperWeapon temp;
-			techTree.SuperWeapons.TryGetValue(swType, out temp);
-			if(temp != null) {
+			TechTreeSuperWeapon weapon;
+			techTree.SuperWeapons.TryGetValue(swType, out weapon);
+			if(weapon != null) {
 				techTree.SuperWeapons[swType].UnsetWeaponInUse(slotInt);
 			}
 			techTree.TriggerSuperWeaponStateChange(techTree.SuperWeapons[_assignedTypes[slotInt]], slotInt);
@@ -237,11 +237,11 @@ public class SuperWeaponManagerModel : ISubject, ISaveLoad {
 			break;
 		}
 
-		TechTreeSuperWeapon sww;
+		TechTreeSuperWeapon weapon;
 		// The lookup result is dereferenced without a null check, so the assigned type must exist
 		// in SuperWeapons.
-		techTree.SuperWeapons.TryGetValue(_assignedTypes[slotInt], out sww);
-		if(sww.WeaponState != TechTreeSuperWeapon.WeaponStates.InUse && isOwnState && techTree.GetAlliance().IsHuman) {
+		techTree.SuperWeapons.TryGetValue(_assignedTypes[slotInt], out weapon);
+		if(weapon.WeaponState != TechTreeSuperWeapon.WeaponStates.InUse && isOwnState && techTree.GetAlliance().IsHuman) {
 			view.EnableHudButtonForSlot(slotInt);
 		}
 	}
