@@ -41,9 +41,9 @@ public class TrickUIWrapper : MonoBehaviour {
 	/// </summary>
 	private void HandleTrickForAll()
 	{
-		AllianceView[] allAevs = FindSceneObjectsOfType(typeof(AllianceView)) as AllianceView[];
+		AllianceView[] allianceViews = FindSceneObjectsOfType(typeof(AllianceView)) as AllianceView[];
 
-		foreach(AllianceView a in allAevs){
+		foreach(AllianceView a in allianceViews){
 
 			if(Shell.Instance.Game.GetAlliancesList().Contains(a.GetModel()))
 				researchAll(a.GetModel());
@@ -57,8 +57,7 @@ public class TrickUIWrapper : MonoBehaviour {
 	private void HandleTrick()
 	{
 		Debug.Log("start trick");
-		GameModel g = Shell.Instance.Game;
-		AllianceModel player = g.GetAlliancesList().Find(x=>x.IsHuman);
+		AllianceModel player = Shell.Instance.Game.GetAlliancesList().Find(x=>x.IsHuman);
 		researchAll(player);
 	}
 
