@@ -11,11 +11,11 @@ public class VersionNumber : MonoBehaviour {
 	public string defaultText;
 
 	void Awake () {
-		var vo = CydaNix.Util.AppVersion.ReadVersionFile();
+		var appVersion = CydaNix.Util.AppVersion.ReadVersionFile();
 		var s = defaultText;
-		s = s.Replace("%version%", vo.Version);
-		s = s.Replace("%buildnr%", vo.BuildNumber.ToString());
-		s = s.Replace("%patchnr%", vo.PatchNumber.ToString());
+		s = s.Replace("%version%", appVersion.Version);
+		s = s.Replace("%buildnr%", appVersion.BuildNumber.ToString());
+		s = s.Replace("%patchnr%", appVersion.PatchNumber.ToString());
 		textField.text = s;
 		textField.Commit();
 	}

@@ -5,11 +5,11 @@ public class lookatacore : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		if(!updating){
-			Vector3 pos2=new Vector3(0.0f,0.0f,0.0f);
+			Vector3 origin=new Vector3(0.0f,0.0f,0.0f);
 
 			// Faces the origin, then turns -90 about X and -90 about Y so the model's own axes
 			// line up.
-			transform.LookAt(pos2, Vector3.up); 
+			transform.LookAt(origin, Vector3.up); 
 			transform.Rotate(new Vector3(-90.0f, 0.0f, 0.0f));
 			transform.Rotate(new Vector3(0.0f,-90.0f, 0.0f));
 		}
