@@ -26,7 +26,7 @@ public class WriteTextureColor : MonoBehaviour {
 	/// </summary>
 	public void WriteAnVariableArea(Vector3 worldposition, int size) {
 		RaycastHit hit;
-		if (!Physics.Raycast(worldposition, worldposition * -1.0f, out hit, Mathf.Infinity, (int)RaycastLayerMask)) {
+		if (!Physics.Raycast(worldposition, worldposition * -1.0f, out hit, Mathf.Infinity, RaycastLayerMask)) {
 			return;
 		}
 		int cx = Mathf.RoundToInt(hit.textureCoord.x * tex.width);
