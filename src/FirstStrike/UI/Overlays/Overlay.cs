@@ -54,7 +54,7 @@ namespace FirstStrike.UI.Overlays
             // event subscriptions stay alive while it is hidden.
             transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 
-            // vectorparents[5] is switched off while an overlay is shown and back on when it
+            // The in-game menu's parent is switched off while an overlay is shown and back on when it
             // hides; the null check skips it if that slot is empty.
             if (menuSwitcher.vectorparents[(int)Menuswitcher.MainMenus.Ingame])
                 menuSwitcher.vectorparents[(int)Menuswitcher.MainMenus.Ingame].SetActiveRecursively(false);
