@@ -95,13 +95,7 @@ public class LookUpTextureColor : MonoBehaviour {
                 foreach (RaycastHit checkHit in hits)
                 {
                     // With ignoreOverlays, hits on the overlay layer 11 are skipped.
-                    if(ignoreOverlays && checkHit.collider.gameObject.layer != 11){
-                        if (checkHit.point.sqrMagnitude > curMagnitude)
-                        {
-                            curMagnitude = checkHit.point.sqrMagnitude;
-                            hit = checkHit;
-                        }
-                    }else if(!ignoreOverlays){
+                    if(!ignoreOverlays || checkHit.collider.gameObject.layer != 11){
                         if (checkHit.point.sqrMagnitude > curMagnitude)
                         {
                             curMagnitude = checkHit.point.sqrMagnitude;
